@@ -1,5 +1,4 @@
 using UnityEngine;
-using PublicForConvenience;
 
 /// <summary>
 /// Tabbed shop window opened together with the lord info bar, which is opened and closed along with

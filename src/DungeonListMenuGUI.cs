@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using NaClPacket;
 
 /// <summary>
 /// Dungeon list window for the current region: picks one of four list panels by stage type, drives

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDefine;
-using Network;
-using Chaos;
 
 public partial class GameStage : MonoBehaviour
 {

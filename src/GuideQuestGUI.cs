@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Panel for the current guide quest step: shows its title, description and reward, and offers

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Network;
-using UnityEngine.UI;
 
 /// <summary>
 /// Help popup for guide quests; OK, the background, or the popup back action all return to the

@@ -1,4 +1,3 @@
-using ClientCommon;
 using System;
 using System.Runtime.InteropServices;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ES2Internal;
 /// <summary>
 /// Inventory screen for editing the world boss raid team; the team lives apart from the inventory,
 /// so selection marks are rebuilt from the team list rather than kept by the base inventory.

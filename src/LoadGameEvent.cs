@@ -1,9 +1,6 @@
 using UnityEngine;
-using GameDefine;
 using System;
-using Chaos;
 
-using Chaos.Platform;
 
 public class LoadGameEvent
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Account creation form with ID and nickname fields, each limited to 12 characters.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Diagnostics;
-using Neptune;
 
 /// <summary>
 /// Top bar for menu windows: title, close and home buttons, chat and guide-quest shortcuts, and the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Shared;
-using Shared.Packet;
 
 public class NetworkContentHelper
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using Messages;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 public partial class NetworkManager : MonoBehaviour

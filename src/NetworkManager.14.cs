@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using MiniJSON;
 using System.Collections.Generic;
-using ServerPacketNameSpace;
 
 
 public partial class NetworkManager : MonoBehaviour

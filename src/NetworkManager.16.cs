@@ -4,11 +4,7 @@ using UnityEngine;
 
 
 
-using com.ootii.Messages;
-using com.ootii.Cameras;
-using ES2Internal;
 
-using GameDB;
 
 public partial class NetworkManager : MonoBehaviour 
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
-using UnityEngine.UI;
 using Shared;
-using Shared.Packet;
-using AssetBunldeDownloaderEnums;
-using FlyingWebSdk;
 
 public partial class NetworkManager : UnityEngine.MonoBehaviour
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections;
 using System.Collections.Generic;
 
-using GameJSONData;
 
 public partial class NetworkManager : MonoBehaviour
 {

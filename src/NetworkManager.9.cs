@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson;
-using Hussar;
 
 public partial class NetworkManager : MonoBehaviour {
 

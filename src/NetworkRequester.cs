@@ -4,7 +4,6 @@ using Shared;
 using System.Collections.Generic;
 using Ionic.Zlib;
 using System;
-using Shared.Packet;
 
 public class NetworkRequester
 {

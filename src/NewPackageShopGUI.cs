@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TOG_CoreDefine;
-using TOG_Define;
-using CatsCoreDefine;
 
 /// <summary>
 /// Store window that rebuilds its bundle list from the popup tables each time it is enabled and

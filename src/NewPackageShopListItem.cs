@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using TOG_Define;
-using CatsCoreDefine;
 
 /// <summary>
 /// One content entry of a bundle: icon, amount, bonus, costume stat lines, daily sold-out overlay

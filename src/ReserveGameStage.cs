@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDefine;
-using Network;
-using Chaos;
 
 /// <summary>
 /// Singleton that keeps the objects of the last dungeon, so re-entering the same dungeon can reuse

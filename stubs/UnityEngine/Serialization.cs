@@ -1,0 +1,123 @@
+// Stand-in for the Unity engine (not a rebuilt engine). There are no scenes or prefab files:
+// when a component is added, each serialized field that is null and holds a GameObject, a
+// Component or an array/List of those is filled as a saved prefab would be, with a child
+// GameObject named after the field. Arrays get 5 elements unless
+// Resources/Prefabs/<ClassName>.json gives {"field": length}.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    static class Serialization
+    {
+        public const int MaxDepth = 3;
+        public const int DefaultArrayLength = 5;
+
+        static int depth;
+        static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+        static readonly Dictionary<string, Dictionary<string, int>> lengthCache = new Dictionary<string, Dictionary<string, int>>();
+
+        /// <summary>The fields Unity serializes: public or [SerializeField], not static,
+        /// readonly or [NonSerialized], declared by the game's classes.</summary>
+        public static FieldInfo[] SerializedFields(Type type)
+        {
+            FieldInfo[] fields;
+            if (fieldCache.TryGetValue(type, out fields))
+                return fields;
+            List<FieldInfo> list = new List<FieldInfo>();
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(flags))
+                {
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                        continue;
+                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                        list.Add(f);
+                }
+            }
+            fields = list.ToArray();
+            fieldCache[type] = fields;
+            return fields;
+        }
+
+        static bool IsWireable(Type t)
+        {
+            return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+        }
+
+        public static void WirePrefabFields(Component comp)
+        {
+            if (depth >= MaxDepth)
+                return;
+            depth++;
+            try
+            {
+                foreach (FieldInfo f in SerializedFields(comp.GetType()))
+                {
+                    if (f.GetValue(comp) != null)
+                        continue;
+                    Type ft = f.FieldType;
+                    if (IsWireable(ft))
+                    {
+                        f.SetValue(comp, MakeChild(comp, f.Name, ft));
+                    }
+                    else if (ft.IsArray && IsWireable(ft.GetElementType()))
+                    {
+                        Array array = Array.CreateInstance(ft.GetElementType(), ArrayLength(comp, f));
+                        for (int i = 0; i < array.Length; i++)
+                            array.SetValue(MakeChild(comp, f.Name + "[" + i + "]", ft.GetElementType()), i);
+                        f.SetValue(comp, array);
+                    }
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsWireable(ft.GetGenericArguments()[0]))
+                    {
+                        IList list = (IList)Activator.CreateInstance(ft);
+                        int n = ArrayLength(comp, f);
+                        for (int i = 0; i < n; i++)
+                            list.Add(MakeChild(comp, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
+                        f.SetValue(comp, list);
+                    }
+                }
+            }
+            finally
+            {
+                depth--;
+            }
+        }
+
+        static object MakeChild(Component owner, string name, Type type)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(owner.transform, false);
+            if (type == typeof(GameObject))
+                return go;
+            if (type == typeof(Transform))
+                return go.transform;
+            return go.AddComponent(type);
+        }
+
+        static int ArrayLength(Component comp, FieldInfo f)
+        {
+            string className = comp.GetType().Name;
+            Dictionary<string, int> lengths;
+            if (!lengthCache.TryGetValue(className, out lengths))
+            {
+                lengths = new Dictionary<string, int>();
+                string path = Path.Combine(Resources.RootPath, "Prefabs", className + ".json");
+                if (File.Exists(path))
+                {
+                    using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
+                        foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+                            lengths[p.Name] = p.Value.GetInt32();
+                }
+                lengthCache[className] = lengths;
+            }
+            int n;
+            return lengths.TryGetValue(f.Name, out n) ? n : DefaultArrayLength;
+        }
+    }
+}
