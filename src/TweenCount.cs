@@ -67,6 +67,8 @@ public class TweenCount : UITweener
         if (scoreQueue.Count > 0)
         {
             to = scoreQueue.Dequeue();
+            // Running now: later scores wait in the queue until this one finishes.
+            isFinish = false;
             base.ResetToBeginning();
             this.enabled = true;
         }

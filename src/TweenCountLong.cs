@@ -75,6 +75,8 @@ public class TweenCountLong : UITweener
 			// The exact long is kept, since to is a float and loses precision on large scores.
 			_originValue = scoreQueue.Dequeue();
 			to = _originValue;
+			// Running now: later scores wait in the queue until this one finishes.
+			isFinish = false;
 			base.ResetToBeginning();
 			this.enabled = true;
 		}

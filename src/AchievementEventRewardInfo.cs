@@ -1,0 +1,6 @@
+/// <summary>
+/// One event achievement reward entry (reward_info / reward_infos).
+/// </summary>
+public class AchievementEventRewardInfo
+{
+}

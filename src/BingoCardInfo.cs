@@ -1,0 +1,6 @@
+/// <summary>
+/// One bingo card of the bingo event.
+/// </summary>
+public class BingoCardInfo
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Gacha given as a reward.
+/// </summary>
+public class GachaInfo
+{
+}

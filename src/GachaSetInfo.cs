@@ -1,0 +1,6 @@
+/// <summary>
+/// Gacha set given as a reward.
+/// </summary>
+public class GachaSetInfo
+{
+}

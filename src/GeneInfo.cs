@@ -1,0 +1,7 @@
+public class GeneInfo
+{
+    /// <summary>
+    /// Hex table code of the gene.
+    /// </summary>
+    public string gene_code;
+}

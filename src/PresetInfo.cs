@@ -1,0 +1,6 @@
+/// <summary>
+/// One world boss team preset as the server stores it.
+/// </summary>
+public class PresetInfo
+{
+}

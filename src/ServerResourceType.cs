@@ -1,0 +1,35 @@
+/// <summary>
+/// Kind of resource in a reward or mail, as the server numbers it (res_type, item_type,
+/// reward_type).
+/// </summary>
+public enum ServerResourceType
+{
+    None = 0,
+    Cash,
+    Gold,
+    FriendShipPoint,
+    Manastone,
+    Coin,
+    Stamina,
+    NightMareStamina,
+    Cash_jewelry,
+    EventCoin,
+    Equipment,
+    Rune,
+    Monster,
+    Costume,
+    Item,
+    SoulGear,
+    Gene,
+    Gacha,
+    GachaSet,
+    GuildGacha,
+    GachaRune,
+    TicketGacha,
+    String,
+    Select_Equip,
+    SpecialRebirth,
+    SpecialAwakening,
+    HeroPackage,
+    Shop,
+}
