@@ -29,4 +29,16 @@ public static class WorldBossPacketStructure
     public class TrophyStatistic
     {
     }
+
+    public class ShipInfo
+    {
+    }
+
+    public class BossInfo
+    {
+    }
+
+    public class EventInfo
+    {
+    }
 }

@@ -1,0 +1,7 @@
+public enum AchievementNetworkEventType
+{
+    GetAchievementsSucceed,
+    GetAchievementsFailed,
+    GetAchievementRewardSucceeded,
+    GetAchievementRewardFailed,
+}

@@ -1,0 +1,5 @@
+public enum ArcadeNetworkEventType
+{
+    Success,
+    RegisterArcadeTeamFailed,
+}

@@ -1,0 +1,7 @@
+public enum AtlasType
+{
+    CommonIcon2,
+    LordInfoTopReward,
+    MonsterIcon,
+    PlayerIcon,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which attack team the hero inventory filter shows; All shows every hero.
+/// </summary>
+public enum AttackTeamList
+{
+    All,
+}

@@ -1,0 +1,5 @@
+public enum AttackTeamSaveKind
+{
+    ChangeTeamName,
+    AttackTeamIndexChange,
+}

@@ -1,0 +1,8 @@
+public enum CharacterType
+{
+    Player,
+    TutorialPlayer,
+    NightmareNPCPlayer,
+    Npc,
+    MapItem,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Ways an event coin is earned.
+/// </summary>
+public enum CoinEventGetType
+{
+    CoinRewardInDungeon,
+}

@@ -1,0 +1,6 @@
+public enum ComposeTypes
+{
+    CreatureRebirth,
+    CreatureAwakening,
+    CreatureLimitBreak,
+}

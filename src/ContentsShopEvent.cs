@@ -1,0 +1,5 @@
+public enum ContentsShopEvent
+{
+    RequstUpdateShopItem,
+    ResponseBuyContentShopItem,
+}

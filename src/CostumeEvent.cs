@@ -1,0 +1,5 @@
+public enum CostumeEvent
+{
+    PutCostumeOnServer,
+    PutCostumeOffServer,
+}

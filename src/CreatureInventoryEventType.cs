@@ -1,0 +1,15 @@
+public enum CreatureInventoryEventType
+{
+    ComposeEXP,
+    Rebirth,
+    SkillLevel,
+    SetFavorite,
+    ExpeditionReward,
+    UpdateSoulGearEquip,
+    UnlockPotential,
+    UpgradePotentialSlot,
+    PotentialUpgrade,
+    PotentialFailUpgrade,
+    PotentialUpgradeSelect,
+    PotentialUpgradeRollback,
+}

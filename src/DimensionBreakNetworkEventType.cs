@@ -1,0 +1,5 @@
+public enum DimensionBreakNetworkEventType
+{
+    CompleteStartDimensionBreak,
+    StartDimensionBreakFailed,
+}

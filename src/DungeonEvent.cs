@@ -1,0 +1,5 @@
+public enum DungeonEvent
+{
+    ReadyDungeonResultData,
+    FailDungeonResultData,
+}

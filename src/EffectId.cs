@@ -1,0 +1,5 @@
+public enum EffectId
+{
+    RewardIconEffectSmall,
+    PVPNewSeasonOpen,
+}

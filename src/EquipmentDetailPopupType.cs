@@ -1,0 +1,7 @@
+public enum EquipmentDetailPopupType
+{
+    EquipmentSet_Hero,
+    EquipmentSet_Inventory,
+    EquipmentCompose_Base,
+    EquipmentCompose_Ingredient,
+}

@@ -1,0 +1,10 @@
+public enum EquipmentMenuType
+{
+    None,
+    Set,
+    GradeUP,
+    Smelt,
+    OptionChange,
+    DisAssembly,
+    Transcend,
+}

@@ -1,0 +1,8 @@
+public enum ExpeditionEvent
+{
+    UpdateRegionInfo,
+    GetMercenary,
+    SetMercenary,
+    Start,
+    Finish,
+}

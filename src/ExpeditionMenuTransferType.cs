@@ -1,0 +1,6 @@
+public enum ExpeditionMenuTransferType
+{
+    None,
+    FromExpeditionToWorldBossLobby,
+    FromExpeditionToAchievement,
+}

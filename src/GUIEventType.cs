@@ -1,0 +1,11 @@
+public enum GUIEventType
+{
+    Create,
+    Destory,
+    UpdateShopList,
+    ShopMainReposition,
+    EnableDungeonMenu,
+    EnableGameBackground,
+    DisableGameBackground,
+    EnablePatchGUI,
+}

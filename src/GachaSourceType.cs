@@ -1,0 +1,9 @@
+/// <summary>
+/// Laboratory tool a request uses (tool_type).
+/// </summary>
+public enum GachaSourceType
+{
+    Collect,
+    Cutting,
+    Prescription,
+}

@@ -1,0 +1,6 @@
+public enum GachaType
+{
+    Red,
+    Rainbow,
+    Gold,
+}

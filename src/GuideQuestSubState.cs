@@ -1,0 +1,5 @@
+public enum GuideQuestSubState
+{
+    READY,
+    CLEAR_AND_NEED_REWARD,
+}

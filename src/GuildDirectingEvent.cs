@@ -1,0 +1,5 @@
+public enum GuildDirectingEvent
+{
+    None,
+    GuildBuild,
+}

@@ -1,0 +1,7 @@
+public enum GuildEvent
+{
+    GuildOut,
+    GuildMasterAccept,
+    GuildMemberEliminating,
+    GuildMasterTakeover,
+}

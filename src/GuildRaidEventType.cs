@@ -1,0 +1,6 @@
+public enum GuildRaidEventType
+{
+    OpenGuildRaidList,
+    WhildCheckTime,
+    WrongDay,
+}

@@ -1,0 +1,7 @@
+public enum GuildRaidRankEventType
+{
+    GuildMemberSucceeded,
+    GuildThisWeekSucceeded,
+    GuildLastWeekSucceeded,
+    Fail,
+}

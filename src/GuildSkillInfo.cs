@@ -1,0 +1,7 @@
+/// <summary>
+/// A row of the guild skill table (GuildSkillInfoManager).
+/// </summary>
+public class GuildSkillInfo
+{
+    public string skillName;
+}

@@ -1,0 +1,13 @@
+public enum HeroMenuType
+{
+    None,
+    DetailStat,
+    SkillInfo,
+    Potential,
+    LevelUP,
+    Rebirth,
+    Equipment,
+    Costume,
+    SoulGear,
+    Rune,
+}

@@ -1,0 +1,4 @@
+public enum HeroStatType
+{
+    CombatPower,
+}

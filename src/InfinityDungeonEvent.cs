@@ -1,0 +1,10 @@
+public enum InfinityDungeonEvent
+{
+    UpdateClearList,
+    UpdateScheduleData,
+    UpdateInifnityData,
+    EnterInfinityDungeonRegion,
+    EnterPreventByNotUpdate,
+    RankingRequest,
+    ReceiveMyRank,
+}

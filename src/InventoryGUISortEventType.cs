@@ -1,0 +1,6 @@
+public enum InventoryGUISortEventType
+{
+    InventoryFilter,
+    FilterChanged,
+    OnHeroDeckReorder,
+}

@@ -1,0 +1,5 @@
+public enum ItemInventoryEventType
+{
+    UpdateItem,
+    RemoveItem,
+}

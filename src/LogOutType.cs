@@ -1,0 +1,5 @@
+public enum LogOutType
+{
+    UserLogOut,
+    System,
+}

@@ -1,0 +1,5 @@
+public enum LordEventType
+{
+    SetMyWord,
+    FailToSetMyWord,
+}

@@ -1,0 +1,6 @@
+public enum LordMasteryType
+{
+    None,
+    BattleMastery,
+    SupportMastery,
+}

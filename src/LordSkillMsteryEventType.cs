@@ -1,0 +1,5 @@
+public enum LordSkillMsteryEventType
+{
+    Init,
+    MasteryPurchase,
+}

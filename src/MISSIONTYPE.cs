@@ -1,0 +1,12 @@
+/// <summary>
+/// Kind of a dungeon's sub mission.
+/// </summary>
+public enum MISSIONTYPE
+{
+    SETOFFENSIVE_LIMITLEVEL,
+    SETOFFENSIVE_JOBTYPE,
+    SETOFFENSIVE_EPICCHARACTER,
+    SETOFFENSIVE_LIMIT_EPICCHARACTER,
+    ARRIVAL_SKILLTILE_NOBODY,
+    COLLECTED_NOITEM,
+}

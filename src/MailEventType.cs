@@ -1,0 +1,6 @@
+public enum MailEventType
+{
+    UpdateList,
+    GetMail,
+    GetAllMail,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A row of the monster table; the monster's name and look come from its creature data.
+/// </summary>
+public class MonsterData
+{
+    public int creatureid;
+}

@@ -1,0 +1,5 @@
+public enum MonsterInventoryEventType
+{
+    CreatureLevelUP,
+    CreatureRebirth,
+}

@@ -1,0 +1,5 @@
+public enum MovieType
+{
+    IntroFirstPhase,
+    IntroSecondPhase,
+}

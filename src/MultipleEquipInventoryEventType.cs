@@ -1,0 +1,5 @@
+public enum MultipleEquipInventoryEventType
+{
+    SetEquipment,
+    SetEquipments,
+}

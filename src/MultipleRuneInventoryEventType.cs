@@ -1,0 +1,6 @@
+public enum MultipleRuneInventoryEventType
+{
+    SetRunes,
+    SetMultipleRune,
+    UnEquiped,
+}

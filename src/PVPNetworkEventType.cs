@@ -1,0 +1,21 @@
+public enum PVPNetworkEventType
+{
+    RegisterPVPTeamSucceeded,
+    RegisterPVPTeamFailed,
+    RegisterPVPDefenseTeamSucceeded,
+    RegisterPVPDefenseTeamFailed,
+    GetMyRankingInfoSucceeded,
+    GetMyRankingInfoFailed,
+    UpdatePVPStaminaSucceeded,
+    UpdatePVPStaminaFailed,
+    ChargePVPStaminaSucceeded,
+    ChargePVPStaminaFailed,
+    GetMatchingSucceeded,
+    GetMatchingFailed,
+    GetRankingSucceeded,
+    GetRankingFailed,
+    GetBattleHistorySucceeded,
+    GetBattleHistoryFailed,
+    GetMyRewardSucceeded,
+    GetMyRewardFailed,
+}

@@ -1,0 +1,6 @@
+public enum PVPRankType
+{
+    WholeRanking,
+    FriendRanking,
+    PastRanking,
+}

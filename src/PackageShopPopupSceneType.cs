@@ -1,0 +1,5 @@
+public enum PackageShopPopupSceneType
+{
+    InventoryCreature,
+    EquipmentMenu,
+}

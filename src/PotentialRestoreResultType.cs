@@ -1,0 +1,5 @@
+public enum PotentialRestoreResultType
+{
+    RestoreExist,
+    RestoreNonExist,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How a hero was recruited (recruit_type); None is not recruited.
+/// </summary>
+public enum RecruitType
+{
+    None,
+    DNA,
+}

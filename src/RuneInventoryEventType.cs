@@ -1,0 +1,9 @@
+public enum RuneInventoryEventType
+{
+    Upgrade,
+    SetRune,
+    RuneSell,
+    DisAssemblyLock,
+    CloseDisassemblyResult,
+    HeroButtonExpanded,
+}

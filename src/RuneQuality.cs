@@ -1,0 +1,7 @@
+/// <summary>
+/// Rune quality; None is any quality.
+/// </summary>
+public enum RuneQuality
+{
+    None,
+}

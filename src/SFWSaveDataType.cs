@@ -1,0 +1,7 @@
+/// <summary>
+/// Folder of a file the client saves on the device.
+/// </summary>
+public enum SFWSaveDataType
+{
+    SFWUserData,
+}

@@ -1,0 +1,5 @@
+public enum ShopContentMenuType
+{
+    None,
+    CoinEvent,
+}

@@ -1,0 +1,9 @@
+public enum SoulGearEvent
+{
+    SummonSoulGear,
+    PutSoulGearOnServer,
+    PutSoulGearOffServer,
+    SuccessGradeUp,
+    FailGradeUp,
+    SkipTutorial,
+}

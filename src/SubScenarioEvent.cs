@@ -1,0 +1,5 @@
+public enum SubScenarioEvent
+{
+    Read,
+    Reawrd,
+}

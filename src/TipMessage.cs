@@ -1,0 +1,7 @@
+/// <summary>
+/// Keys of the tip texts in the string table.
+/// </summary>
+public enum TipMessage
+{
+    EquipmentDisAssembly,
+}

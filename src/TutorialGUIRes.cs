@@ -1,0 +1,7 @@
+/// <summary>
+/// Tutorial GUI objects, by the name of their resource.
+/// </summary>
+public enum TutorialGUIRes
+{
+    cover_screen,
+}

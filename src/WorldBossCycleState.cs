@@ -1,0 +1,8 @@
+/// <summary>
+/// Phase of the world boss cycle.
+/// </summary>
+public enum WorldBossCycleState
+{
+    Preparation,
+    Battle,
+}
