@@ -63,6 +63,7 @@ namespace Shared
         public const int ERROR_UNREGISTER = 22;
         public const int ERROR_VERSION_CHECK_FAIL = 23;
         public const int ERROR_XIGN_CODE_FAIL = 24;
+        public const int ERROR_NOT_FOUND_CREATURE_CODE = 25;
 
         /// <summary>
         /// What NetworkRequester answers itself when the request could not reach the server.

@@ -55,6 +55,13 @@ public class LordUser
     public int manaStone = -1;
     public int friendShipPoint = -1;
 
+    // Capacities the server allows: friends, monsters, equipment, runes, team presets.
+    public int maxFriendCount = -1;
+    public int maxMonsterCount = -1;
+    public int maxEquipmentCount = -1;
+    public int maxRuneCount = -1;
+    public int maxPresetCount = -1;
+
     // Stamina
     public int stamina = -1;
     public int maxStamina = -1;

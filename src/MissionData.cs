@@ -3,6 +3,7 @@
 /// </summary>
 public class MissionData
 {
+    public int dgId;
     public int submissionNo;
     /// <summary>
     /// Valid when the sub mission forbids reviving.

@@ -3,5 +3,6 @@
 /// </summary>
 public class MonsterData
 {
+    public int monsterId;
     public int creatureid;
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class PacketLockManager
 {
-    public static readonly PacketLockManager instance = new PacketLockManager();
+    public static PacketLockManager instance = new PacketLockManager();
 
     private readonly Dictionary<string, int> lockedCounts = new Dictionary<string, int>();
 
@@ -20,9 +20,23 @@ public class PacketLockManager
     /// </summary>
     public bool isErrorLoginPacket;
 
+    /// <summary>
+    /// Set while the lobby is being entered (from the last lobby reply until the lobby is ready).
+    /// </summary>
     public bool isWaitforLobbyEnter;
+
+    /// <summary>
+    /// Set while the batch of data requests that follows login is being sent.
+    /// </summary>
     public bool isProceedToLogin;
-    public float waitingServerTime;
+
+    /// <summary>
+    /// Seconds waited for the server since the last request went out: a sender resets it to 0
+    /// when its request was sent, a reply handler sets it to WaitingServerTimeDone.
+    /// </summary>
+    public float waitingServerTime = WaitingServerTimeDone;
+
+    public const float WaitingServerTimeDone = 3f;
 
     public void Lock(string cmd)
     {

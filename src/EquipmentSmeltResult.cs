@@ -1,0 +1,38 @@
+/// <summary>
+/// Result of refining (smelting) equipment, kept for the result screen
+/// (ItemTransfromResultContainer): the piece before and after, the gold paid and the material item
+/// used up (meterialItemDataID, meterialItemCount).
+/// </summary>
+public class EquipmentSmeltResult
+{
+    public ResultType resultType;
+    public int costGold;
+    public int meterialItemDataID = -1;
+    public int meterialItemCount;
+
+    public InventoryEquipmentData baseEquipment;
+    public int pastDataId = -1;
+    public int pastEnchantCount;
+    public int currentDataId = -1;
+    public int currentEnchantCount;
+
+    public void SetPostBaseEquipment(InventoryEquipmentData equipment)
+    {
+        baseEquipment = equipment;
+        if (equipment == null)
+            return;
+
+        pastDataId = equipment.dataId;
+        pastEnchantCount = equipment.enchantCount;
+    }
+
+    public void SetCurrentBaseEquipment(InventoryEquipmentData equipment)
+    {
+        baseEquipment = equipment;
+        if (equipment == null)
+            return;
+
+        currentDataId = equipment.dataId;
+        currentEnchantCount = equipment.enchantCount;
+    }
+}
