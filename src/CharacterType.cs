@@ -5,4 +5,6 @@ public enum CharacterType
     NightmareNPCPlayer,
     Npc,
     MapItem,
+    Monster,
+    MapObject,
 }

@@ -1,4 +1,4 @@
 public enum DungeonRegion
 {
-    PVPDimensionBreak,
+    PVPDimensionBreak = 1280,
 }

@@ -8,6 +8,11 @@ public class GameApp : MonoBehaviour
 {
     public static GameApp instance;
 
+    /// <summary>
+    /// Where the game is: None until the lobby is entered, then the lobby or a dungeon.
+    /// </summary>
+    public GameSceneType gameSceneType;
+
     private void Awake()
     {
         instance = this;
@@ -20,5 +25,10 @@ public class GameApp : MonoBehaviour
     private void Start()
     {
         GUIManager.instance.OpenWindow(WindowType.Title);
+    }
+
+    public void SetGameSceneType(GameSceneType sceneType)
+    {
+        gameSceneType = sceneType;
     }
 }

@@ -5,4 +5,6 @@ public class GuildInfo
 {
     public long guild_idx = -1;
     public string guild_name = string.Empty;
+    public short guild_emblem_panel;
+    public short guild_emblem_logo;
 }

@@ -8,4 +8,6 @@
 /// </summary>
 public class Result_GET_MAIN_RAID_GUILD : ResultPacket
 {
+    public int week_count;
+    public int my_score;
 }

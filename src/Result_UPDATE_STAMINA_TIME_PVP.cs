@@ -8,4 +8,5 @@
 /// </summary>
 public class Result_UPDATE_STAMINA_TIME_PVP : ResultPacket
 {
+    public PVPStaminaUpdateInfo pvp_stamina_update_info;
 }

@@ -9,4 +9,11 @@
 public class Result_WORLDBOSS_GET_MY_INFO : ResultPacket
 {
     public int[] trophy_update_arr;
+    public WorldBossPacketStructure.CycleInfo cycle_info;
+    public WorldBossPacketStructure.BattleInfo battle_info;
+    public WorldBossPacketStructure.ShipInfo ship_info;
+    public WorldBossPacketStructure.BossInfo boss_info;
+    public WorldBossPacketStructure.EventInfo[] event_info;
+    public WorldBossPacketStructure.RankInfo my_rank_info;
+    public int total_count;
 }

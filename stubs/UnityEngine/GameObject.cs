@@ -88,6 +88,19 @@ namespace UnityEngine
             return EngineLoop.AddComponent(this, componentType);
         }
 
+        /// <summary>The component class named so, searched in the loaded assemblies; null if none.</summary>
+        public Component AddComponent(string className)
+        {
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(className);
+                if (type != null && typeof(Component).IsAssignableFrom(type))
+                    return AddComponent(type);
+            }
+            Debug.LogError("AddComponent: no component class named " + className);
+            return null;
+        }
+
         public T GetComponent<T>()
         {
             foreach (Component c in components)
