@@ -11,7 +11,7 @@ public class AlarmData : MessageBoxData
 
     /// <summary>
     /// True when the alarm offers to send a request again that never reached the server: its
-    /// confirm button answers RESEND instead of OK.
+    /// confirm button is shown as a retry.
     /// </summary>
     public bool isResendOffer;
 

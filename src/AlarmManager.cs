@@ -59,7 +59,7 @@ public class AlarmManager
     /// <summary>
     /// The error of a server reply, shown with the server's text for result.ERROR. When the
     /// request never reached the server (ERROR_NOT_CONNECTED_NETWORK) and a handler is given, the
-    /// alarm offers to resend: its confirm button answers RESEND.
+    /// alarm offers to resend: its confirm button (RESEND, which is OK) sends the request again.
     /// </summary>
     public void AlarmServerMessage(string cmd, ResultPacket result, MessageBoxData.DelegateResultHanlder resultHandler = null, bool useCancelButton = true)
     {
@@ -160,7 +160,6 @@ public class AlarmManager
         if (resultHandler != null && errorCode == ErrorCodes.ERROR_NOT_CONNECTED_NETWORK)
         {
             alarm.isResendOffer = true;
-            alarm.confirmResultType = ResultType.RESEND;
         }
         Debug.Log("AlarmServerMessage " + alarm.cmd + " ERROR " + errorCode);
         return alarm;
@@ -169,5 +168,9 @@ public class AlarmManager
     private void Enqueue(AlarmData alarm)
     {
         alarms.Add(alarm);
+        if (GUIManager.instance != null)
+        {
+            GUIManager.instance.OpenWindow(WindowType.MessageBoxGUIResultAlram);
+        }
     }
 }

@@ -344,6 +344,90 @@ public class EventGenerator
             OnEndComposeDirect(composeType);
     }
 
+    public void UpdateShopBuyComplete(int shopID, Result_SHOP_BUY buyResult)
+    {
+        if (OnShopBuyComplete != null)
+            OnShopBuyComplete(shopID, buyResult);
+    }
+
+    public void UpdateInvenvoryGUISortEvent(InventoryGUISortEventType invenEvent)
+    {
+        if (OnInvenvoryGUISortEvent != null)
+            OnInvenvoryGUISortEvent(invenEvent);
+    }
+
+    public void UpdateDimensionBreakDirectionPopupCompleted()
+    {
+        if (OnDimensionBreakDirectionPopupCompletedEvent != null)
+            OnDimensionBreakDirectionPopupCompletedEvent();
+    }
+
+    public void UpdateAchievementNetwork(AchievementNetworkEventType eventType, ErrorCodes errorCode)
+    {
+        if (OnAchievementNetworkEvent != null)
+            OnAchievementNetworkEvent(eventType, errorCode);
+    }
+
+    public void UpdateAchievementReward(int managedAchievementId)
+    {
+        if (OnAchievementRewardEvent != null)
+            OnAchievementRewardEvent(managedAchievementId);
+    }
+
+    public void UpdateContentsShop(ContentsShopEvent contentsShopEvent, int shopID, int itemID)
+    {
+        if (OnContentsShopEvent != null)
+            OnContentsShopEvent(contentsShopEvent, shopID, itemID);
+    }
+
+    public void UpdateContentsShopBuyAll(ContentsShopEvent contentsShopEvent, List<int> shopIDList)
+    {
+        if (OnContentsShopBuyAllEvent != null)
+            OnContentsShopBuyAllEvent(contentsShopEvent, shopIDList);
+    }
+
+    public void UpdateDimensionBreakNetwork(DimensionBreakNetworkEventType eventType, ErrorCodes errorCode)
+    {
+        if (OnDimensionBreakNetworkEvent != null)
+            OnDimensionBreakNetworkEvent(eventType, errorCode);
+    }
+
+    public void UpdateEquipmentDictionary()
+    {
+        if (OnUpdateEquipmentDictionary != null)
+            OnUpdateEquipmentDictionary();
+    }
+
+    public void UpdateGameAgreement(GameAgreementEvent agreementEvent)
+    {
+        if (OnGameAgreementEvent != null)
+            OnGameAgreementEvent(agreementEvent);
+    }
+
+    public void UpdateGuideQuestSubClear(int guideQuestSubId)
+    {
+        if (OnGuideQuestSubClearEvent != null)
+            OnGuideQuestSubClearEvent(guideQuestSubId);
+    }
+
+    public void UpdateGuideQuestSubReward(int guideQuestSubId)
+    {
+        if (OnGuideQuestSubRewardEvent != null)
+            OnGuideQuestSubRewardEvent(guideQuestSubId);
+    }
+
+    public void UpdateSellShopItem()
+    {
+        if (OnSellShopItem != null)
+            OnSellShopItem();
+    }
+
+    public void UpdateUseInvenItem(ItemInfo itemInfo)
+    {
+        if (OnUseInvenItemEvent != null)
+            OnUseInvenItemEvent(itemInfo);
+    }
+
     public void UpdateShopOpenComplete()
     {
         if (OnShopOpenComplete != null)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// What the first scene holds: creates the managers and components the game needs, loads the
-/// tables and opens the title window.
+/// tables and opens the title window; moves the game between the title, the lobby and a stage.
 /// </summary>
 public class GameApp : MonoBehaviour
 {
@@ -18,6 +18,10 @@ public class GameApp : MonoBehaviour
         instance = this;
         StringTableManager.Load();
 
+        gameObject.AddComponent<NetworkManager>();
+        gameObject.AddComponent<GameScheduler>();
+        gameObject.AddComponent<PVPRewardIconManager>();
+
         GameObject gui = new GameObject("GUI");
         gui.AddComponent<GUIManager>();
     }
@@ -30,5 +34,86 @@ public class GameApp : MonoBehaviour
     public void SetGameSceneType(GameSceneType sceneType)
     {
         gameSceneType = sceneType;
+    }
+
+    /// <summary>
+    /// The player's data is forgotten, as before the first login.
+    /// </summary>
+    public void InitializeGame()
+    {
+        SetGameSceneType(GameSceneType.None);
+        NetworkManager.instance.Clear();
+
+        LordUserManager.instance = new LordUserManager();
+        InventoryCreatureManager.instance = new InventoryCreatureManager();
+        InventoryItemManager.instance = new InventoryItemManager();
+        InventoryEquipmentManager.instance = new InventoryEquipmentManager();
+        InventoryRuneManager.instance = new InventoryRuneManager();
+        InventoryCostumeManager.instance = new InventoryCostumeManager();
+        InventorySoulGearManager.instance = new InventorySoulGearManager();
+        InventoryMonsterManager.instance = new InventoryMonsterManager();
+        GeneDataManager.instance = new GeneDataManager();
+        AttackTeamManager.instance = new AttackTeamManager();
+        ArcadeDungeonManager.instance = new ArcadeDungeonManager();
+        PVPManager.instance = new PVPManager();
+        FriendManager.instance = new FriendManager();
+        MailManager.instance = new MailManager();
+        AchievementManager.instance = new AchievementManager();
+        AchievementEventManager.instance = new AchievementEventManager();
+        GuideQuestManager.instance = new GuideQuestManager();
+        TutorialManager.instance = new TutorialManager();
+        DungeonManager.instance = new DungeonManager();
+        ExpeditionManager.instance = new ExpeditionManager();
+        ShopManager.instance = new ShopManager();
+        LimitCountManager.instance = new LimitCountManager();
+        PacketLockManager.instance = new PacketLockManager();
+        GuildSystemManager.instance.ClearGuildMyInfo();
+        WorldBossRaidManager.instance.InitWorldBossRaidManager();
+    }
+
+    /// <summary>
+    /// The login is done: the title gives way to the main lobby.
+    /// </summary>
+    public void EnterLobby()
+    {
+        SetGameSceneType(GameSceneType.Lobby);
+        GUIManager.instance.CloseWindow(WindowType.Login);
+        GUIManager.instance.CloseWindow(WindowType.Title);
+        GUIManager.instance.OpenWindow(WindowType.MainLobby);
+    }
+
+    /// <summary>
+    /// Ends the session on the server; its reply logs out here (ProcessLogOut).
+    /// </summary>
+    public void LogOut(LogOutType logOutType)
+    {
+        GameConfig.instance.logOutType = logOutType;
+        NetworkManager.instance.SendLogout();
+    }
+
+    /// <summary>
+    /// The player's data is cleared and the game returns to the title.
+    /// </summary>
+    public void ProcessLogOut()
+    {
+        InitializeGame();
+        foreach (WindowGUI window in GUIManager.instance.GetOpenedWindows())
+        {
+            window.CloseWindow();
+        }
+        GUIManager.instance.OpenWindow(WindowType.Title);
+    }
+
+    /// <summary>
+    /// Hands the saved stage to GameStage, which spawns it again.
+    /// </summary>
+    public void RestoreGameStage(bool useReborn = false)
+    {
+        SetGameSceneType(GameSceneType.Dungeon);
+        if (GameStage.instance == null)
+        {
+            new GameObject("GameStage").AddComponent<GameStage>();
+        }
+        GameStage.instance.RestoreStage(useReborn);
     }
 }

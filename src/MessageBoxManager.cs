@@ -35,6 +35,10 @@ public class MessageBoxManager
             return;
         }
         messageBoxes.Add(messageBoxData);
+        if (GUIManager.instance != null)
+        {
+            GUIManager.instance.OpenWindow(WindowType.MessageBoxGUIIcon);
+        }
     }
 
     /// <summary>

@@ -299,7 +299,7 @@ public partial class NetworkManager : MonoBehaviour
             return result;
         }
 
-        public bool SendCreateAccount(string nickName, string accountID, string unknown, bool isMaleLord)
+        public bool SendCreateAccount(string nickName, string accountID, string unknown = "", bool isMaleLord = true)
         {
             var packet = new Packet_CREATE_ACCOUNT();
             // SetDefaultIxdetix runs before IxdetixString, in the same order as in SendLogin.
@@ -801,7 +801,7 @@ public partial class NetworkManager : MonoBehaviour
             return _Send.Invoke( NetworkDefine.urlGameServer, packet, OnEquipmentDivert );
         }
 
-        public bool SendSetEquipment(long crs_idx, long equip_idx, bool useJewelry, string shopCode = "")
+        public bool SendSetEquipment(long crs_idx, long equip_idx, bool useJewelry = false, string shopCode = "")
         {
             Packet_SET_EQUIPMENT packet = new Packet_SET_EQUIPMENT();
             packet.crs_idx = crs_idx;
@@ -836,7 +836,7 @@ public partial class NetworkManager : MonoBehaviour
             return _Send.Invoke( NetworkDefine.urlGameServer, packet, OnExchangeEquipment );
         }
 
-        public bool SendSetEquipmentList(long crs_idx, List<long> equip_idx_list, bool useJewelry, string shopCode = "")
+        public bool SendSetEquipmentList(long crs_idx, List<long> equip_idx_list, bool useJewelry = false, string shopCode = "")
         {
             Packet_SET_EQUIPMENT_LIST packet = new Packet_SET_EQUIPMENT_LIST();
             packet.crs_idx = crs_idx;

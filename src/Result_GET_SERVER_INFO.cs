@@ -10,7 +10,7 @@ public class Result_GET_SERVER_INFO : ResultPacket
     /// Server time as a Unix timestamp; 0 or less when not sent.
     /// </summary>
     public long time_z;
-    public bool RenradorManse;
+    public int RenradorManse;
     /// <summary>
     /// Compared with the ServerState numbers.
     /// </summary>

@@ -22,4 +22,12 @@ public class Result_REQ_REWARD_ACHIEVE_ALL : ResultPacket
     /// Rewards sent by mail.
     /// </summary>
     public List<RewardObject> game_reward;
+    /// <summary>
+    /// The lord after the rewards, the item stacks and genes rewarded with their new totals, and
+    /// the achievement points (-1 when not sent).
+    /// </summary>
+    public LordInfo lord_info;
+    public List<ItemInfo> items;
+    public List<GeneInfo> genes;
+    public int achieve_point = -1;
 }

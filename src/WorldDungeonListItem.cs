@@ -311,7 +311,7 @@ public class WorldDungeonListItem : MonoBehaviour
             GUIManager.instance.dungeonGUIManager.waitForTouchGameObject = uiDungeonEnter.gameObject;
     }
 
-    public void ShowPointDungeon(bool isPointDungeon, bool isClosedDungeon)
+    public void ShowPointDungeon(bool isPointDungeon, bool isClosedDungeon = false)
     {
         if (uiEventPoint != null)
             uiEventPoint.SetActive(isPointDungeon);

@@ -2,7 +2,8 @@
 // when a component is added, each serialized field that is null and holds a GameObject, a
 // Component or an array/List of those is filled as a saved prefab would be, with a child
 // GameObject named after the field. Arrays get 5 elements unless
-// Resources/Prefabs/<ClassName>.json gives {"field": length}.
+// Resources/Prefabs/<ClassName>.json gives {"field": length}; an array the class already made
+// keeps its length and gets its empty elements filled.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,9 +60,18 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in SerializedFields(comp.GetType()))
                 {
-                    if (f.GetValue(comp) != null)
-                        continue;
+                    object value = f.GetValue(comp);
                     Type ft = f.FieldType;
+                    if (value is Array made && ft.IsArray && IsWireable(ft.GetElementType()))
+                    {
+                        // An array the class makes with its length: the prefab fills its elements.
+                        for (int i = 0; i < made.Length; i++)
+                            if (made.GetValue(i) == null)
+                                made.SetValue(MakeChild(comp, f.Name + "[" + i + "]", ft.GetElementType()), i);
+                        continue;
+                    }
+                    if (value != null)
+                        continue;
                     if (IsWireable(ft))
                     {
                         f.SetValue(comp, MakeChild(comp, f.Name, ft));
