@@ -1,8 +1,8 @@
 /// <summary>
-/// Numbers of the server info's s_state (an int). AllowUser: only allowed users may play, and the
-/// forced update check is skipped.
+/// Numbers of the server info's s_state (an int; 0 is the server's ordinary state). AllowUser:
+/// only allowed users may play, and the forced update check is skipped.
 /// </summary>
 public static class ServerState
 {
-    public const int AllowUser = 0;
+    public const int AllowUser = 1;
 }

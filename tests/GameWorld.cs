@@ -1,0 +1,76 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The game started as the example starts it (GameApp on a GameObject), talking to a server
+/// stand-in of its own on a free port. Each test makes a new one; the engine and the player's
+/// state start from nothing.
+/// </summary>
+public sealed class GameWorld : IDisposable
+{
+    public readonly GameServer server = new GameServer(0);
+
+    public GameWorld()
+    {
+        EngineLoop.Reset();
+        RenewSingletons();
+        NetworkIxdetix.instance.SetDefaultIxdetix();
+        server.Start();
+        NetworkDefine.urlGameServer = server.Url;
+        NetworkDefine.urlShopServer = server.Url;
+        NetworkDefine.urlExceptionServer = server.Url;
+        new GameObject("GameApp").AddComponent<GameApp>();
+        EngineLoop.RunFrame();
+        GameApp.instance.InitializeGame();
+        EngineLoop.Exceptions.Clear();
+    }
+
+    /// <summary>
+    /// As in a new process: every plain singleton (a public static `instance` of its own class) is
+    /// made anew, the event hub first since the others may subscribe to it.
+    /// </summary>
+    static void RenewSingletons()
+    {
+        EventGenerator.instance = new EventGenerator();
+        foreach (Type type in typeof(GameApp).Assembly.GetTypes())
+        {
+            FieldInfo field = type.GetField("instance", BindingFlags.Public | BindingFlags.Static);
+            if (type == typeof(EventGenerator) || field == null || field.FieldType != type || field.IsInitOnly
+                || typeof(Component).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
+                continue;
+            field.SetValue(null, Activator.CreateInstance(type));
+        }
+    }
+
+    /// <summary>A session as a login leaves it, without the login's packets.</summary>
+    public void SignIn(long lordIdx = 1001, string accessCode = "session")
+    {
+        NetworkManager.instance.SetAuth(lordIdx, accessCode);
+    }
+
+    /// <summary>Runs frames until every request sent has been answered and handled.</summary>
+    public void RunUntilAnswered(int maxFrames = 300)
+    {
+        EngineLoop.RunFrame();
+        if (!EngineLoop.RunUntil(() => PacketLockManager.instance.IsHaveAllLobbyInformation(), maxFrames))
+            throw new TimeoutException("a request was not answered");
+        EngineLoop.RunFrame();
+    }
+
+    /// <summary>The last request the server got with that CMD, as JSON; null if none.</summary>
+    public string LastRequest(string cmd)
+    {
+        string found = null;
+        foreach (string request in server.Requests)
+            if (request.Contains("\"CMD\":\"" + cmd + "\""))
+                found = request;
+        return found;
+    }
+
+    public void Dispose()
+    {
+        server.Dispose();
+        EngineLoop.Reset();
+    }
+}
