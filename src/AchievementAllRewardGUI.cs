@@ -336,7 +336,7 @@ public class AchievementAllRewardGUI : WindowGUI
 			rewardIcon.ShowIconAsGacha( rewardType, rewardValue, rewardValue2 );
 		}
 
-		if( rewardType == RewardType.RedRuby || rewardType == RewardType.Coin || rewardType == RewardType.FriendshipPoint ||
+		if( rewardType == RewardType.RedRuby || rewardType == RewardType.Gold || rewardType == RewardType.Coin || rewardType == RewardType.FriendshipPoint ||
 			rewardType == RewardType.None || rewardType == RewardType.ManaStone || rewardType == RewardType.Stamina || rewardType == RewardType.LordEXP)
 		{
 			rewardIcon.ShowIconAsCost( rewardType, rewardValue );

@@ -13,8 +13,12 @@ public class EquipmentSmeltResult
     public InventoryEquipmentData baseEquipment;
     public int pastDataId = -1;
     public int pastEnchantCount;
-    public int currentDataId = -1;
-    public int currentEnchantCount;
+    /// <summary>
+    /// Read from the piece itself: the smelt handler names it as the current one before the
+    /// server's values are applied to it in place.
+    /// </summary>
+    public int currentDataId { get { return baseEquipment != null ? baseEquipment.dataId : -1; } }
+    public int currentEnchantCount { get { return baseEquipment != null ? baseEquipment.enchantCount : 0; } }
 
     public void SetPostBaseEquipment(InventoryEquipmentData equipment)
     {
@@ -29,10 +33,5 @@ public class EquipmentSmeltResult
     public void SetCurrentBaseEquipment(InventoryEquipmentData equipment)
     {
         baseEquipment = equipment;
-        if (equipment == null)
-            return;
-
-        currentDataId = equipment.dataId;
-        currentEnchantCount = equipment.enchantCount;
     }
 }

@@ -714,7 +714,7 @@ public partial class NetworkManager : MonoBehaviour
 			// failure event. Because of this, the save was not deleted above.
 			if (resultPacketData.ERROR == ErrorCodes.ERROR_NOT_CONNECTED_NETWORK)
 			{
-				AlarmManager.instance.AlarmServerMessage(resultPacketData.CMD, resultPacketData, FallbackSendReqInfinityDungeonResult, false);
+				AlarmManager.instance.AlarmServerMessage(resultPacketData.CMD, resultPacketData, FallbackSendReqGuildRaidDungeonResult, false);
 				return false;
 			}
 			// Every other error marks the result data as failed before the specific message is

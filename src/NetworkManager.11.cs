@@ -323,7 +323,7 @@ public partial class NetworkManager : MonoBehaviour
 			{
 				// A lost connection offers a retry through the fallback instead of failing the
 				// dungeon. Every other error counts as a failed result.
-				AlarmManager.instance.AlarmServerMessage(resultPacket.CMD, resultPacket, FallbackSendReqInfinityDungeonResult);
+				AlarmManager.instance.AlarmServerMessage(resultPacket.CMD, resultPacket, FallbackSendWorldBossRaidGameResult);
 				return false;
 			}
 			

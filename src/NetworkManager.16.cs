@@ -366,6 +366,15 @@ public partial class NetworkManager : MonoBehaviour
 		_Send(NetworkDefine.urlGameServer, postPacket, OnWorldBossRaidGameResultForCancellation);
 	}
 	
+	/// <summary>
+	/// Resends the raid result last saved under Global.tagSave; the message box result is not used.
+	/// </summary>
+	public void FallbackSendWorldBossRaidGameResult(MessageBoxResult result)
+	{
+		Packet_WORLDBOSS_RESULT_GAME postPacket = UtilFunc.JsonDeserialize<Packet_WORLDBOSS_RESULT_GAME>(ES2.Load<string>(Global.tagSave));
+		_Send(NetworkDefine.urlGameServer, postPacket, OnGameResultWorldBossRaid);
+	}
+	
 	public bool SendGameResultWorldBossRaid(int dungeonID, int dungeonKey, bool isWin)
 	{
 		Packet_WORLDBOSS_RESULT_GAME postPacket = new Packet_WORLDBOSS_RESULT_GAME();
@@ -380,9 +389,8 @@ public partial class NetworkManager : MonoBehaviour
 		postPacket.ship_hp = WorldBossRaidManager.instance.currentShipHp;
 		
 		// Same replay rule as the guild raid result, using the world-boss added points as the
-		// score; note the limit is read from BattleManager but reset on WorldBossRaidManager
-		// below.
-		if ((BattleManager.instance.raidScoreManager.scoreLimitSet && addPoint >= BattleManager.instance.raidScoreManager.scoreLimit) ||
+		// score and the bonus limit of the world boss start reply.
+		if ((WorldBossRaidManager.instance.raidScoreManager.scoreLimitSet && addPoint >= WorldBossRaidManager.instance.raidScoreManager.scoreLimit) ||
 			addPoint <= 0 || AbusingScoreManager.instance.abusingScore > 0 || StatChangeTraceLogManager.instance.IsDungeonToSendReplay ||
 			StatChangeTraceLogManager.instance.AnotherIsueToSendReplay != StatChangeTraceLogManager.AnotherIsueToSendReplayType.NoIssue || LordUserManager.instance.lordUser.replay)
 		{

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The PVP ranking lists (whole, friends, last season), one per PVPRankType. Replies are merged in
-/// by lord, then each list is sorted and ranked again (SortAndSCR).
+/// by lord, then each list is sorted by the server's ranks (SortAndSCR).
 /// </summary>
 public class PVPUserRankManager
 {
@@ -49,30 +49,24 @@ public class PVPUserRankManager
     }
 
     /// <summary>
-    /// Sorts the list by honour points, highest first (equal points keep the server's order of
-    /// rank, then lord), and ranks it again by standard competition ranking: equal points share a
-    /// rank and the next rank skips as many places ("1224": 900, 800, 800, 700 rank 1, 2, 2, 4).
+    /// Sorts the list by the server's rank (one-based, best first; unranked, 0 or below, last),
+    /// a shared rank by honour points, highest first, then by lord. The ranks are kept as the
+    /// server gave them: a page merged on its own (ranks 51 to 100) keeps its places.
     /// </summary>
     public void SortAndSCR(PVPRankType rankType)
     {
         List<PVPUserRankInfo> list = GetUserRankInfos(rankType);
         list.Sort((x, y) =>
         {
-            int result = y.honourPoint.CompareTo(x.honourPoint);
+            if ((x.rank > 0) != (y.rank > 0))
+                return x.rank > 0 ? -1 : 1;
+            int result = x.rank.CompareTo(y.rank);
             if (result != 0)
                 return result;
-            result = x.rank.CompareTo(y.rank);
+            result = y.honourPoint.CompareTo(x.honourPoint);
             if (result != 0)
                 return result;
             return x.lordID.CompareTo(y.lordID);
         });
-
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (i > 0 && list[i].honourPoint == list[i - 1].honourPoint)
-                list[i].rank = list[i - 1].rank;
-            else
-                list[i].rank = i + 1;
-        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 
@@ -11,9 +12,13 @@ public sealed class GameWorld : IDisposable
 {
     public readonly GameServer server = new GameServer(0);
 
+    /// <summary>The device's saved files (PlayerPrefs, ES2) of this test only.</summary>
+    readonly string savedFiles = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
     public GameWorld()
     {
         EngineLoop.Reset();
+        Application.persistentDataPath = savedFiles;
         RenewSingletons();
         NetworkIxdetix.instance.SetDefaultIxdetix();
         server.Start();
@@ -72,5 +77,7 @@ public sealed class GameWorld : IDisposable
     {
         server.Dispose();
         EngineLoop.Reset();
+        if (Directory.Exists(savedFiles))
+            Directory.Delete(savedFiles, true);
     }
 }

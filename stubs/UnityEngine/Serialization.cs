@@ -3,7 +3,10 @@
 // Component or an array/List of those is filled as a saved prefab would be, with a child
 // GameObject named after the field. Arrays get 5 elements unless
 // Resources/Prefabs/<ClassName>.json gives {"field": length}; an array the class already made
-// keeps its length and gets its empty elements filled.
+// keeps its length and gets its empty elements filled. The file may also name the class of a
+// child whose component is a subclass of the field's type, {"field[0]": "ClassName"}, and the
+// components of GameObjects the child sits under, {"field": "ParentClass/ClassName"} (the last
+// name may be the field's own type).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +24,7 @@ namespace UnityEngine
         static int depth;
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
         static readonly Dictionary<string, Dictionary<string, int>> lengthCache = new Dictionary<string, Dictionary<string, int>>();
+        static readonly Dictionary<string, Dictionary<string, string>> classCache = new Dictionary<string, Dictionary<string, string>>();
 
         /// <summary>The fields Unity serializes: public or [SerializeField], not static,
         /// readonly or [NonSerialized], declared by the game's classes.</summary>
@@ -101,8 +105,27 @@ namespace UnityEngine
 
         static object MakeChild(Component owner, string name, Type type)
         {
+            Transform parent = owner.transform;
+            string className;
+            if (PrefabClasses(owner).TryGetValue(name, out className))
+            {
+                // "Parent/Class": the child sits under a GameObject holding the parent's component.
+                string[] path = className.Split('/');
+                for (int i = 0; i < path.Length - 1; i++)
+                {
+                    GameObject holder = new GameObject(name);
+                    holder.transform.SetParent(parent, false);
+                    Type holderType = FindType(path[i]);
+                    if (holderType != null && typeof(Component).IsAssignableFrom(holderType))
+                        holder.AddComponent(holderType);
+                    parent = holder.transform;
+                }
+                Type prefabType = FindType(path[path.Length - 1]);
+                if (prefabType != null && type.IsAssignableFrom(prefabType))
+                    type = prefabType;
+            }
             GameObject go = new GameObject(name);
-            go.transform.SetParent(owner.transform, false);
+            go.transform.SetParent(parent, false);
             if (type == typeof(GameObject))
                 return go;
             if (type == typeof(Transform))
@@ -110,24 +133,49 @@ namespace UnityEngine
             return go.AddComponent(type);
         }
 
+        /// <summary>A component class of the game or of a stand-in, by name.</summary>
+        static Type FindType(string className)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(className);
+                if (type != null)
+                    return type;
+            }
+            return null;
+        }
+
         static int ArrayLength(Component comp, FieldInfo f)
         {
+            int n;
+            PrefabClasses(comp);
+            return lengthCache[comp.GetType().Name].TryGetValue(f.Name, out n) ? n : DefaultArrayLength;
+        }
+
+        /// <summary>The child classes the class's prefab file names (its array lengths are read
+        /// with them).</summary>
+        static Dictionary<string, string> PrefabClasses(Component comp)
+        {
             string className = comp.GetType().Name;
-            Dictionary<string, int> lengths;
-            if (!lengthCache.TryGetValue(className, out lengths))
+            Dictionary<string, string> classes;
+            if (!classCache.TryGetValue(className, out classes))
             {
-                lengths = new Dictionary<string, int>();
+                Dictionary<string, int> lengths = new Dictionary<string, int>();
+                classes = new Dictionary<string, string>();
                 string path = Path.Combine(Resources.RootPath, "Prefabs", className + ".json");
                 if (File.Exists(path))
                 {
                     using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
                         foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-                            lengths[p.Name] = p.Value.GetInt32();
+                            if (p.Value.ValueKind == JsonValueKind.String)
+                                classes[p.Name] = p.Value.GetString();
+                            else
+                                lengths[p.Name] = p.Value.GetInt32();
                 }
                 lengthCache[className] = lengths;
+                classCache[className] = classes;
             }
-            int n;
-            return lengths.TryGetValue(f.Name, out n) ? n : DefaultArrayLength;
+            return classes;
         }
     }
 }
