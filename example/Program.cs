@@ -24,6 +24,8 @@ public static class Program
         NetworkDefine.urlShopServer = server;
         NetworkDefine.urlExceptionServer = server;
 
+        // The device's sign-in SDK (a stand-in) answers the game's sign-in calls.
+        TeldeviaSdk.Install();
         new GameObject("GameApp").AddComponent<GameApp>();
         RunFrames(FramesAfterCommand);
 

@@ -2,8 +2,8 @@
 /// Plays the intro movies in the GUI. There are no movie files here: the movie asked for is kept as
 /// the one playing until Clear, so a reader can see it.
 /// The intro is cut in two around account creation: a player without an account sees the first
-/// phase and then makes the account in the CreateAccount window over it; once the account is made
-/// the second phase follows.
+/// phase, gives his age (CheckAgeLimit) and makes the account in the CreateAccount window over it;
+/// once the account is made the second phase follows, and then the login.
 /// </summary>
 public class GUIMovieManager
 {
@@ -22,8 +22,8 @@ public class GUIMovieManager
     }
 
     /// <summary>
-    /// Plays a movie in place of the one playing. The first intro phase ends in account creation,
-    /// so the CreateAccount window opens over it (with no movie to wait for, at once).
+    /// Plays a movie in place of the one playing. The first intro phase ends in the age check and
+    /// account creation, the second in the login (with no movie to wait for, at once).
     /// </summary>
     public static void Play(MovieType movieType)
     {
@@ -33,8 +33,25 @@ public class GUIMovieManager
 
         if (movieType == MovieType.IntroFirstPhase && GUIManager.instance != null)
         {
-            GUIManager.instance.OpenWindow(WindowType.CreateAccount);
+            CheckAgeLimit ageCheck = GUIManager.instance.OpenAndReturnWindow(WindowType.CheckAgeLimit) as CheckAgeLimit;
+            if (ageCheck != null)
+            {
+                ageCheck.OnAgeLimitAgreementEvent = OnAgeChecked;
+            }
         }
+        else if (movieType == MovieType.IntroSecondPhase && NetworkManager.instance != null)
+        {
+            // The account is made: with no movie to wait for, the login follows at once.
+            NetworkManager.instance.TryAutoLogin(NetworkManager.instance.siteID);
+        }
+    }
+
+    /// <summary>
+    /// The age check of a new player is done: the account is made next.
+    /// </summary>
+    private static void OnAgeChecked(int birthYear, int birthMonth)
+    {
+        GUIManager.instance.OpenWindow(WindowType.CreateAccount);
     }
 
     /// <summary>

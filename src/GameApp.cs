@@ -18,7 +18,8 @@ public class GameApp : MonoBehaviour
         instance = this;
         StringTableManager.Load();
 
-        gameObject.AddComponent<NetworkManager>();
+        // The sign-in SDK answers the object of this name, as the scene names it.
+        new GameObject("NetworkManager").AddComponent<NetworkManager>();
         gameObject.AddComponent<GameScheduler>();
         gameObject.AddComponent<PVPRewardIconManager>();
 

@@ -1,19 +1,60 @@
 using UnityEngine;
 
 /// <summary>
-/// The title window: asks for a touch to start, and while the login packets come in shows how
-/// many have been handled.
+/// The title window: asks the server for its info, then for a touch to start, which signs in
+/// through the sign-in SDK; while the login packets come in it shows how many have been handled.
 /// </summary>
 public class TitleGUI_CN : WindowGUI
 {
     public UILabel uiTouchToStartLabel;
     public UILabel uiWaitLabel;
 
+    protected override void OnEnable()
+    {
+        // The title is not closed by the back key, so the base's back action is not pushed.
+        EventGenerator.instance.OnGUIEvent += OnGUIEvent;
+        UIEventListener.Get(uiTouchToStartLabel.gameObject).onClick += OnTouchToStart;
+    }
+
+    protected override void OnDisable()
+    {
+        EventGenerator.instance.OnGUIEvent -= OnGUIEvent;
+        UIEventListener.Get(uiTouchToStartLabel.gameObject).onClick -= OnTouchToStart;
+    }
+
+    /// <summary>
+    /// The touch prompt shows once the server's info has been read; until then the server is
+    /// asked for it.
+    /// </summary>
     public override bool OpenWindow()
     {
         bool result = base.OpenWindow();
-        ReopenWindow();
+        if (NetworkManager.instance.gameUpdateStatus == GameUpdateStatus.UpdateSkipped)
+        {
+            ReopenWindow();
+        }
+        else
+        {
+            uiTouchToStartLabel.gameObject.SetActive(false);
+            uiWaitLabel.gameObject.SetActive(true);
+            uiWaitLabel.text = StringTableManager.GetString(UIText.TitleConnecting);
+            NetworkManager.instance.SendGetServerInfo();
+        }
         return result;
+    }
+
+    private void OnGUIEvent(GUIEventType guiEvent, WindowType windowType)
+    {
+        if (guiEvent == GUIEventType.EnablePatchGUI)
+        {
+            ReopenWindow();
+        }
+    }
+
+    private void OnTouchToStart(GameObject go)
+    {
+        uiTouchToStartLabel.gameObject.SetActive(false);
+        NetworkManager.instance.TELDEVIALogin();
     }
 
     /// <summary>

@@ -529,4 +529,5 @@ public enum UIText
     IconMerchant,
     TutorialFriendNickName,
     ResurrectionWithCash,
+    TitleConnecting,
 }

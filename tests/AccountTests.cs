@@ -45,14 +45,14 @@ public class AccountTests
     }
 
     [Fact]
-    public void AnUnknownAccountPlaysTheIntroAndOpensAccountCreation()
+    public void AnUnknownAccountPlaysTheIntroAndAsksForTheAge()
     {
         using (GameWorld world = new GameWorld())
         {
             Login(world, "{\"ERROR\":" + ErrorCodes.ERROR_NOT_FOUND_ACCOUNT + "}");
 
             Assert.Equal(MovieType.IntroFirstPhase, GUIMovieManager.instance.currentMovie);
-            Assert.True(GUIManager.instance.IsOpen(WindowType.CreateAccount));
+            Assert.True(GUIManager.instance.IsOpen(WindowType.CheckAgeLimit));
             Assert.Null(world.LastRequest("GET_MY_INFO"));
             Assert.Equal(-1, LordUserManager.instance.lordData.lordID);
             Assert.Empty(EngineLoop.Exceptions);
@@ -346,6 +346,7 @@ public class AccountTests
         using (GameWorld world = new GameWorld())
         {
             GUIMovieManager.Play(MovieType.IntroFirstPhase);
+            GUIManager.instance.OpenWindow(WindowType.CreateAccount);
             world.server.SetReply("CREATE_ACCOUNT", "{\"ERROR\":" + ErrorCodes.ERROR_ALREADY_HAS_NICK + "}");
 
             NetworkManager.instance.SendCreateAccount("Taken", "site-user");
@@ -440,7 +441,7 @@ public class AccountTests
             Assert.Equal("abc123", NetworkManager.instance.uid);
             Assert.Equal("cn_abc123", NetworkManager.instance.siteID);
             Assert.NotNull(world.LastRequest("LOGIN_ANDROID"));
-            Assert.True(GUIManager.instance.IsOpen(WindowType.CreateAccount));
+            Assert.True(GUIManager.instance.IsOpen(WindowType.CheckAgeLimit));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

@@ -10,13 +10,18 @@ using UnityEngine;
 /// </summary>
 public sealed class GameWorld : IDisposable
 {
-    public readonly GameServer server = new GameServer(0);
+    public readonly GameServer server;
 
     /// <summary>The device's saved files (PlayerPrefs, ES2) of this test only.</summary>
     readonly string savedFiles = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-    public GameWorld()
+    /// <summary>
+    /// The server answers what each test sets, else {"ERROR":0}; with the reply files it answers
+    /// from stubs/GameServer/replies, as in the example run.
+    /// </summary>
+    public GameWorld(bool withReplyFiles = false)
     {
+        server = new GameServer(0, withReplyFiles ? null : Path.Combine(savedFiles, "no-replies"));
         EngineLoop.Reset();
         Application.persistentDataPath = savedFiles;
         RenewSingletons();
@@ -25,8 +30,12 @@ public sealed class GameWorld : IDisposable
         NetworkDefine.urlGameServer = server.Url;
         NetworkDefine.urlShopServer = server.Url;
         NetworkDefine.urlExceptionServer = server.Url;
+        TeldeviaSdk.Install();
+        // The title asks for the server's info as it opens.
+        server.SetReply("GET_SERVER_INFO", "{\"ERROR\":0,\"server_info\":[]}");
         new GameObject("GameApp").AddComponent<GameApp>();
-        EngineLoop.RunFrame();
+        RunUntilAnswered();
+        server.ClearRequests();
         GameApp.instance.InitializeGame();
         EngineLoop.Exceptions.Clear();
     }

@@ -6,45 +6,43 @@ using Xunit;
 
 public class StartTests
 {
-    static TitleGUI_CN StartGame()
-    {
-        EngineLoop.Reset();
-        new GameObject("GameApp").AddComponent<GameApp>();
-        EngineLoop.RunFrame();
-        EngineLoop.RunFrame();
-        return GUIManager.instance.GetWindow<TitleGUI_CN>(WindowType.Title);
-    }
-
     [Fact]
-    public void TheStartOpensTheTitleWithItsText()
+    public void TheStartAsksForTheServerInfoAndThenForATouch()
     {
-        TitleGUI_CN title = StartGame();
+        using (GameWorld world = new GameWorld())
+        {
+            TitleGUI_CN title = GUIManager.instance.GetWindow<TitleGUI_CN>(WindowType.Title);
 
-        Assert.True(GUIManager.instance.IsOpen(WindowType.Title));
-        Assert.Same(title.gameObject, GameObject.Find("GUI/TitleGUI_CN"));
-        Assert.True(title.uiTouchToStartLabel.gameObject.activeInHierarchy);
-        Assert.Equal("Touch to start", title.uiTouchToStartLabel.text);
-        Assert.False(title.uiWaitLabel.gameObject.activeInHierarchy);
-        Assert.Empty(EngineLoop.Exceptions);
+            Assert.Equal(GameUpdateStatus.UpdateSkipped, NetworkManager.instance.gameUpdateStatus);
+            Assert.True(GUIManager.instance.IsOpen(WindowType.Title));
+            Assert.Same(title.gameObject, GameObject.Find("GUI/TitleGUI_CN"));
+            Assert.True(title.uiTouchToStartLabel.gameObject.activeInHierarchy);
+            Assert.Equal("Touch to start", title.uiTouchToStartLabel.text);
+            Assert.False(title.uiWaitLabel.gameObject.activeInHierarchy);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
     }
 
     [Fact]
     public void AClosedWindowIsHiddenAndKeptForItsNextOpening()
     {
-        TitleGUI_CN title = StartGame();
-        int closes = 0;
-        title.OnCloseEvent += () => closes++;
+        using (GameWorld world = new GameWorld())
+        {
+            TitleGUI_CN title = GUIManager.instance.GetWindow<TitleGUI_CN>(WindowType.Title);
+            int closes = 0;
+            title.OnCloseEvent += () => closes++;
 
-        GUIManager.instance.CloseWindow(WindowType.Title);
-        GUIManager.instance.CloseWindow(WindowType.Title);
-        EngineLoop.RunFrame();
+            GUIManager.instance.CloseWindow(WindowType.Title);
+            GUIManager.instance.CloseWindow(WindowType.Title);
+            EngineLoop.RunFrame();
 
-        Assert.Equal(1, closes);
-        Assert.False(GUIManager.instance.IsOpen(WindowType.Title));
-        Assert.Null(GameObject.Find("GUI/TitleGUI_CN"));
+            Assert.Equal(1, closes);
+            Assert.False(GUIManager.instance.IsOpen(WindowType.Title));
+            Assert.Null(GameObject.Find("GUI/TitleGUI_CN"));
 
-        GUIManager.instance.OpenWindow(WindowType.Title);
-        Assert.Same(title, GUIManager.instance.GetWindow(WindowType.Title));
-        Assert.True(title.gameObject.activeInHierarchy);
+            GUIManager.instance.OpenWindow(WindowType.Title);
+            Assert.Same(title, GUIManager.instance.GetWindow(WindowType.Title));
+            Assert.True(title.gameObject.activeInHierarchy);
+        }
     }
 }

@@ -60,6 +60,12 @@ public class GameServer : IDisposable
         get { lock (gate) return requests.ToArray(); }
     }
 
+    /// <summary>Forgets the requests recorded so far.</summary>
+    public void ClearRequests()
+    {
+        lock (gate) requests.Clear();
+    }
+
     /// <summary>Answers cmd with json (a JSON object) instead of replies/&lt;cmd&gt;.json.</summary>
     public void SetReply(string cmd, string json)
     {

@@ -14,7 +14,8 @@ public class UIInput : MonoBehaviour
 
     [SerializeField] private string mValue = "";
 
-    /// <summary>Never null; cut to characterLimit. A change runs onChange.</summary>
+    /// <summary>Never null; cut to characterLimit. A change shows in the UILabel beside the input
+    /// and runs onChange.</summary>
     public string value
     {
         get { return mValue; }
@@ -26,6 +27,10 @@ public class UIInput : MonoBehaviour
             if (text == mValue)
                 return;
             mValue = text;
+            // As NGUI's input shows its value in its label.
+            UILabel label = GetComponent<UILabel>();
+            if (label != null)
+                label.text = text;
             Run(onChange);
         }
     }

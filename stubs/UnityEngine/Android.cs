@@ -1,18 +1,24 @@
 // Stand-in for the Unity engine (not a rebuilt engine): there is no Java side on this machine.
-// The calls are kept and do nothing; an object asked for stands for the Java one, other
-// values are their defaults.
+// An object asked for stands for the Java one; calls on it go to `javaSide`, the stand-in's own
+// hook for whatever plays the device's Java code (a plug-in stand-in such as a sign-in SDK),
+// and do nothing when it is not set. Other values are their defaults.
 using System;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        /// <summary>Stand-in's own: receives each void call made on a Java object (method, arguments).</summary>
+        public static Action<string, object[]> javaSide;
+
         public AndroidJavaObject(string className, params object[] args)
         {
         }
 
         public void Call(string methodName, params object[] args)
         {
+            if (javaSide != null)
+                javaSide(methodName, args);
         }
 
         public T Call<T>(string methodName, params object[] args)

@@ -6,11 +6,13 @@
 // keeps its length and gets its empty elements filled. The file may also name the class of a
 // child whose component is a subclass of the field's type, {"field[0]": "ClassName"}, and the
 // components of GameObjects the child sits under, {"field": "ParentClass/ClassName"} (the last
-// name may be the field's own type).
+// name may be the field's own type), or that a field is a component on the GameObject of another
+// field, {"field": "@otherField"}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -62,10 +64,17 @@ namespace UnityEngine
             depth++;
             try
             {
+                List<FieldInfo> sharing = new List<FieldInfo>();
                 foreach (FieldInfo f in SerializedFields(comp.GetType()))
                 {
                     object value = f.GetValue(comp);
                     Type ft = f.FieldType;
+                    string className;
+                    if (value == null && PrefabClasses(comp).TryGetValue(f.Name, out className) && className.StartsWith("@"))
+                    {
+                        sharing.Add(f);
+                        continue;
+                    }
                     if (value is Array made && ft.IsArray && IsWireable(ft.GetElementType()))
                     {
                         // An array the class makes with its length: the prefab fills its elements.
@@ -95,6 +104,14 @@ namespace UnityEngine
                             list.Add(MakeChild(comp, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
                         f.SetValue(comp, list);
                     }
+                }
+                foreach (FieldInfo f in sharing)
+                {
+                    // "@field": the component sits on the GameObject of that other field.
+                    object other = SerializedFields(comp.GetType()).First(o => o.Name == PrefabClasses(comp)[f.Name].Substring(1)).GetValue(comp);
+                    GameObject go = other is Component c ? c.gameObject : other as GameObject;
+                    if (go != null)
+                        f.SetValue(comp, f.FieldType == typeof(GameObject) ? (object)go : (go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType)));
                 }
             }
             finally
