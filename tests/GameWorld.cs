@@ -63,6 +63,27 @@ public sealed class GameWorld : IDisposable
         NetworkManager.instance.SetAuth(lordIdx, accessCode);
     }
 
+    /// <summary>
+    /// The way in as the player takes it (a tap on the title; made with the reply files): the
+    /// lord of the reply files in the lobby, the login popups closed.
+    /// </summary>
+    public void EnterLobby()
+    {
+        EngineLoop.Tap(GameObject.Find("GUI/TitleGUI_CN/uiTouchToStartLabel"));
+        if (!EngineLoop.RunUntil(() => GUIManager.instance.IsOpen(WindowType.MainLobby), 600))
+            throw new TimeoutException("the lobby was not reached");
+        RunUntilAnswered();
+        foreach (WindowGUI window in GUIManager.instance.GetOpenedWindows())
+            if (window is AttendancePopupBaseGUI)
+                window.CloseWindow();
+        RunUntilAnswered();
+        foreach (WindowGUI window in GUIManager.instance.GetOpenedWindows())
+            if (window is AttendancePopupBaseGUI)
+                window.CloseWindow();
+        RunUntilAnswered();
+        server.ClearRequests();
+    }
+
     /// <summary>Runs frames until every request sent has been answered and handled.</summary>
     public void RunUntilAnswered(int maxFrames = 300)
     {
