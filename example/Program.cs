@@ -49,8 +49,9 @@ public static class Program
                 case "tap":
                     if (parts.Length < 2)
                         Console.WriteLine("usage: tap <path>");
-                    else if (!EngineLoop.Tap(GameObject.Find(parts[1])))
-                        Console.WriteLine("no active object at " + parts[1]);
+                    // The path is the rest of the line: names may hold spaces ("1 : Tower Floor 1").
+                    else if (!EngineLoop.Tap(GameObject.Find(line.Trim().Substring(4).Trim())))
+                        Console.WriteLine("no active object at " + line.Trim().Substring(4).Trim());
                     else
                         RunFrames(FramesAfterCommand);
                     break;

@@ -45,6 +45,11 @@ public class AttackTeamListGUIInInventory : MonoBehaviour
     protected UIButton uiSaveButton;
     [SerializeField]
     protected UIButton uiResetButton;
+    /// <summary>
+    /// Which members of the team shown have a partner in it, with each one's partners on a touch.
+    /// </summary>
+    [SerializeField]
+    protected InventoryAttackTeamFriendlyInfoUI uiFriendlyInfo;
 
     protected TeamManager teamManager;
     protected InventoryKind inventoryKind;
@@ -581,6 +586,9 @@ public class AttackTeamListGUIInInventory : MonoBehaviour
             // The tab of the team shown takes no touch.
             uiTeamTabs[i].isEnabled = i != editTeamIndex;
         }
+
+        if (uiFriendlyInfo != null)
+            uiFriendlyInfo.UpdateTeamMembersFriendly(editMembers, SlotAt(0), Mathf.Min(size, 5));
 
         uiTeamNameLabel.gameObject.SetActive(teamCount > 1);
         uiTeamNameLabel.text = GetTeamName(editTeamIndex);

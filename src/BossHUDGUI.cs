@@ -57,6 +57,8 @@ public class BossHUDGUI : InGamePanelGUI
 
         if (GameStage.instance.isStartGame)
             ShowPanel();
+        else if (isOpened == false)
+            gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -260,7 +260,7 @@ public class DungeonGUIManager : MonoBehaviour
     #region Directions
     /// <summary>
     /// A dungeon game has started: what its dungeon and region had cleared is noted, so that back
-    /// on the map a first clear is directed.
+    /// on the map a first clear is directed; a world map dungeon is kept as the last one played.
     /// </summary>
     public void OnStartGameCompleted()
     {
@@ -268,6 +268,10 @@ public class DungeonGUIManager : MonoBehaviour
         wasPlayingDungeonCleared = playingDungeonID != -1 && DungeonManager.instance.isClearDungeon(playingDungeonID);
         playingRegionID = DungeonManager.instance.curRegionId;
         wasPlayingRegionCleared = IsRegionCleared(playingRegionID);
+
+        // The world lobby's world map button goes back to the world of the dungeon played last.
+        if (playingDungeonID != -1 && IsWorldMapRegion(playingRegionID))
+            GameConfig.instance.lastPlayedDungeonID = playingDungeonID;
     }
 
     /// <summary>

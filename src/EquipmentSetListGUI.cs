@@ -96,6 +96,54 @@ public class EquipmentSetListGUI : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Pieces and runes put on or taken off redraw the rows (the menu only redraws its inventory).
+    /// </summary>
+    private void OnEnable()
+    {
+        EventGenerator.instance.OnEquipInventory += OnEquipInventory;
+        EventGenerator.instance.OnMultipleEquipInventory += OnMultipleEquipInventory;
+        EventGenerator.instance.OnRuneInventory += OnRuneInventory;
+        EventGenerator.instance.OnMultipleRuneInventory += OnMultipleRuneInventory;
+    }
+
+    private void OnDisable()
+    {
+        if (EventGenerator.instance != null)
+        {
+            EventGenerator.instance.OnEquipInventory -= OnEquipInventory;
+            EventGenerator.instance.OnMultipleEquipInventory -= OnMultipleEquipInventory;
+            EventGenerator.instance.OnRuneInventory -= OnRuneInventory;
+            EventGenerator.instance.OnMultipleRuneInventory -= OnMultipleRuneInventory;
+        }
+    }
+
+    private void OnEquipInventory(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
+    {
+        if (invenEvent == EquipInventoryEventType.SetEquipment)
+        {
+            UpdateAllItemAtCurrentIndex();
+        }
+    }
+
+    private void OnMultipleEquipInventory(MultipleEquipInventoryEventType invenEvent, List<long> instanceIdList, bool isSuccess, List<long> creatureInstanceIdList)
+    {
+        UpdateAllItemAtCurrentIndex();
+    }
+
+    private void OnRuneInventory(RuneInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
+    {
+        if (invenEvent == RuneInventoryEventType.SetRune)
+        {
+            UpdateAllItemAtCurrentIndex();
+        }
+    }
+
+    private void OnMultipleRuneInventory(MultipleRuneInventoryEventType invenEvent, List<long> instanceIdList, bool isSuccess, List<long> creatureInstanceIdList)
+    {
+        UpdateAllItemAtCurrentIndex();
+    }
+
     private void OnDestroy()
     {
         foreach (EquipmentSetListElement element in elements)

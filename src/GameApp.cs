@@ -73,13 +73,21 @@ public class GameApp : MonoBehaviour
     }
 
     /// <summary>
-    /// The login is done: the title gives way to the main lobby.
+    /// The login is done: the title gives way to the main lobby, or to the battle the device saved
+    /// (a battle cut off before the restart): its key is checked and the reply restores its stage
+    /// (OnCheckDungeonKey).
     /// </summary>
     public void EnterLobby()
     {
         SetGameSceneType(GameSceneType.Lobby);
         GUIManager.instance.CloseWindow(WindowType.Login);
         GUIManager.instance.CloseWindow(WindowType.Title);
+
+        GameSnapShotSystem.BasisSnapInfo basis = GameSnapShotSystem.instance.basisSnapInfo;
+        if (GameSnapShotSystem.instance.inGameSnapInfo != null
+            && NetworkManager.instance.SendCheckDungeonKey(basis.lordUser_dungeonID, basis.lordUser_dungeonKey))
+            return;
+
         GUIManager.instance.OpenWindow(WindowType.MainLobby);
     }
 

@@ -519,6 +519,10 @@ public class GameRule
     /// </summary>
     public static GameStageType GetGameStageTypeFromRegionId(int regionId)
     {
+        // The dimension break plays in the PVP arena region, which has no region kind of its own.
+        if (regionId == (int)DungeonRegion.PVPDimensionBreak)
+            return GameStageType.DimensionBreak;
+
         switch (GetRegionType(regionId))
         {
             case RegionType.Tutorial:

@@ -263,8 +263,13 @@ public partial class GameStage : MonoBehaviour
 
         InitStage();
         LoadMap(inGameSnapInfo);
+        RegisterGUIEvent();
         RaiseLoadProgress(10.0f);
         yield return null;
+
+        // The reserved objects are made once each, one a frame, before the stage is filled.
+        while (ReserveGameStage.instance.PreserveInstnceCreateAfterDestory())
+            yield return null;
 
         // The objects spawn one a frame; the progress goes from 10 to 90 as they do.
         int spawnCount = inGameSnapInfo.stageObjects.Count;
@@ -357,9 +362,9 @@ public partial class GameStage : MonoBehaviour
 
         DungeonData dungeon = DungeonManager.instance.curDungeon;
         string mapName = MapPrefabPrefix + (dungeon != null ? dungeon.dgId : 0);
-        GameObject mapObject = ResourceManager.LoadPrefabFromAssetBundle(ResourceManager.GetAssetBundlePath(MapPrefabPath, mapName, false), mapName, false, true);
-        if (mapObject == null)
-            mapObject = new GameObject(mapName);
+        GameObject mapPrefab = ResourceManager.LoadPrefabFromAssetBundle(ResourceManager.GetAssetBundlePath(MapPrefabPath, mapName, false), mapName, false, false);
+        ReserveStage(dungeon, mapPrefab);
+        GameObject mapObject = mapPrefab != null ? Instantiate(mapPrefab) as GameObject : new GameObject(mapName);
 
         mapObject.transform.SetParent(transform, false);
         mapObject.SetActive(true);
@@ -388,6 +393,20 @@ public partial class GameStage : MonoBehaviour
             if (occupationTiles.Contains(tileName))
                 tile.forOccupation = true;
         }
+    }
+
+    /// <summary>
+    /// The stage of the dungeon played last stays reserved (ReserveGameStage) when the same dungeon
+    /// is played again; another dungeon's stage becomes the reserved one, with its map.
+    /// </summary>
+    static void ReserveStage(DungeonData dungeon, GameObject mapPrefab)
+    {
+        if (dungeon == null || ReserveGameStage.instance.IsPreDungeonCompare(dungeon.dgId, dungeon.regionId))
+            return;
+
+        ReserveGameStage.instance.SetCurrentDungeonInfo(dungeon.dgId);
+        if (mapPrefab != null)
+            ReserveGameStage.instance.reserveGosList.Add(mapPrefab);
     }
 
     /// <summary>
@@ -505,6 +524,53 @@ public partial class GameStage : MonoBehaviour
                 return member;
         }
         return null;
+    }
+    #endregion
+
+    #region battle HUD
+    /// <summary>
+    /// The battle HUD (GameGUI) follows the stage: once it is loaded its boss gets the boss HUD; a
+    /// camp's turn shows the turn message, a member's turn the HUD's panels; the end of the battle
+    /// puts them away.
+    /// </summary>
+    void RegisterGUIEvent()
+    {
+        OnReadyGameEvent -= OnReadyGameGUI;
+        OnReadyGameEvent += OnReadyGameGUI;
+        OnStartTurnEvent -= OnStartTurnGUI;
+        OnStartTurnEvent += OnStartTurnGUI;
+        OnEndGameEvent -= OnEndGameGUI;
+        OnEndGameEvent += OnEndGameGUI;
+
+        foreach (Camp camp in allCamps)
+            camp.OnStartMemberTurnEvent += OnStartMemberTurnGUI;
+    }
+
+    static GameGUI gameGUI
+    {
+        get { return GUIManager.instance.GetWindow(WindowType.GameGUI) as GameGUI; }
+    }
+
+    void OnReadyGameGUI()
+    {
+        Character boss = FindBoss();
+        if (boss != null)
+            gameGUI.BossHUDCreate(boss);
+    }
+
+    void OnStartTurnGUI(GameCampType campType, int turnNo)
+    {
+        gameGUI.StartCampTurn(campType, currentCamp);
+    }
+
+    void OnStartMemberTurnGUI(Camp camp, Character member)
+    {
+        gameGUI.StartTurn();
+    }
+
+    void OnEndGameGUI()
+    {
+        gameGUI.EndGame();
     }
     #endregion
 

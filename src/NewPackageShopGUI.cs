@@ -76,10 +76,10 @@ public class NewPackageShopGUI : WindowGUI
                 packagePopUpTable = PackagePopUpTableManager.GetData( element.popupId );
                 if ( packagePopUpTable == null )
                     continue;
-                // PackageShop entries show only in the normal shop and PackageShopNone entries
+                // PackageShop entries show only in the package shop and PackageShopNone entries
                 // only in the special package shop; every other pairing is skipped.
                 if ( ( packagePopUpTable.popupType == (int)PackagePopupType.PackageShop 
-                     && ShopSuggestionTableManager.instance.ShopType == ShopType.NormalShop)
+                     && ShopSuggestionTableManager.instance.ShopType == ShopType.PackageShop)
                     || ( packagePopUpTable.popupType == (int)PackagePopupType.PackageShopNone
                          && ShopSuggestionTableManager.instance.ShopType == ShopType.SpecialPackageShop ) )
                 {

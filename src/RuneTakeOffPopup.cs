@@ -464,13 +464,13 @@ public class RuneTakeOffPopup : WindowGUI
 
 		//벗기기 셋팅
 		selectedRuneGradeList.Clear();
-		// Buttons left On are the unselected slots, so selectedRuneGradeList gathers the
-		// categories whose buttons are On.
+		// Buttons turned Off are the selected slots, so selectedRuneGradeList gathers the
+		// categories whose buttons are Off.
 		for(int i = 0; i < uiSelectGradeSpriteOnOffList.Count; ++i)
 		{
 			int grade = i + 1;
 
-			if( uiSelectGradeSpriteOnOffList[i].state == ButtonState.On )
+			if( uiSelectGradeSpriteOnOffList[i].state == ButtonState.Off )
 				selectedRuneGradeList.Add(grade);
 		}
 		

@@ -530,4 +530,7 @@ public enum UIText
     TutorialFriendNickName,
     ResurrectionWithCash,
     TitleConnecting,
+    WorldMapFirst,
+    WorldMapBridge,
+    WorldMapSecond,
 }

@@ -35,7 +35,7 @@ public class WidgetGUIPrefabs : WindowGUI
     public IntegratedShopBannerItem IntegratedShopBannerItem00;
     public IntegratedShopBannerItem IntegratedShopBannerItem01;
     public GachaShopBannerItem gachaShopBannerItem00;
-    public NewPackageShopListItem newPackageListItem;
+    public PackageListItem newPackageListItem;
     #endregion
 
     #region Popups and screens

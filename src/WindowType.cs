@@ -154,4 +154,12 @@ public enum WindowType
     WorldBossRewardResultPopup,
     WorldChoiceLobby,
     WorldLobby,
+    ContentsShop,
+    GoldShop,
+    GuildShop,
+    NewGachaShop,
+    ShopNickNamePopup,
+    InventoryArcadeAttackTeam,
+    InventoryArenaAttackTeam,
+    InventoryWorldBossRaidTeam,
 }

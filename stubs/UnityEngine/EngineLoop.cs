@@ -13,7 +13,7 @@ namespace UnityEngine
         public const float FrameSeconds = 1f / 30f;
 
         static readonly List<GameObject> gameObjects = new List<GameObject>();
-        static readonly List<Behaviour> behaviours = new List<Behaviour>();
+        internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();

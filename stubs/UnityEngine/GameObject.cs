@@ -228,9 +228,25 @@ namespace UnityEngine
                 }
                 if (go.transform.parent != null || go.name != first)
                     continue;
-                Transform found = go.transform.Find(path.Substring(slash + 1));
-                if (found != null && found.gameObject.activeInHierarchy)
+                Transform found = FindActive(go.transform, path.Substring(slash + 1).Split('/'), 0);
+                if (found != null)
                     return found.gameObject;
+            }
+            return null;
+        }
+
+        /// <summary>As Unity: of children of the same name, the active one on the path counts.</summary>
+        static Transform FindActive(Transform parent, string[] parts, int index)
+        {
+            if (index == parts.Length)
+                return parent;
+            foreach (Transform child in parent)
+            {
+                if (child.name != parts[index] || child.destroyed || !child.gameObject.activeSelf)
+                    continue;
+                Transform found = FindActive(child, parts, index + 1);
+                if (found != null)
+                    return found;
             }
             return null;
         }

@@ -163,6 +163,8 @@ namespace UnityEngine
                 copy.AttachTo(clone);
                 if (comp is Behaviour b)
                     ((Behaviour)copy).SetEnabledSilently(b.enabled);
+                if (copy is Behaviour copied)
+                    EngineLoop.behaviours.Add(copied); // a copy gets Start, Update and LateUpdate too
                 clone.components.Add(copy);
                 map[comp] = copy;
             }

@@ -3,11 +3,13 @@
 // Component or an array/List of those is filled as a saved prefab would be, with a child
 // GameObject named after the field. Arrays get 5 elements unless
 // Resources/Prefabs/<ClassName>.json gives {"field": length}; an array the class already made
-// keeps its length and gets its empty elements filled. The file may also name the class of a
+// keeps its length and gets its empty elements filled (an empty List it made gets the length the
+// file gives). The file may also name the class of a
 // child whose component is a subclass of the field's type, {"field[0]": "ClassName"}, and the
 // components of GameObjects the child sits under, {"field": "ParentClass/ClassName"} (the last
 // name may be the field's own type), or that a field is a component on the GameObject of another
-// field, {"field": "@otherField"}.
+// field, {"field": "@otherField"}, or a child the prefab holds by name under a field's object,
+// {"field/Child name": "ClassName"} ("field/" for the field's own object).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -83,6 +85,9 @@ namespace UnityEngine
                                 made.SetValue(MakeChild(comp, f.Name + "[" + i + "]", ft.GetElementType()), i);
                         continue;
                     }
+                    // A List the class makes empty is replaced by the prefab's when the prefab file gives its length.
+                    if (value is IList { Count: 0 } && !ft.IsArray && PrefabClasses(comp) != null && lengthCache[comp.GetType().Name].ContainsKey(f.Name))
+                        value = null;
                     if (value != null)
                         continue;
                     if (IsWireable(ft))
@@ -112,6 +117,26 @@ namespace UnityEngine
                     GameObject go = other is Component c ? c.gameObject : other as GameObject;
                     if (go != null)
                         f.SetValue(comp, f.FieldType == typeof(GameObject) ? (object)go : (go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType)));
+                }
+                foreach (KeyValuePair<string, string> named in PrefabClasses(comp).Where(p => p.Key.Contains('/')))
+                {
+                    // "field/Child/Grandchild": a child the prefab holds by name under a field's object.
+                    string[] names = named.Key.Split('/');
+                    object owner = SerializedFields(comp.GetType()).FirstOrDefault(o => o.Name == names[0])?.GetValue(comp);
+                    Transform parent = owner is Component oc ? oc.transform : (owner as GameObject)?.transform;
+                    for (int i = 1; parent != null && i < names.Length && names[i].Length > 0; i++)
+                    {
+                        Transform child = parent.Find(names[i]);
+                        if (child == null)
+                        {
+                            child = new GameObject(names[i]).transform;
+                            child.SetParent(parent, false);
+                        }
+                        parent = child;
+                    }
+                    Type childType = FindType(named.Value);
+                    if (parent != null && childType != null && parent.GetComponent(childType) == null)
+                        parent.gameObject.AddComponent(childType);
                 }
             }
             finally

@@ -1,0 +1,338 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The dungeon windows as the player reaches them from the lobby, against the reply files' data
+/// (the example run's): the world lobby's entries, the world choice and a region's dungeon list,
+/// a dungeon's details and its start, the event tower, the nightmare dungeons, the ticket
+/// dungeons and the expedition.
+/// </summary>
+public class DungeonWindowTests
+{
+    const string Lobby = "GUI/WorldLobbyGUI/";
+    const string List = "GUI/DungeonListMenuGUI/uiNormalDungeonList/";
+    const string Detail = "GUI/DungeonDetailInfoGUI/";
+    const string Tower = "GUI/DungeonEventTowerListGUI/";
+    const string Nightmare = "GUI/NightmareDungeonListMenuGUI/";
+
+    /// <summary>The lord of the reply files in the world lobby (the lobby's dungeon button).</summary>
+    static GameWorld InWorldLobby()
+    {
+        GameWorld world = new GameWorld(true);
+        world.EnterLobby();
+        Tap(world, "GUI/MainLobbyGUI/uiDungeonButton");
+        return world;
+    }
+
+    static void Tap(GameWorld world, string path)
+    {
+        Assert.True(EngineLoop.Tap(GameObject.Find(path)), "nothing to tap at " + path);
+        world.RunUntilAnswered();
+    }
+
+    static string Label(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, "no label at " + path);
+        return go.GetComponent<UILabel>().text;
+    }
+
+    static bool IsOpen(WindowType windowType)
+    {
+        return GUIManager.instance.IsOpen(windowType);
+    }
+
+    static bool IsShown(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    static string Alarm
+    {
+        get { return AlarmManager.instance.alarms.Count > 0 ? AlarmManager.instance.alarms[AlarmManager.instance.alarms.Count - 1].messageText : null; }
+    }
+
+    [Fact]
+    public void TheWorldLobbysEntriesOpenTheirDungeons()
+    {
+        using GameWorld world = InWorldLobby();
+        Assert.Equal("Infinity Dungeon", Label(Lobby + "uiInfinityButton/uiOnLabel"));
+        Assert.Equal("Tower of God", Label(Lobby + "uiEventTowerButton/uiOnLabel"));
+        Assert.NotEqual(string.Empty, Label(Lobby + "uiTOGEventTimeLabel"));
+
+        var entries = new (string button, WindowType window, int region, string cmd)[]
+        {
+            ("uiInfinityButton", WindowType.DungeonList, 1536, "GET_INFINITY_LIST"),
+            ("uiDefenseButton", WindowType.DungeonList, (int)DungeonID.PvP, null),
+            ("uiEventTowerButton", WindowType.TOGEventDungeonListMenuGUI, 1176, null),
+            ("uiNightmareDgButton", WindowType.NightmareLobby, -1, null),
+            ("uiWorldBossDgButton", WindowType.WorldBossLobby, -1, "WORLDBOSS_GET_MY_INFO"),
+        };
+        foreach (var entry in entries)
+        {
+            GUIManager.instance.dungeonGUIManager.ReturnWorldLobby();
+            Tap(world, Lobby + entry.button);
+
+            Assert.True(IsOpen(entry.window), entry.button);
+            Assert.False(IsOpen(WindowType.WorldLobby), entry.button);
+            if (entry.region != -1)
+                Assert.Equal(entry.region, DungeonManager.instance.curRegionId);
+            if (entry.cmd != null)
+                Assert.NotNull(world.LastRequest(entry.cmd));
+        }
+        Assert.Equal("Last Stand", DungeonManager.instance.GetRegionAsRegionGroup(RegionType.Defense, true)[0].regionName);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheWorldMapGoesThroughTheChoiceOfWorldUntilAWorldDungeonWasPlayedHere()
+    {
+        using GameWorld world = InWorldLobby();
+        Tap(world, Lobby + "uiWorldMapButton");
+        Assert.True(IsOpen(WindowType.WorldChoiceLobby));
+        Assert.Equal("World 1", Label("GUI/WorldChoiceLobbyGUI/uiWorldMapButton/uiOnLabel"));
+        Assert.Equal("World 2", Label("GUI/WorldChoiceLobbyGUI/uiWorldMap2Button/uiOffLabel"));
+
+        Tap(world, "GUI/WorldChoiceLobbyGUI/uiBridgeButton");
+        Assert.True(IsOpen(WindowType.WorldChoiceLobby));
+        Tap(world, "GUI/WorldChoiceLobbyGUI/uiWorldMapButton");
+        Assert.True(IsOpen(WindowType.DungeonList));
+        Assert.Equal(264, DungeonManager.instance.curRegionId);
+
+        GUIManager.instance.dungeonGUIManager.ReturnWorldLobby();
+        GameConfig.instance.lastPlayedDungeonID = (int)DungeonID.WorldMap_S001_1E;
+        Tap(world, Lobby + "uiWorldMapButton");
+        Assert.False(IsOpen(WindowType.WorldChoiceLobby));
+        Assert.Equal("Verdant Plains", Label(List + "uiRegionName"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ALockedEntryOnlyTellsWhatOpensIt()
+    {
+        using GameWorld world = new GameWorld(true);
+        world.server.SetReply("GET_CLEAR_STAGE", "{\"ERROR\":0,\"clear_stage_info\":[{\"dg_code\":\"101001\",\"score_type\":1,\"score\":3,\"clear_cnt\":1}]}");
+        world.EnterLobby();
+        Tap(world, "GUI/MainLobbyGUI/uiDungeonButton");
+        Assert.True(IsShown(Lobby + "uiInfinityButton/uiOffLabel"));
+
+        Tap(world, Lobby + "uiInfinityButton");
+        Assert.Equal(StringTableManager.GetString(MenuLockType.InfinityDungeon), Alarm);
+        Assert.Null(world.LastRequest("GET_INFINITY_LIST"));
+        Tap(world, Lobby + "uiDefenseButton");
+        Assert.Equal(StringTableManager.GetString(MenuLockType.Defense), Alarm);
+        Tap(world, Lobby + "uiWorldBossDgButton");
+        Assert.Null(world.LastRequest("WORLDBOSS_GET_MY_INFO"));
+        Assert.True(IsOpen(WindowType.WorldLobby));
+
+        Assert.True(IsShown(Lobby + "uiLostIslandButton/uiOffLabel"));
+        Tap(world, Lobby + "uiLostIslandButton");
+        Assert.Equal(StringTableManager.GetString(MenuLockType.LostIsland), Alarm);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AnInfinityListTheServerRefusesKeepsThePlayerInTheWorldLobby()
+    {
+        using GameWorld world = InWorldLobby();
+        world.server.SetReply("GET_INFINITY_LIST", "{\"ERROR\":" + Shared.ErrorCodes.ERROR_NOT_FOUND_ACCOUNT + "}");
+
+        Tap(world, Lobby + "uiInfinityButton");
+
+        Assert.NotNull(world.LastRequest("GET_INFINITY_LIST"));
+        Assert.Equal("GET_INFINITY_LIST", AlarmManager.instance.current.cmd);
+        Assert.False(DungeonInfinityManager.instance.canEnter);
+        Assert.True(IsOpen(WindowType.WorldLobby));
+        Assert.False(IsOpen(WindowType.DungeonList));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ALostIslandDungeonOpenedAndNotSeenIsToldOnceAndMarksTheButtonNew()
+    {
+        using GameWorld world = InWorldLobby();
+        DungeonManager.instance.newOpenDungeons.Add(5308417);
+
+        Tap(world, Lobby + "uiLostIslandButton");
+        Assert.Equal(StringTableManager.GetStringAtValue(9255), Alarm);
+        Assert.True(IsShown(Lobby + "uiLostIslandButton/uiNewObject"));
+        Assert.False(IsOpen(WindowType.DungeonDaily));
+
+        AlarmManager.instance.Confirm();
+        Tap(world, Lobby + "uiLostIslandButton");
+        Assert.Null(AlarmManager.instance.current);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ARegionsListShowsItsGradesAndClearsAndMovesToTheRegionsBesideIt()
+    {
+        using GameWorld world = InWorldLobby();
+        GUIManager.instance.dungeonGUIManager.OnEnterDungeonList(264);
+        Assert.Equal("Ruined Citadel", Label(List + "uiRegionName"));
+        Assert.Equal("50%", Label(List + "uiPercentLabel"));
+        Assert.Equal("8-1", Label(List + "uiDungeonParent/1 : Broken Gate/uiNumber"));
+        Assert.False(IsShown(List + "uiDungeonParent/1 : Broken Gate/uiGrade"));
+        Assert.True(IsShown(List + "uiDungeonParent/2 : Hall of the High Human/uiCurrentMark"));
+        Assert.Equal("Story", Label(List + "uiDungeonParent/3 : Whispers in the Ruins/uiNumber"));
+
+        Tap(world, "GUI/DungeonListMenuGUI/uiLeftArrowButton");
+        Assert.Equal("Verdant Plains", Label(List + "uiRegionName"));
+        Assert.Equal("100%", Label(List + "uiPercentLabel"));
+        Assert.Equal("Grade_SS", GameObject.Find(List + "uiDungeonParent/1 : Grassland Path/uiGrade").GetComponent<UISprite>().spriteName);
+        Assert.False(IsShown(List + "uiDungeonParent/3 : Whispers in the Ruins"));
+
+        Tap(world, "GUI/DungeonListMenuGUI/uiLeftArrowButton");
+        Assert.Equal(257, DungeonManager.instance.curRegionId);
+        Tap(world, "GUI/DungeonListMenuGUI/uiRightArrowButton");
+        Assert.Equal(264, DungeonManager.instance.curRegionId);
+        Tap(world, "GUI/DungeonListMenuGUI/uiRightArrowButton");
+        Assert.Equal(264, DungeonManager.instance.curRegionId);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ADungeonsDetailsStartItInTwoSteps()
+    {
+        using GameWorld world = InWorldLobby();
+        world.server.SetReply("START_GAME", "{\"ERROR\":0,\"dungeon_key\":77}");
+        GUIManager.instance.dungeonGUIManager.OnEnterDungeonList(257);
+        Tap(world, List + "uiDungeonParent/2 : Warden's Grove/uiDungeonEnter");
+        Assert.True(IsOpen(WindowType.DungeonInfoNormal));
+        Assert.Equal("Warden's Grove", Label(Detail + "DungeonDetailNormalInfoGUI/uiDungeonName"));
+        Assert.Equal("1-2", Label(Detail + "DungeonDetailNormalInfoGUI/uiDungeonNumber"));
+        Assert.Equal("5", Label(Detail + "DungeonDetailNormalInfoGUI/uiClearCount"));
+        Assert.Equal("Dungeon", Label("GUI/LordInfoGUI/uiMenuTitle"));
+
+        Tap(world, Detail + "DungeonDetailNormalInfoGUI/uiEnterButton");
+        Assert.Contains("\"dg_code\":\"101002\"", world.LastRequest("START_GAME"));
+        Assert.True(IsOpen(WindowType.InventoryCreatureSmall));
+        Assert.False(IsOpen(WindowType.DungeonInfo));
+
+        Tap(world, "GUI/InventoryCreatureSmallGUI/uiStartButton");
+        Assert.Contains("\"dg_key\":77", world.LastRequest("START_GAME_2ND"));
+        Assert.False(IsOpen(WindowType.InventoryCreatureSmall));
+        Assert.Equal(1052674, GameConfig.instance.lastPlayedDungeonID);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void EachKindOfDungeonHasItsOwnDetailsAndStartRequest()
+    {
+        using GameWorld world = InWorldLobby();
+        var kinds = new (int dungeon, WindowType panel, string title, string name, string cmd)[]
+        {
+            (1081712, WindowType.DungeonInfoScenario, "Story Dungeon", "Prologue of the Citadel", "START_GAME_2ND"),
+            (28673, WindowType.DungeonInfoGuildRaid, "Guild Raid", "Dragon's Lair", "REQ_START_GAME_GUILD"),
+            (45057, WindowType.WorldBossDungeonDetailInfo, "World Boss", "Leviathan's Nest", "WORLDBOSS_START_GAME"),
+            (32769, WindowType.DefenseDetailInfoGUI, "Library in the Sky", "Broken Wall", "REQ_START_GAME_DEFENCE"),
+            (5242882, WindowType.DungeonInfoDimension, "Dimension Dungeon", "Arena of Dusk", "REQ_STAGE_MATCHING"),
+        };
+        foreach (var kind in kinds)
+        {
+            GUIManager.instance.dungeonGUIManager.OnEnterDungeonDetail(kind.dungeon);
+            WindowGUI panel = GUIManager.instance.GetWindow(kind.panel);
+            Assert.True(panel.isOpened, kind.title);
+            Assert.Equal(kind.title, Label("GUI/LordInfoGUI/uiMenuTitle"));
+            Assert.Equal(kind.name, Label(Detail + panel.name + "/uiDungeonName"));
+
+            Tap(world, Detail + panel.name + "/uiEnterButton");
+            Assert.True(world.LastRequest(kind.cmd)?.Contains(string.Format("\"{0:X}\"", kind.dungeon)), kind.title + " " + string.Join("\n", world.server.Requests));
+        }
+        Assert.Contains("\"stage\":2", world.LastRequest("REQ_STAGE_MATCHING"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheEventTowerShowsItsFloorsByLevelAndOpensItsShop()
+    {
+        using GameWorld world = InWorldLobby();
+        Tap(world, Lobby + "uiEventTowerButton");
+        Assert.Equal("Tower of God - Normal", Label(Tower + "uiTitle"));
+        Assert.Equal("0%", Label(Tower + "uiPercentLabel"));
+        Assert.Equal("1F", Label(Tower + "uiScrollView/1 : Tower Floor 1/uiNumber"));
+        Assert.True(IsShown(Tower + "uiScrollView/2 : Tower Floor 2/uiDungeonEnter/uiOffSprite"));
+
+        Tap(world, Tower + "uiScrollView/2 : Tower Floor 2/uiDungeonEnter");
+        Assert.False(IsOpen(WindowType.DungeonInfo));
+        Tap(world, Tower + "uiLevelType");
+        Tap(world, Tower + "uiEventTowerLevelPopup/uiLevelButtons[1]");
+        Assert.Equal(StringTableManager.GetString(UIText.TowerHardLevelLocked), Alarm);
+
+        DungeonManager.instance.UpdateDungeonClear(new ClearStageInfo(4817040));
+        Tap(world, Tower + "uiEventTowerLevelPopup/uiLevelButtons[1]");
+        Assert.Equal("Tower of God - Hard", Label(Tower + "uiTitle"));
+        Assert.True(IsShown(Tower + "uiScrollView/1 : Tower Floor 1 (Hard)"));
+
+        Tap(world, Tower + "uiEventShopBtn");
+        Assert.NotNull(world.LastRequest("GET_SHOP_LIST"));
+        Tap(world, Tower + "uiScrollView/1 : Tower Floor 1 (Hard)/uiDungeonEnter");
+        Assert.Equal(4817280, DungeonManager.instance.lastSeenEventTowerDungeon);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheTowersMissionsOpenOnlyWithTheEventMissionAndACoinEvent()
+    {
+        using GameWorld world = InWorldLobby();
+        Tap(world, Lobby + "uiEventTowerButton");
+        Tap(world, Tower + "uiEventMissionBtn");
+        Assert.False(IsOpen(WindowType.EventDailyAchievePopupGUI));
+
+        AchievementManager.instance.SetAchievementToSubjected(0x500062);
+        Tap(world, Tower + "uiEventMissionBtn");
+        Assert.True(IsOpen(WindowType.EventDailyAchievePopupGUI));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheNightmareLobbyListsTheRingOwnersAndTheirDungeonsByTab()
+    {
+        using GameWorld world = InWorldLobby();
+        Tap(world, Lobby + "uiNightmareDgButton");
+        Assert.Equal("5/10", Label("GUI/NightmareLobbyGUI/uiNightmareLamp"));
+        Assert.Equal("Bram", Label("GUI/NightmareLobbyGUI/uiHeroList/playerIconPrefab_1/uiNameLabel"));
+
+        Tap(world, "GUI/NightmareLobbyGUI/uiHeroList/playerIconPrefab_0");
+        Assert.True(IsOpen(WindowType.NightmareDungeonList));
+        Assert.Equal("Aria's Nightmare", Label(Nightmare + "uiRegionName"));
+        Assert.Equal("Blade of Dawn", Label(Nightmare + "uiTitle"));
+        Assert.Equal("Dawn Unbroken", Label(Nightmare + "uiScrollView/worldDungeonListItemPrefab_0/uiStoryTitle"));
+        Assert.Equal("Blade in the Dark", Label(Nightmare + "uiScrollView/worldDungeonListItemPrefab_1/uiStoryTitle"));
+
+        Tap(world, Nightmare + "uiTabButton[1]");
+        Assert.Equal("Dawn Unbroken (Hard)", Label(Nightmare + "uiScrollView/worldDungeonListItemPrefab_0/uiStoryTitle"));
+        Assert.False(IsShown(Nightmare + "uiScrollView/worldDungeonListItemPrefab_1"));
+        Assert.Equal(1, DungeonNightmareManager.instance.SelectedRouteTab);
+
+        Tap(world, Nightmare + "uiHeroChangeBtn[1]");
+        Assert.Equal("Bram's Nightmare", Label(Nightmare + "uiRegionName"));
+        Assert.Equal(0, DungeonNightmareManager.instance.SelectedRouteTab);
+        Tap(world, Nightmare + "uiScrollView/worldDungeonListItemPrefab_0/uiDungeonEnter");
+        Assert.Equal("Nightmare Dungeon", Label("GUI/LordInfoGUI/uiMenuTitle"));
+        Assert.Equal("The Iron Dream", Label(Detail + "DungeonDetailNormalInfoGUI/uiDungeonName"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheDreamMerchantOffersOnlyItsFirstTabAndBackComesToTheSameHero()
+    {
+        using GameWorld world = InWorldLobby();
+        Tap(world, Lobby + "uiNightmareDgButton");
+        Tap(world, "GUI/NightmareLobbyGUI/uiHeroList/playerIconPrefab_0");
+        Tap(world, Nightmare + "uiHeroChangeBtn[0]");
+        Assert.Equal("Dream Market", Label(Nightmare + "uiRegionName"));
+        Assert.False(IsShown(Nightmare + "uiTabButton[1]"));
+        Assert.True(IsShown(Nightmare + "uiNightmareNPCparent"));
+
+        Tap(world, Nightmare + "uiScrollView/worldDungeonListItemPrefab_0/uiDungeonEnter");
+        Tap(world, "GUI/LordInfoGUI/uiCloseButton");
+        Assert.True(IsOpen(WindowType.NightmareDungeonList));
+        Assert.Equal("Dream Market", Label(Nightmare + "uiRegionName"));
+        Tap(world, "GUI/LordInfoGUI/uiCloseButton");
+        Assert.True(IsOpen(WindowType.NightmareLobby));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
