@@ -4,6 +4,7 @@
 //   type <path> <text>  put text into the UIInput at that path
 //   show                print the open windows' widget trees
 //   frames <n>          run n frames
+//   open <WindowType>   open a window whose opener lies in the game's parts this slice lacks
 //   quit
 // The game server's address comes from --server <url> or GAME_SERVER_URL.
 using System;
@@ -65,8 +66,23 @@ public static class Program
                         RunFrames(FramesAfterCommand);
                     }
                     break;
+                case "open":
+                    WindowType windowType;
+                    try
+                    {
+                        if (parts.Length < 2 || !Enum.TryParse(parts[1], out windowType) || GUIManager.instance.OpenAndReturnWindow(windowType) == null)
+                            Console.WriteLine("no window " + (parts.Length > 1 ? parts[1] : "?"));
+                        else
+                            RunFrames(FramesAfterCommand);
+                    }
+                    catch (Exception e)
+                    {
+                        // As the engine does: the error is logged and the game goes on.
+                        Console.Error.WriteLine(e);
+                    }
+                    break;
                 default:
-                    Console.WriteLine("commands: tap <path>, type <path> <text>, show, frames <n>, quit");
+                    Console.WriteLine("commands: tap <path>, type <path> <text>, open <WindowType>, show, frames <n>, quit");
                     break;
             }
         }

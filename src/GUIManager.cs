@@ -316,8 +316,9 @@ public class GUIManager : MonoBehaviour
             return null;
         }
 
-        // The window is made as its prefab would be instantiated: awake, then hidden until opened.
-        // It is known under its type before it wakes, so that its Awake and OnEnable find it.
+        // The window is made as its prefab would be instantiated: awake, then hidden until opened;
+        // its OnEnable comes once, when it opens. It is known under its type before it wakes, so
+        // that its Awake and OnEnable find it.
         GameObject go = new GameObject(windowClass.Name);
         go.SetActive(false);
         go.transform.SetParent(transform, false);
@@ -325,10 +326,15 @@ public class GUIManager : MonoBehaviour
         window.registeredWindowType = windowType;
         windows[windowType] = window;
 
+        window.enabled = false;
         go.SetActive(true);
         if (window != null && window.isOpened == false)
         {
             go.SetActive(false);
+        }
+        if (window != null)
+        {
+            window.enabled = true;
         }
         return window;
     }

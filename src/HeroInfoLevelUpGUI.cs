@@ -295,7 +295,15 @@ public class HeroInfoLevelUpGUI : WindowGUI
     private void OnInventoryCreatureEvent(CreatureInventoryEventType invenEvent, long instanceID, bool isSuccess)
     {
         if (invenEvent != CreatureInventoryEventType.ComposeEXP || instanceID != composingInstanceId)
+        {
+            // Another change of the hero shown (a rebirth, a limit break) shows its new level.
+            if (invenCreatureData != null && instanceID == invenCreatureData.instanceId)
+            {
+                ReadMaterials();
+                Refresh();
+            }
             return;
+        }
 
         composingInstanceId = -1;
 

@@ -10,6 +10,7 @@ public class IntegratedShopGUI : WindowGUI
 	[SerializeField]		private IntegratedShopEventButton		integratedShopEventButton;
 	[SerializeField]		private IntegratedShopNormalList		integratedShopNormalList;
 	[SerializeField]		private IntegratedShopBannerList		integratedShopBannerList;
+	[SerializeField]		private ShopRecommendGUI				shopRecommendGUI;
 	
 	[SerializeField]		protected	UISprite				_uiSpriteZoomParent;	// 확대 기준이 될 스프라이트 쿼리
 	protected				UISprite								uiSpriteZoomParent			{ get { return _uiSpriteZoomParent; } }
@@ -104,6 +105,8 @@ public class IntegratedShopGUI : WindowGUI
 		
 		ShopSuggestionTable[] packageList = ShopSuggestionTableManager.instance.GetDataByType(1);
 		integratedShopPackageButton.SetData(packageList);
+		
+		shopRecommendGUI.InitShop(ShopDataTabMenu.None);
 	}
 	
 	public override bool OpenWindow()

@@ -104,7 +104,20 @@ public class InventoryCreatureSmallGUI : WindowGUI
         long friendIdx = mercenary != null ? mercenary.userId : -1;
         // The dungeon code is the id in upper case hex, as the first start request sent it.
         string dgCode = string.Format("{0:X}", DungeonManager.instance.curDungeonId);
-        NetworkManager.instance.SendStartGame2nd(dgCode, LordUserManager.instance.lordUser.dungeonKey, friendIdx, AttackTeamManager.instance.GetTeamCombatPower());
+        // The second step is the request of the dungeon's kind, as the first step's reply sends it
+        // for the dungeons that skip this window (a ticket dungeon's spends the ticket's mail).
+        int key = LordUserManager.instance.lordUser.dungeonKey;
+        int power = AttackTeamManager.instance.GetTeamCombatPower();
+        if (GameRule.instance.IsInfinityDungeon(dungeon.regionId))
+            NetworkManager.instance.SendInfinityDungeonStartGame2nd(dgCode, key, friendIdx);
+        else if (GameRule.instance.IsDefenseDungeon(dungeon.regionId))
+            NetworkManager.instance.SendDefenseStartGame2nd(dgCode, key, friendIdx, power);
+        else if (GameRule.instance.IsTicketDungeon(dungeon.regionId))
+            NetworkManager.instance.SendTicketDungeonStartGame2ND(dgCode, key, friendIdx, power);
+        else if (GameRule.instance.IsTOGEventRegion(dungeon.regionId))
+            NetworkManager.instance.SendEventTowerDungeonStartGame2nd(dgCode, key, friendIdx, power);
+        else
+            NetworkManager.instance.SendStartGame2nd(dgCode, key, friendIdx, power);
     }
 
     private void OnCloseButton(GameObject go)

@@ -669,6 +669,8 @@ public partial class NetworkManager : MonoBehaviour
         if (string.IsNullOrEmpty(packet.nick_name) == false)
         {
             LordUserManager.instance.lordUser.nickName = packet.nick_name;
+            // The lord's labels are drawn again, the nickname among them.
+            EventGenerator.instance.UpdateLordInfo(LordFlag.Lordpoint);
         }
 
         EventGenerator.instance.UpdateShopBuyComplete(DataFunc.ConvertHexU32(packet.shop_code), result);

@@ -97,7 +97,19 @@ public class WidgetGUIPrefabs : WindowGUI
         if (row.GetComponent<ShopCoinListItem>() == null)
             row.AddComponent<ShopCoinListItem>();
         if (row.GetComponent<ShopRecommendListItem>() == null)
-            row.AddComponent<ShopRecommendListItem>();
+        {
+            // The recommended row draws in the plain row's widgets, as the one prefab wires both.
+            ShopListItem plain = shopListItem;
+            ShopRecommendListItem recommend = row.AddComponent<ShopRecommendListItem>();
+            foreach (System.Reflection.FieldInfo field in typeof(ShopListItem).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            {
+                Component made = field.GetValue(recommend) as Component;
+                GameObject madeObject = made != null ? made.gameObject : field.GetValue(recommend) as GameObject;
+                field.SetValue(recommend, field.GetValue(plain));
+                if (madeObject != null && madeObject.transform.parent == row.transform)
+                    DestroyImmediate(madeObject);
+            }
+        }
     }
 
     /// <summary>

@@ -15,6 +15,9 @@ public class DungeonWindowTests
     const string Detail = "GUI/DungeonDetailInfoGUI/";
     const string Tower = "GUI/DungeonEventTowerListGUI/";
     const string Nightmare = "GUI/NightmareDungeonListMenuGUI/";
+    const string TicketLobby = "GUI/TicketDungeonListMenuGUI/";
+    const string Expedition = "GUI/ExpeditionGUI/";
+    const string Mission = Detail + "TicketDungeonDetailInfoGUI/uiMissionInfo/";
 
     /// <summary>The lord of the reply files in the world lobby (the lobby's dungeon button).</summary>
     static GameWorld InWorldLobby()
@@ -333,6 +336,201 @@ public class DungeonWindowTests
         Assert.Equal("Dream Market", Label(Nightmare + "uiRegionName"));
         Tap(world, "GUI/LordInfoGUI/uiCloseButton");
         Assert.True(IsOpen(WindowType.NightmareLobby));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>The lord in the lobby of a ticket held in mail 901, opened as its window says (InitData,
+    /// then OpenWindow): the mailbox that opens it in the game is not in this slice.</summary>
+    static void InTicketLobby(GameWorld world, int ticketId)
+    {
+        world.EnterLobby();
+        EventGenerator.instance.UpdateGUI(GUIEventType.Create, WindowType.TicketDungeonListMenuGUI);
+        TicketDungeonListMenuGUI lobby = GUIManager.instance.GetWindow(WindowType.TicketDungeonListMenuGUI) as TicketDungeonListMenuGUI;
+        lobby.InitData(ticketId, 901);
+        GUIManager.instance.OpenWindow(WindowType.TicketDungeonListMenuGUI);
+        world.RunUntilAnswered();
+    }
+
+    [Fact]
+    public void ATicketsLobbyOffersItsDungeonsLevelsAndEntersOneWithTheTicketsMail()
+    {
+        using GameWorld world = new GameWorld(true);
+        InTicketLobby(world, 7340033);
+        Assert.Equal("Golem Hunt", Label(TicketLobby + "uiRegionName"));
+        Assert.Equal("Ticket Dungeons", Label("GUI/LordInfoGUI/uiMenuTitle"));
+        Assert.Equal("Hell", GameObject.Find(TicketLobby + "uiEnterBtn[2]").GetComponent<UIButton>().titleText);
+        Assert.StartsWith("Tickets take you", Label("GUI/NPCDialogGUI/uiScriptLabel"));
+
+        Tap(world, TicketLobby + "uiEnterBtn[1]");
+        Assert.Equal(9764866, DungeonManager.instance.curDungeonId);
+        Assert.Equal("Ticket Dungeon", Label("GUI/LordInfoGUI/uiMenuTitle"));
+        Assert.Equal("Hunt the golems before the turns run out.", Label(Mission + "uiMissionDesc"));
+
+        world.server.SetReply("RIDDLE_START", "{\"ERROR\":0,\"dungeon_key\":78}");
+        Tap(world, Detail + "TicketDungeonDetailInfoGUI/uiEnterButton");
+        Assert.Contains("\"dg_code\":\"950002\"", world.LastRequest("RIDDLE_START"));
+        Assert.Contains("\"mail_idx\":901", world.LastRequest("RIDDLE_START"));
+        Assert.True(IsOpen(WindowType.InventoryCreatureSmall));
+
+        Tap(world, "GUI/InventoryCreatureSmallGUI/uiStartButton");
+        Assert.Contains("\"dg_key\":78", world.LastRequest("RIDDLE_START_2ND"));
+        Assert.Contains("\"mail_idx\":901", world.LastRequest("RIDDLE_START_2ND"));
+        Assert.Null(world.LastRequest("START_GAME_2ND"));
+        Assert.False(IsOpen(WindowType.InventoryCreatureSmall));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ATicketDungeonsMissionShowsItsTurnsPowerAndRewardsNamedOnATap()
+    {
+        using GameWorld world = new GameWorld(true);
+        InTicketLobby(world, 7340033);
+        Tap(world, TicketLobby + "uiEnterBtn[0]");
+        Assert.Equal("30", Label(Mission + "uiDungonLimitTurn"));
+        Assert.Equal("W [58FFB2]2000", Label(Mission + "uiCombatPowerLabel"));
+        Assert.Equal("W 2375", Label(Mission + "uiAttackTeamPowerLabel"));
+        Assert.Equal("[58FFB2]Easy", Label(Mission + "uiDungeonLevelText"));
+        Assert.True(IsShown(Mission + "uiDungeonLevelDisplays[0]"));
+        Assert.False(IsShown(Mission + "uiDungeonLevelDisplays[1]"));
+        Assert.Equal("Rewards", Label(Mission + "uiRewardTitle"));
+        Assert.True(IsShown(Mission + "uiMultiRewardElement[2]"));
+        Assert.False(IsShown(Mission + "uiMultiRewardElement[3]"));
+        Assert.False(IsShown(Mission + "uiMultiRewardLabel"));
+
+        Tap(world, Mission + "uiMultiRewardElement[1]/rewardIconPrefab(Clone)");
+        Assert.Equal("Alchemy Essence I 3 pcs", Label(Mission + "uiMultiRewardLabel"));
+        Tap(world, Mission + "uiMultiRewardElement[2]/rewardIconPrefab(Clone)");
+        Assert.Equal("Lv +5 All Stone Golem 1 pcs", Label(Mission + "uiMultiRewardLabel"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void TheExpeditionsTabsSwapItsPartsAndTheMercenaryTabShowsTheHiredSoldier()
+    {
+        using GameWorld world = new GameWorld(true);
+        world.EnterLobby();
+        Tap(world, "GUI/MainLobbyGUI/uiExpeditionButton");
+        Assert.Equal("Verdant Plains", Label(Expedition + "uiExpeditionGUI[1]/uiRegionNames[0]"));
+        Assert.Equal("Mercenaries", Label(Expedition + "baseTabGroup/tab_3/uiOffLabel"));
+
+        Tap(world, Expedition + "baseTabGroup/tab_0");
+        Assert.True(IsShown(Expedition + "uiExpeditionGUI[0]"));
+        Assert.False(IsShown(Expedition + "uiExpeditionGUI[1]"));
+        Assert.Null(world.LastRequest("GET_HIRED_SOLDIER_DECK"));
+
+        Tap(world, Expedition + "baseTabGroup/tab_3");
+        Assert.NotNull(world.LastRequest("GET_HIRED_SOLDIER_DECK"));
+        Assert.Equal(11, ExpeditionManager.instance.mercenaryID);
+        Assert.Equal("Aria (Lv 40)", Label(Expedition + "uiExpeditionGUI[3]/uiMercenaryLabel"));
+        Assert.Equal("0", Label(Expedition + "uiExpeditionGUI[3]/uiEquipmentCount"));
+        Assert.False(IsShown(Expedition + "uiExpeditionGUI[0]"));
+
+        Tap(world, "GUI/LordInfoGUI/uiCloseButton");
+        Assert.True(IsOpen(WindowType.MainLobby));
+        Assert.False(IsOpen(WindowType.Expedetion));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ATicketsOwnArtTalksInTurnsAndTheGuideIsToldOnlyOnce()
+    {
+        using GameWorld world = new GameWorld(true);
+        InTicketLobby(world, 7340034);
+        Assert.True(IsShown(TicketLobby + "uiNPCIllust[1]"));
+        Assert.False(IsShown(TicketLobby + "uiNPCIllust[0]"));
+        Tap(world, "GUI/NPCDialogGUI/uiSkipButton");
+        Assert.False(IsOpen(WindowType.NPCDialogGUI));
+
+        string comment = Label(TicketLobby + "uiNPCComment");
+        Assert.Contains(comment, new[] { "Tickets take you to special dungeons.", "Each dungeon has its own rewards." });
+        Tap(world, TicketLobby + "uiNPCIllust[1]");
+        Assert.NotEqual(comment, Label(TicketLobby + "uiNPCComment"));
+
+        Tap(world, "GUI/LordInfoGUI/uiHomeButton");
+        Assert.True(IsOpen(WindowType.MainLobby));
+        Assert.False(IsOpen(WindowType.TicketDungeonListMenuGUI));
+        GUIManager.instance.OpenWindow(WindowType.TicketDungeonListMenuGUI);
+        Assert.False(IsOpen(WindowType.NPCDialogGUI));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void WithoutItsTicketsMailATicketDungeonCannotBeEnteredAndBackLeadsToTheTicketsLobby()
+    {
+        using GameWorld world = new GameWorld(true);
+        InTicketLobby(world, 7340033);
+        DungeonTicketManager.instance.ticketMailIdx = -1;
+        Tap(world, TicketLobby + "uiEnterBtn[3]");
+        Assert.Equal("[F7636A]Hard", Label(Mission + "uiDungeonLevelText"));
+        Assert.True(IsShown(Mission + "uiDungeonLevelDisplays[2]"));
+
+        Tap(world, Detail + "TicketDungeonDetailInfoGUI/uiEnterButton");
+        Assert.Null(world.LastRequest("RIDDLE_START"));
+        Tap(world, "GUI/LordInfoGUI/uiCloseButton");
+        Assert.True(IsOpen(WindowType.TicketDungeonListMenuGUI));
+        Assert.Equal("Golem Hunt", Label(TicketLobby + "uiRegionName"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ATicketStartTheServerRefusesForgetsTheDungeonKey()
+    {
+        using GameWorld world = new GameWorld(true);
+        world.server.SetReply("RIDDLE_START", "{\"ERROR\":" + Shared.ErrorCodes.ERROR_NOT_FOUND_ACCOUNT + "}");
+        InTicketLobby(world, 7340033);
+        LordUserManager.instance.lordUser.dungeonKey = 5;
+        Tap(world, TicketLobby + "uiEnterBtn[0]");
+        Tap(world, Detail + "TicketDungeonDetailInfoGUI/uiEnterButton");
+
+        Assert.Equal("RIDDLE_START", AlarmManager.instance.current.cmd);
+        Assert.Equal(0, LordUserManager.instance.lordUser.dungeonKey);
+        Assert.False(IsOpen(WindowType.InventoryCreatureSmall));
+        Assert.Equal(901, DungeonTicketManager.instance.ticketMailIdx);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void NoHiredSoldierOrARefusedDeckLeavesTheMercenaryTabEmptyAndTheWindowReopensOnItsExpeditions()
+    {
+        using GameWorld world = new GameWorld(true);
+        world.server.SetReply("GET_HIRED_SOLDIER_DECK", "{\"ERROR\":0,\"hired_soldier_idx\":0}");
+        world.EnterLobby();
+        Tap(world, "GUI/MainLobbyGUI/uiExpeditionButton");
+        Tap(world, Expedition + "baseTabGroup/tab_3");
+        Assert.Equal("No mercenaries are available.", Label(Expedition + "uiExpeditionGUI[3]/uiMercenaryLabel"));
+        Assert.False(IsShown(Expedition + "uiExpeditionGUI[3]/uiEquipmentCount"));
+
+        world.server.SetReply("GET_HIRED_SOLDIER_DECK", "{\"ERROR\":" + Shared.ErrorCodes.ERROR_NOT_FOUND_ACCOUNT + "}");
+        Tap(world, Expedition + "baseTabGroup/tab_1");
+        Tap(world, Expedition + "baseTabGroup/tab_3");
+        Assert.Equal("GET_HIRED_SOLDIER_DECK", AlarmManager.instance.current.cmd);
+        Assert.False(IsShown(Expedition + "uiExpeditionGUI[3]"));
+
+        Tap(world, "GUI/LordInfoGUI/uiHomeButton");
+        Tap(world, "GUI/MainLobbyGUI/uiExpeditionButton");
+        Assert.True(IsShown(Expedition + "uiExpeditionGUI[1]"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void AnInfinityDefenseOrTowerFloorsSecondStepIsItsKindsRequest()
+    {
+        using GameWorld world = InWorldLobby();
+        var kinds = new (int dungeon, string panel, string name, string cmd)[]
+        {
+            (6291457, "DungeonDetailNormalInfoGUI", "Endless Floor 1", "INFINITY_START_GAME_2ND"),
+            (32769, "DefenseDungeonDetailInfoGUI", "Broken Wall", "REQ_START_GAME_DEFENCE_2ND"),
+            (4817040, "DungeonDetailNormalInfoGUI", "Tower Floor 1", "TOG_START_GAME_2ND"),
+        };
+        foreach (var kind in kinds)
+        {
+            GUIManager.instance.dungeonGUIManager.OnEnterDungeonDetail(kind.dungeon);
+            Assert.Equal(kind.name, Label(Detail + kind.panel + "/uiDungeonName"));
+            Tap(world, Detail + kind.panel + "/uiEnterButton");
+            Tap(world, "GUI/InventoryCreatureSmallGUI/uiStartButton");
+            Assert.Contains(string.Format("\"{0:X}\"", kind.dungeon), world.LastRequest(kind.cmd));
+        }
+        Assert.Null(world.LastRequest("START_GAME_2ND"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -353,6 +353,10 @@ public class EquipmentWindowTests
             Tap(Icon(41));
             Assert.Equal("Equipped equipment cannot be disassembled.", AlarmManager.instance.current.messageText);
             AlarmManager.instance.Answer(ResultType.OK);
+            InventoryEquipmentManager.instance.GetItem(48L).isLock = true;
+            Tap(Icon(48));
+            Assert.Equal("Locked equipment cannot be disassembled.", AlarmManager.instance.current.messageText);
+            AlarmManager.instance.Answer(ResultType.OK);
             Tap(Icon(47));
             Assert.Equal("Selected 1/25", Label("GUI/EquipmentAlchemyExpectGUI/uiSelectCountLabel"));
             Tap("GUI/EquipmentDisAssemblyGUI/uiStartDisAmssembly");
@@ -474,6 +478,39 @@ public class EquipmentWindowTests
             Assert.Null(InventoryCreatureManager.instance.GetItem(11L).GetRune((RuneCategory)1));
             Tap("GUI/RuneTakeOffPopup/uiCloseButton");
             Assert.False(GUIManager.instance.IsOpen(WindowType.RuneTakeOffPopup));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheRuneTakeOffPopupRefusesNoSelectionAndAsksThePriceForABoundRuneSelectedAgain()
+    {
+        using (GameWorld world = new GameWorld(true))
+        {
+            world.EnterLobby();
+            world.server.SetReply("RUNE_UNDRESS", J("{'ERROR':0,'runes':[{'rune_idx':52,'crs_idx':-1}]}"));
+            InventoryRuneManager.instance.GetItem(52L).unSetCount = 0;
+            RuneTakeOffPopup popup = GUIManager.instance.GetWindow<RuneTakeOffPopup>(WindowType.RuneTakeOffPopup);
+            popup.SetData(InventoryCreatureManager.instance.GetItem(11L));
+            popup.OpenWindow();
+            EngineLoop.RunFrame();
+            Tap("GUI/RuneTakeOffPopup/uiSelectGradeSpriteOnOffList[0]");
+            Tap("GUI/RuneTakeOffPopup/uiSelectGradeSpriteOnOffList[1]");
+            Assert.Equal(ButtonState.Off, GameObject.Find("GUI/RuneTakeOffPopup/uiTakeOffButton").GetComponent<SpriteOnOff>().state);
+            Tap("GUI/RuneTakeOffPopup/uiTakeOffButton");
+            Assert.Equal("There are no runes to unequip.", AlarmManager.instance.current.messageText);
+            AlarmManager.instance.Answer(ResultType.OK);
+
+            Tap("GUI/RuneTakeOffPopup/uiSelectGradeSpriteOnOffList[1]");
+            Tap("GUI/RuneTakeOffPopup/uiTakeOffButton");
+            Assert.Equal("This rune is bound to its hero. Pay to unequip it?", MessageBoxManager.instance.current.messageText);
+            Assert.Equal("5000", Label("GUI/MessageBoxGUIIcon/uiPriceLabel"));
+            Assert.Null(world.LastRequest("RUNE_UNDRESS"));
+            Tap("GUI/MessageBoxGUIIcon/uiOKButton");
+            world.RunUntilAnswered();
+            Assert.Contains(J("'crs_idx':11,'slot_list':[2],'shop_code':'350001'"), world.LastRequest("RUNE_UNDRESS"));
+            Assert.Null(InventoryCreatureManager.instance.GetItem(11L).GetRune((RuneCategory)2));
+            Assert.NotNull(InventoryCreatureManager.instance.GetItem(11L).GetRune((RuneCategory)1));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

@@ -148,6 +148,7 @@ public class HeroWindowTests
             bram.level = bram.maxLevel;
             Tap(Season2 + "uiRightIndexButton");
             Assert.Equal("Rebirth", Label(Detail2 + "uiRebirthButton/Label"));
+            Tap(Detail2 + "uiLevelUpButton");
             Tap(Detail2 + "uiRebirthButton");
             world.server.SetReply("REBIRTH_CREATURE", J("{'ERROR':0,'rebirth_creature':{'crs_idx':12,'crs_code':'100201','grade':2,'crs_level':1}," +
                 "'creature_level_max':{'crs_idx':12,'level_max':50},'lord_info':{'gold':120000}}"));
@@ -156,6 +157,7 @@ public class HeroWindowTests
             Assert.Contains("\"crs_idx\":12", world.LastRequest("REBIRTH_CREATURE"));
             Assert.Equal("Grade 2", Label(Season2 + "uiGradeLabel"));
             Assert.Equal("Lv 1/50", Label(Detail2 + "uiLevelLabel"));
+            Assert.Equal("Bram Lv 1/50", Label("GUI/HeroInfoLevelUpGUISeason2/uiHeroLabel"));
             Assert.True(EngineLoop.RunUntil(() => GUIManager.instance.IsOpen(WindowType.HeroInfoRebirthPopupGUI) == false, 300));
 
             InventoryCreatureData cael = InventoryCreatureManager.instance.GetItem(13L);
@@ -378,7 +380,7 @@ public class HeroWindowTests
     }
 
     [Fact]
-    public void TheWorldBossRaidTeamSavesItsMembers()
+    public void TheWorldBossRaidTeamTakesHeroesOutAndInSavesAndKeepsItsViewType()
     {
         using (GameWorld world = new GameWorld(true))
         {
@@ -391,15 +393,23 @@ public class HeroWindowTests
             string bossPath = "GUI/InventoryWorldBossRaidTeamGUI/";
             Tap(bossPath + "_uiItemSlotParent/playerIconPrefab_1");
             Assert.Equal("Cael Lv 18", Label(bossPath + "uiAttackTeamList/uiMemberSlots[1]/Label"));
+            Tap(bossPath + "_uiItemSlotParent/playerIconPrefab_1");
+            Assert.Equal("Bram Lv 30", Label(bossPath + "uiAttackTeamList/uiMemberSlots[2]/Label"));
             Tap(bossPath + "uiAttackTeamList/uiSaveButton");
             world.RunUntilAnswered();
-            Assert.Contains("\"worldboss_attack_team\":[11,13,-1,-1,-1]", world.LastRequest("WORLDBOSS_SET_ATTACK_TEAM"));
+            Assert.Contains("\"worldboss_attack_team\":[11,13,12,-1,-1]", world.LastRequest("WORLDBOSS_SET_ATTACK_TEAM"));
             Assert.Equal(13, WorldBossRaidManager.instance.myTeam.members[1]);
 
             Tap(bossPath + "scrollViewTypeButtonList[1]");
             Tap("GUI/LordInfoGUI/uiCloseButton");
             Assert.False(GUIManager.instance.IsOpen(WindowType.InventoryWorldBossRaidTeam));
             Assert.True(GUIManager.instance.IsOpen(WindowType.DungeonInfo));
+            EventGenerator.instance.UpdateGUI(GUIEventType.Create, WindowType.InventoryWorldBossRaidTeam);
+            boss.Init(InventoryKind.WorldBossTeam, WorldBossRaidManager.instance.myTeam.maxSelectMemeberCount);
+            boss.OpenInventory();
+            EngineLoop.RunFrame();
+            Assert.Null(GameObject.Find(bossPath + "_uiItemSlotParent"));
+            Assert.NotNull(GameObject.Find(bossPath + "_uiItemSlotLine2Parent"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

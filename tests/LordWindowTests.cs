@@ -411,7 +411,9 @@ public class LordWindowTests
             const string Cycle = "'cycle_info':{'cycle_no':12,'cycle_state':0,'start_date':'2026-12-10T00:00:00','region_code':'b','world_type':1,";
             Reply(world, "WORLDBOSS_GET_MY_INFO", "{'ERROR':0," + Cycle + "'will_get_previous_cycle_reward':true},'ship_info':{'current_hp':8000,'max_hp':10000}}");
             EnterWorldBossLobby(world);
+            Assert.Single(world.server.Requests, r => r.Contains("WORLDBOSS_GET_REWARD")); // the reward is claimed once
             Assert.Contains("\"cycle_no\":12", world.LastRequest("WORLDBOSS_GET_REWARD"));
+            Assert.True(IsOpen(WindowType.WorldBossRewardResultPopup));
             Assert.True(Shown(Boss + "worldBossLobbyObjs[0]"));
             Assert.Null(world.LastRequest("WORLDBOSS_RESULT_REPAIR"));
 
@@ -421,6 +423,7 @@ public class LordWindowTests
             Tap("GUI/WorldLobbyGUI/uiWorldBossDgButton");
             world.RunUntilAnswered();
             Assert.Contains("\"cycle_no\":12", world.LastRequest("WORLDBOSS_RESULT_REPAIR"));
+            Assert.Equal("Your ship has been repaired.", Label("GUI/MessageBoxGUIResultAlram/uiMessageLabel"));
         }
     }
 
@@ -604,6 +607,7 @@ public class LordWindowTests
             Assert.True(IsOpen(WindowType.GuideQuestInfoPopupGUI));
             Assert.Equal("Guide Quest Info", Label("GUI/GuideQuestInfoGUI/popupTileLabel"));
 
+            Assert.False(Shown("GUI/GuideQuestInfoGUI/rewardDetailPopup"));
             Tap("GUI/GuideQuestInfoGUI/showRewardButton");
             Assert.True(Shown("GUI/GuideQuestInfoGUI/rewardDetailPopup"));
 

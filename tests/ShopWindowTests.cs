@@ -313,4 +313,283 @@ public class ShopWindowTests
     }
 
     #endregion
+
+    #region Contents shops
+
+    [Fact]
+    public void TheGoldShopSwitchesTabsAndBuysAnItem()
+    {
+        using (GameWorld world = InLobby())
+        {
+            GUIManager.instance.OpenWindow(WindowType.GoldShop);
+            Assert.Equal("Gold Shop", Label("GUI/LordInfoGUI/uiMenuTitle"));
+            Assert.Equal("Materials", Label("GUI/GoldShopGUI/tabButton[1]/uiOffLabel"));
+            Assert.Equal("Gold Pouch", Label("GUI/GoldShopGUI/shopListGUI[0]/scrollView/shopListItem_0/titleLabel"));
+
+            Tap("GUI/GoldShopGUI/tabButton[1]");
+            Assert.False(Shown("GUI/GoldShopGUI/shopListGUI[0]"));
+            Assert.Equal(MenuType.GoldShopTab2, ((LordInfoGUI)GUIManager.instance.GetWindow(WindowType.LordInfo)).currentMenuType);
+            Assert.Equal("Gold Chest", Label("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/titleLabel"));
+            Assert.Equal("5", Label("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/coinPriceLabel"));
+            world.server.SetReply("SHOP_BUY_CONTENTS", "{\"ERROR\":0,\"use_items\":[{\"item_idx\":42,\"item_code\":\"200002\",\"item_count\":25}],\"daily_limit_count\":{\"daily_type\":" + (int)LimitCountType.ShopPurchaseCount + ",\"daily_code\":\"3A0007\"}}");
+
+            Tap("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/selectButton");
+            Assert.Equal("Buy Gold Chest?", Label("GUI/MessageBoxGUIIcon/uiMessageLabel"));
+            Tap("GUI/MessageBoxGUIIcon/uiOKButton");
+            world.RunUntilAnswered();
+
+            Assert.Contains("\"shop_code\":\"3A0007\"", world.LastRequest("SHOP_BUY_CONTENTS"));
+            Assert.Equal(25, InventoryItemManager.instance.GetItemCount(2097154));
+            Assert.True(Shown("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/disablePurchase"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AGoldShopProductBoughtOutOrTooDearIsRefusedAndAnErrorChangesNothing()
+    {
+        using (GameWorld world = InLobby())
+        {
+            GUIManager.instance.OpenWindow(WindowType.GoldShop);
+            Tap("GUI/GoldShopGUI/tabButton[1]");
+            LimitCountManager.instance.AddLimitCount(new DailyCountInfo { daily_type = LimitCountType.ShopPurchaseCount, daily_code = "3A0007" });
+            Tap("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/selectButton");
+            Assert.Equal("You have reached today's purchase limit.", AlarmManager.instance.current.messageText);
+            AlarmManager.instance.Confirm();
+
+            Tap("GUI/GoldShopGUI/tabButton[0]");
+            InventoryItemManager.instance.UpdateItem(new ItemInfo { item_idx = 41, item_code = "200001", item_count = 19 });
+            Tap("GUI/GoldShopGUI/shopListGUI[0]/scrollView/shopListItem_0/selectButton");
+            Assert.Equal("Not enough Honor Coins.", AlarmManager.instance.current.messageText);
+            AlarmManager.instance.Confirm();
+
+            InventoryItemManager.instance.UpdateItem(new ItemInfo { item_idx = 41, item_code = "200001", item_count = 20 });
+            world.server.SetReply("SHOP_BUY_CONTENTS", "{\"ERROR\":1}");
+            Tap("GUI/GoldShopGUI/shopListGUI[0]/scrollView/shopListItem_0/selectButton");
+            Tap("GUI/MessageBoxGUIIcon/uiOKButton");
+            world.RunUntilAnswered();
+            Assert.NotNull(AlarmManager.instance.current);
+            Assert.Equal(20, InventoryItemManager.instance.GetItemCount(2097153));
+            Assert.Equal("Bought 0/3", Label("GUI/GoldShopGUI/shopListGUI[0]/scrollView/shopListItem_0/limitCountLabel"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheHonorShopShowsItsTabAndItsLordInfoCloseClosesIt()
+    {
+        using (GameWorld world = InLobby())
+        {
+            GUIManager.instance.OpenWindow(WindowType.ContentsShop);
+            Assert.Equal("Honor Shop", Label("GUI/LordInfoGUI/uiMenuTitle"));
+            Assert.Equal("Honor Shop", Label("GUI/ContentsShopGUI/tabButton[0]/uiOnLabel"));
+            Assert.Equal("Honor Refining Stone", Label("GUI/ContentsShopGUI/shopListGUI[0]/scrollView/shopListItem_0/titleLabel"));
+            Assert.Equal("80", Label("GUI/ContentsShopGUI/shopListGUI[0]/scrollView/shopListItem_1/coinPriceLabel"));
+
+            Tap("GUI/LordInfoGUI/uiCloseButton");
+            Assert.False(GUIManager.instance.IsOpen(WindowType.ContentsShop));
+            Assert.False(GUIManager.instance.IsOpen(WindowType.LordInfo));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheCoinShopsOtherTabHasNoBuyAllAndBuyAllIsOffOnceAllIsBought()
+    {
+        using (GameWorld world = InShop())
+        {
+            Tap("GUI/IntegratedShopGUI/integratedShopEventButton");
+            world.RunUntilAnswered();
+            Tap("GUI/EventCoinShopGUI/baseTabGroup/tab_1");
+            Assert.Equal("Festival Hero", Label("GUI/EventCoinShopGUI/shopListGUI[1]/scrollView/shopListItem_0/titleLabel"));
+            Assert.False(Shown("GUI/EventCoinShopGUI/uiBuyAllBtnGroup"));
+
+            for (int i = 0; i < 5; i++)
+                LimitCountManager.instance.AddLimitCount(new DailyCountInfo { daily_type = LimitCountType.ShopPurchaseCount, daily_code = "3A0001" });
+            LimitCountManager.instance.AddLimitCount(new DailyCountInfo { daily_type = LimitCountType.ShopPurchaseCount, daily_code = "3A0002" });
+            Tap("GUI/EventCoinShopGUI/baseTabGroup/tab_0");
+            Assert.Equal("0", Label("GUI/EventCoinShopGUI/uiBuyAllCoinLabel/uiOffLabel"));
+            Assert.Equal(ButtonState.Off, GameObject.Find("GUI/EventCoinShopGUI/uiBuyAllBtn").GetComponent<SpriteOnOff>().state);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheGuildShopOpensAtItsStartTabAndSwitchesTabs()
+    {
+        using (GameWorld world = InLobby())
+        {
+            ContentsShopManager.instance.SetOpenUITab(ShopContentMenuType.None, 1);
+            GUIManager.instance.OpenWindow(WindowType.GuildShop);
+            Assert.Equal("Guild Shop", Label("GUI/LordInfoGUI/uiMenuTitle"));
+            Assert.Equal(0, ContentsShopManager.instance.startTabIndex);
+            Assert.Equal("Soul Gear Piece Box", Label("GUI/GuildShopGUI/shopListGUI[1]/scrollView/shopListItem_0/titleLabel"));
+            Assert.Equal("Icon_Money_SoulGearChangePiece", GameObject.Find("GUI/GuildShopGUI/shopListGUI[1]/scrollView/shopListItem_0/coinPriceSprite").GetComponent<UISprite>().spriteName);
+            Assert.False(Shown("GUI/GuildShopGUI/shopListGUI[0]"));
+
+            Tap("GUI/GuildShopGUI/tabButton[0]");
+            Assert.Equal("Guild Soul Stone Box", Label("GUI/GuildShopGUI/shopListGUI[0]/scrollView/shopListItem_0/titleLabel"));
+            Assert.Equal("40", Label("GUI/GuildShopGUI/shopListGUI[0]/scrollView/shopListItem_0/coinPriceLabel"));
+            Assert.Equal("Icon_Money_SoulStone", GameObject.Find("GUI/GuildShopGUI/shopListGUI[0]/scrollView/shopListItem_0/coinPriceSprite").GetComponent<UISprite>().spriteName);
+            Assert.False(Shown("GUI/GuildShopGUI/shopListGUI[1]"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheGuildShopsCloseGoesBackToTheHeroOnceAskedTo()
+    {
+        using (GameWorld world = InLobby())
+        {
+            Tap("GUI/MainLobbyGUI/uiHeroButton");
+            Tap("GUI/InventoryCreatureGUI/_uiItemSlotParent/playerIconPrefab_0");
+            GUIManager.instance.CloseWindow(WindowType.HeroInfo);
+            GUIManager.instance.isNeedBackHeroDetail = true;
+            GUIManager.instance.OpenWindow(WindowType.GuildShop);
+
+            Tap("GUI/LordInfoGUI/uiCloseButton");
+            Assert.True(GUIManager.instance.IsOpen(WindowType.HeroInfo));
+            Assert.False(GUIManager.instance.isNeedBackHeroDetail);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    #endregion
+
+    #region Recommendations, promotion and the shop header
+
+    [Fact]
+    public void TheShopRecommendsProductsAndARecommendationShowsItsNotice()
+    {
+        using (GameWorld world = InShop())
+        {
+            Assert.Equal("60 Jewels", Label("GUI/IntegratedShopGUI/shopRecommendGUI/scrollView/shopListItem_0/titleLabel"));
+            Assert.Equal("Hero Capsule", Label("GUI/IntegratedShopGUI/shopRecommendGUI/scrollView/shopListItem_1/titleLabel"));
+            Assert.Equal("Coocoo Gift (30 days)", Label("GUI/IntegratedShopGUI/shopRecommendGUI/scrollView/shopListItem_2/titleLabel"));
+            Assert.False(Shown("GUI/IntegratedShopGUI/shopRecommendGUI/scrollView/shopListItem_3"));
+            Assert.Equal("Recommended", Label("GUI/IntegratedShopGUI/shopRecommendGUI/scrollView/shopListItem_0/uiRecommendButton/uiOnLabel"));
+
+            Tap("GUI/IntegratedShopGUI/shopRecommendGUI/scrollView/shopListItem_1/selectButton");
+            Assert.Equal("Hero Capsule", Label("GUI/MessageBoxGUIResultAlram/uiTitleLabel"));
+            Tap("GUI/MessageBoxGUIResultAlram/uiOKButton");
+            Assert.False(GUIManager.instance.IsOpen(WindowType.MessageBoxGUIResultAlram));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ARecommendationOfFriendSlotsIsNotShownAtTheFriendCap()
+    {
+        using (GameWorld world = InLobby())
+        {
+            LordUserManager.instance.lordUser.maxFriendCount = 100;
+            Tap("GUI/MainLobbyGUI/uiShopButton");
+
+            Assert.Equal("Coocoo Gift (30 days)", Label("GUI/IntegratedShopGUI/shopRecommendGUI/scrollView/shopListItem_1/titleLabel"));
+            Assert.False(Shown("GUI/IntegratedShopGUI/shopRecommendGUI/scrollView/shopListItem_2"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ThePromotionPopupSwapsItsBuyPanelForTheCompletedOne()
+    {
+        using (GameWorld world = InLobby())
+        {
+            ShopPromotionPopupGUI popup = GUIManager.instance.CreateGUI<ShopPromotionPopupGUI>(WindowType.None, null);
+            EngineLoop.RunFrame();
+            Assert.False(Shown("GUI/ShopPromotionPopupGUI/jewelBuyPopupGUI"));
+            Assert.True(Shown("GUI/ShopPromotionPopupGUI/jewleCompletePopupGUI"));
+            popup.EventCompletedBuy();
+
+            int heard = 0;
+            bool completedShownWhenHeard = false;
+            popup.OnBuyItemEvent += () => { heard++; completedShownWhenHeard = Shown("GUI/ShopPromotionPopupGUI/jewleCompletePopupGUI"); };
+            popup.SetGUIText(OpenMessageBoxType.NormalPopupGUI, "Buy 60 Jewels?");
+            popup.SetGUIText(OpenMessageBoxType.CountPopupGUI, "ignored");
+            popup.TurnOnGUI(OpenMessageBoxType.NormalPopupGUI);
+            Assert.Equal("Buy 60 Jewels?", Label("GUI/ShopPromotionPopupGUI/purchasedLabel"));
+            popup.EventBuySomeItemOK();
+            Assert.Equal(1, heard);
+            Assert.True(completedShownWhenHeard);
+            Assert.False(Shown("GUI/ShopPromotionPopupGUI/jewelBuyPopupGUI"));
+
+            popup.DeletedEventItem();
+            popup.EventBuySomeItemOK();
+            Assert.Equal(1, heard);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheShopHeadersCloseGoesBackToTheShopAndHomeToTheLobby()
+    {
+        using (GameWorld world = InShop())
+        {
+            Tap("GUI/IntegratedShopGUI/integratedShopNormalList/scrollView/integratedShopNormalItem_0");
+            world.RunUntilAnswered();
+            Assert.True(GUIManager.instance.IsOpen(WindowType.ShopTopMenu));
+            Assert.False(GUIManager.instance.IsOpen(WindowType.IntegratedShop));
+
+            Tap("GUI/LordInfoGUI/uiCloseButton");
+            Assert.False(GUIManager.instance.IsOpen(WindowType.NormalShop));
+            Assert.False(GUIManager.instance.IsOpen(WindowType.ShopTopMenu));
+            Assert.True(GUIManager.instance.IsOpen(WindowType.IntegratedShop));
+
+            Tap("GUI/IntegratedShopGUI/integratedShopNormalList/scrollView/integratedShopNormalItem_0");
+            world.RunUntilAnswered();
+            Tap("GUI/LordInfoGUI/uiHomeButton");
+            Assert.False(GUIManager.instance.IsOpen(WindowType.NormalShop));
+            Assert.True(GUIManager.instance.IsOpen(WindowType.MainLobby));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheShopHeadersCloseReopensASavedShopListFirst()
+    {
+        using (GameWorld world = InShop())
+        {
+            Tap("GUI/IntegratedShopGUI/integratedShopNormalList/scrollView/integratedShopNormalItem_0");
+            world.RunUntilAnswered();
+            ShopManager.instance.preShopListTableID = 1400;
+
+            Tap("GUI/LordInfoGUI/uiCloseButton");
+            Assert.Equal(-1, ShopManager.instance.preShopListTableID);
+            Assert.Equal("Hero Capsule", Label("GUI/NormalShopGUI/titleLabel"));
+            Assert.True(GUIManager.instance.IsOpen(WindowType.ShopTopMenu));
+            Assert.False(GUIManager.instance.IsOpen(WindowType.IntegratedShop));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    #endregion
+
+    #region Capsule set draw
+
+    [Fact]
+    public void TenCapsulesAreDrawnForTheirKeysAndDrawnAgainFromTheDirection()
+    {
+        using (GameWorld world = InLobby())
+        {
+            InventoryItemManager.instance.UpdateItem(new ItemInfo { item_idx = 33, item_code = "250001", item_count = 20 });
+            GUIManager.instance.OpenWindow(WindowType.NewGachaShop);
+            world.server.SetReply("SHOP_BUY", "{\"ERROR\":0,\"use_items\":[{\"item_idx\":33,\"item_code\":\"250001\",\"item_count\":10}]}");
+
+            Tap("GUI/NewGachaShopGUI/setCapsuleButton");
+            Tap("GUI/MessageBoxGUIIcon/uiOKButton");
+            world.RunUntilAnswered();
+            Assert.Contains("\"shop_code\":\"320005\"", world.LastRequest("SHOP_BUY"));
+            Assert.Equal("Ten Hero Capsules", GachaManager.instance.shopData.name);
+            Assert.Equal(10, InventoryItemManager.instance.GetItemCount(ShopManager.CapsuleKeyItemId));
+
+            world.server.ClearRequests();
+            Assert.True(GachaManager.instance.Repurchase());
+            world.RunUntilAnswered();
+            Assert.Contains("\"shop_code\":\"320005\"", world.LastRequest("SHOP_BUY"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    #endregion
 }

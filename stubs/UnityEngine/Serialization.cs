@@ -9,7 +9,8 @@
 // components of GameObjects the child sits under, {"field": "ParentClass/ClassName"} (the last
 // name may be the field's own type), or that a field is a component on the GameObject of another
 // field, {"field": "@otherField"}, or a child the prefab holds by name under a field's object,
-// {"field/Child name": "ClassName"} ("field/" for the field's own object).
+// {"field/Child name": "ClassName"} ("field/" for the field's own object). A class name led by
+// "-" ("-" alone for the field's own type) marks a child the prefab keeps inactive.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +23,7 @@ namespace UnityEngine
 {
     static class Serialization
     {
-        public const int MaxDepth = 3;
+        public const int MaxDepth = 4;
         public const int DefaultArrayLength = 5;
 
         static int depth;
@@ -149,7 +150,10 @@ namespace UnityEngine
         {
             Transform parent = owner.transform;
             string className;
-            if (PrefabClasses(owner).TryGetValue(name, out className))
+            bool inactive = PrefabClasses(owner).TryGetValue(name, out className) && className.StartsWith("-");
+            if (inactive)
+                className = className.Substring(1);
+            if (!string.IsNullOrEmpty(className))
             {
                 // "Parent/Class": the child sits under a GameObject holding the parent's component.
                 string[] path = className.Split('/');
@@ -167,6 +171,7 @@ namespace UnityEngine
                     type = prefabType;
             }
             GameObject go = new GameObject(name);
+            go.SetActive(!inactive);
             go.transform.SetParent(parent, false);
             if (type == typeof(GameObject))
                 return go;
