@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 /// <summary>
 /// The equipment windows as the player reaches them from the lobby (the menu, its detail popups
@@ -12,17 +13,6 @@ using Xunit;
 public class EquipmentWindowTests
 {
     const string Menu = "GUI/EquipmentMenuGUI/";
-
-    static void Tap(string path)
-    {
-        Assert.True(EngineLoop.Tap(GameObject.Find(path)), "nothing to tap at " + path);
-        EngineLoop.RunFrame();
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
 
     /// <summary>The path of the inventory icon showing the piece (or rune) of that instance id.</summary>
     static string Icon(long instanceId, string inventory = "rightInventory")

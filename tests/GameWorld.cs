@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// The game started as the example starts it (GameApp on a GameObject), talking to a server
@@ -55,6 +56,19 @@ public sealed class GameWorld : IDisposable
                 continue;
             field.SetValue(null, Activator.CreateInstance(type));
         }
+    }
+
+    /// <summary>Taps the active object at a path, then runs a frame.</summary>
+    public static void Tap(string path)
+    {
+        Assert.True(EngineLoop.Tap(GameObject.Find(path)), "nothing to tap at " + path);
+        EngineLoop.RunFrame();
+    }
+
+    /// <summary>The text of the label at a path.</summary>
+    public static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>A session as a login leaves it, without the login's packets.</summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 /// <summary>
 /// The hero and team windows as the player reaches them from the lobby: the hero inventory, the
@@ -9,17 +10,6 @@ using Xunit;
 /// </summary>
 public class HeroWindowTests
 {
-    static void Tap(string path)
-    {
-        Assert.True(EngineLoop.Tap(GameObject.Find(path)), "nothing to tap at " + path);
-        EngineLoop.RunFrame();
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     /// <summary>The names on the inventory's first slots, in the order shown.</summary>
     static List<string> Names(string window, int count)
     {

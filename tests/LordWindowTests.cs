@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 /// <summary>
 /// The lord's windows as the player reaches them (the lobby's lord bar, the lord menu), the guild
@@ -11,17 +12,6 @@ public class LordWindowTests
 {
     const string Bar = "GUI/MainLobbyGUI/uiLordInfo/";
     const string Boss = "GUI/WorldBossLobbyGUI/";
-
-    static void Tap(string path)
-    {
-        Assert.True(EngineLoop.Tap(GameObject.Find(path)), "nothing to tap at " + path);
-        EngineLoop.RunFrame();
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
 
     static bool Shown(string path)
     {

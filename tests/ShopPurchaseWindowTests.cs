@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 /// <summary>
 /// The purchases made through their own windows: the nickname change (from the lord menu's info
@@ -11,17 +12,6 @@ public class ShopPurchaseWindowTests
 {
     const string Popup = "GUI/ShopNickNamePopup/";
     const string Mastery = "GUI/LordMasteryPurchaseGUI/";
-
-    static void Tap(string path)
-    {
-        Assert.True(EngineLoop.Tap(GameObject.Find(path)), "nothing to tap at " + path);
-        EngineLoop.RunFrame();
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
 
     static UIInput Input()
     {

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 /// <summary>
 /// The shop windows as the player reaches them (taps from the lobby, or the window GUIManager
@@ -8,17 +9,6 @@ using Xunit;
 /// </summary>
 public class ShopWindowTests
 {
-    static void Tap(string path)
-    {
-        Assert.True(EngineLoop.Tap(GameObject.Find(path)), "nothing to tap at " + path);
-        EngineLoop.RunFrame();
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     /// <summary>Whether the object at a path under the GUI root is on (found also when it is off).</summary>
     static bool Shown(string path)
     {
