@@ -48,6 +48,7 @@ public sealed class GameWorld : IDisposable
     static void RenewSingletons()
     {
         EventGenerator.instance = new EventGenerator();
+        NetworkIxdetix.instance.SetDefaultIxdetix(); // kept for the process: its keys go back to the default ones
         foreach (Type type in typeof(GameApp).Assembly.GetTypes())
         {
             FieldInfo field = type.GetField("instance", BindingFlags.Public | BindingFlags.Static);
