@@ -1614,24 +1614,11 @@ public partial class NetworkManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A team preset saved; a failure is told.
+    /// A reply whose only effect is its error: a failure is told.
     /// </summary>
-    void OnSetPresetInfo(string postString, string responseString)
+    void TellError(string postString, string responseString)
     {
-        Packet_SET_PRESET_INFO packet = UtilFunc.JsonDeserialize<Packet_SET_PRESET_INFO>(postString);
-        Result_SET_PRESET_INFO result = ParseRecievePacket<Result_SET_PRESET_INFO>(packet, responseString);
-        if (result.ERROR != ErrorCodes.ERROR_NONE)
-        {
-            AlarmManager.instance.AlarmServerMessage(result.CMD, result);
-        }
-    }
-
-    /// <summary>
-    /// A team preset renamed; a failure is told.
-    /// </summary>
-    void OnSetPresetName(string postString, string responseString)
-    {
-        Packet_SET_PRESET_NAME packet = UtilFunc.JsonDeserialize<Packet_SET_PRESET_NAME>(postString);
+        PacketCmd packet = UtilFunc.JsonDeserialize<PacketCmd>(postString);
         ResultPacket result = ParseRecievePacket<ResultPacket>(packet, responseString);
         if (result.ERROR != ErrorCodes.ERROR_NONE)
         {
@@ -1640,16 +1627,27 @@ public partial class NetworkManager : MonoBehaviour
     }
 
     /// <summary>
+    /// A team preset saved; a failure is told.
+    /// </summary>
+    void OnSetPresetInfo(string postString, string responseString)
+    {
+        TellError(postString, responseString);
+    }
+
+    /// <summary>
+    /// A team preset renamed; a failure is told.
+    /// </summary>
+    void OnSetPresetName(string postString, string responseString)
+    {
+        TellError(postString, responseString);
+    }
+
+    /// <summary>
     /// A world boss team preset saved; a failure is told.
     /// </summary>
     void OnSetWorldBossPresetInfo(string postString, string responseString)
     {
-        Packet_WORLDBOSS_PRESET_INFO_SET packet = UtilFunc.JsonDeserialize<Packet_WORLDBOSS_PRESET_INFO_SET>(postString);
-        Result_WORLDBOSS_PRESET_INFO_SET result = ParseRecievePacket<Result_WORLDBOSS_PRESET_INFO_SET>(packet, responseString);
-        if (result.ERROR != ErrorCodes.ERROR_NONE)
-        {
-            AlarmManager.instance.AlarmServerMessage(result.CMD, result);
-        }
+        TellError(postString, responseString);
     }
 
     /// <summary>
@@ -1657,12 +1655,7 @@ public partial class NetworkManager : MonoBehaviour
     /// </summary>
     void OnSetWorldBossPresetName(string postString, string responseString)
     {
-        Packet_WORLDBOSS_PRESET_NAME_SET packet = UtilFunc.JsonDeserialize<Packet_WORLDBOSS_PRESET_NAME_SET>(postString);
-        Result_WORLDBOSS_PRESET_NAME_SET result = ParseRecievePacket<Result_WORLDBOSS_PRESET_NAME_SET>(packet, responseString);
-        if (result.ERROR != ErrorCodes.ERROR_NONE)
-        {
-            AlarmManager.instance.AlarmServerMessage(result.CMD, result);
-        }
+        TellError(postString, responseString);
     }
 
     /// <summary>
@@ -1856,20 +1849,7 @@ public partial class NetworkManager : MonoBehaviour
     {
         Packet_REQ_RESULT_GAME_DEFENCE packet = UtilFunc.JsonDeserialize<Packet_REQ_RESULT_GAME_DEFENCE>(postString);
         Result_GAME_RESULT result = ParseRecievePacket<Result_GAME_RESULT>(packet, responseString);
-        dungeonPostString = postString;
-        dungeonResponseString = responseString;
-
-        if (result.ERROR != ErrorCodes.ERROR_NOT_CONNECTED_NETWORK)
-        {
-            ES2.Delete(Global.tagSave);
-            GameSnapShotSystem.instance.DestroySnapShot();
-        }
-
-        GameOverGUI gameOverGUI = GUIManager.instance.GetWindow(WindowType.GameOver) as GameOverGUI;
-        if (gameOverGUI != null && gameOverGUI.isExpectRefreshPacket)
-        {
-            ExcuteDefenseDungeonResult();
-        }
+        KeepDungeonResult(postString, responseString, result.ERROR != ErrorCodes.ERROR_NOT_CONNECTED_NETWORK, ExcuteDefenseDungeonResult);
     }
 
     /// <summary>
@@ -2231,20 +2211,7 @@ public partial class NetworkManager : MonoBehaviour
     {
         Packet_REQ_STAGE_RESULT packet = UtilFunc.JsonDeserialize<Packet_REQ_STAGE_RESULT>(postString);
         Result_REQ_STAGE_RESULT result = ParseRecievePacket<Result_REQ_STAGE_RESULT>(packet, responseString);
-        dungeonPostString = postString;
-        dungeonResponseString = responseString;
-
-        if (result.ERROR != ErrorCodes.ERROR_NOT_CONNECTED_NETWORK)
-        {
-            ES2.Delete(Global.tagSave);
-            GameSnapShotSystem.instance.DestroySnapShot();
-        }
-
-        GameOverGUI gameOverGUI = GUIManager.instance.GetWindow(WindowType.GameOver) as GameOverGUI;
-        if (gameOverGUI != null && gameOverGUI.isExpectRefreshPacket)
-        {
-            ExcuteDimensionGameResult();
-        }
+        KeepDungeonResult(postString, responseString, result.ERROR != ErrorCodes.ERROR_NOT_CONNECTED_NETWORK, ExcuteDimensionGameResult);
     }
 
     /// <summary>
@@ -2358,20 +2325,7 @@ public partial class NetworkManager : MonoBehaviour
     {
         Packet_REQ_RESULT_PVP packet = UtilFunc.JsonDeserialize<Packet_REQ_RESULT_PVP>(postString);
         Result_REQ_RESULT_PVP result = ParseRecievePacket<Result_REQ_RESULT_PVP>(packet, responseString);
-        dungeonPostString = postString;
-        dungeonResponseString = responseString;
-
-        if (result.ERROR != ErrorCodes.ERROR_NOT_CONNECTED_NETWORK)
-        {
-            ES2.Delete(Global.tagSave);
-            GameSnapShotSystem.instance.DestroySnapShot();
-        }
-
-        GameOverGUI gameOverGUI = GUIManager.instance.GetWindow(WindowType.GameOver) as GameOverGUI;
-        if (gameOverGUI != null && gameOverGUI.isExpectRefreshPacket)
-        {
-            ExcutePVPGameResult();
-        }
+        KeepDungeonResult(postString, responseString, result.ERROR != ErrorCodes.ERROR_NOT_CONNECTED_NETWORK, ExcutePVPGameResult);
     }
 
     /// <summary>
@@ -2484,13 +2438,29 @@ public partial class NetworkManager : MonoBehaviour
     /// </summary>
     void OnReqFriendlyPVPResult(string postString, string responseString)
     {
+        KeepDungeonResult(postString, responseString, false, ExcuteFriendlyPVPResult);
+    }
+
+    /// <summary>
+    /// Keeps a run's result for its Excute… method (dungeonPostString/dungeonResponseString), drops
+    /// the run's save and snapshot when dropSave says so, and applies the result at once when the
+    /// game over window already waits for it.
+    /// </summary>
+    void KeepDungeonResult(string postString, string responseString, bool dropSave, Func<bool> apply)
+    {
         dungeonPostString = postString;
         dungeonResponseString = responseString;
+
+        if (dropSave)
+        {
+            ES2.Delete(Global.tagSave);
+            GameSnapShotSystem.instance.DestroySnapShot();
+        }
 
         GameOverGUI gameOverGUI = GUIManager.instance.GetWindow(WindowType.GameOver) as GameOverGUI;
         if (gameOverGUI != null && gameOverGUI.isExpectRefreshPacket)
         {
-            ExcuteFriendlyPVPResult();
+            apply();
         }
     }
 
@@ -2733,12 +2703,7 @@ public partial class NetworkManager : MonoBehaviour
     /// </summary>
     void OnGetLaboratoryInfoForRefresh(string postString, string responseString)
     {
-        Packet_GET_LABORATORY_INFO packet = UtilFunc.JsonDeserialize<Packet_GET_LABORATORY_INFO>(postString);
-        ResultPacket result = ParseRecievePacket<ResultPacket>(packet, responseString);
-        if (result.ERROR != ErrorCodes.ERROR_NONE)
-        {
-            AlarmManager.instance.AlarmServerMessage(result.CMD, result);
-        }
+        TellError(postString, responseString);
     }
 
     /// <summary>
@@ -3021,12 +2986,7 @@ public partial class NetworkManager : MonoBehaviour
     /// </summary>
     void OnCheckCouponMenu(string postString, string responseString)
     {
-        Packet_REQ_GET_COUPON_OPEN_INFO packet = UtilFunc.JsonDeserialize<Packet_REQ_GET_COUPON_OPEN_INFO>(postString);
-        ResultPacket result = ParseRecievePacket<ResultPacket>(packet, responseString);
-        if (result.ERROR != ErrorCodes.ERROR_NONE)
-        {
-            AlarmManager.instance.AlarmServerMessage(result.CMD, result);
-        }
+        TellError(postString, responseString);
     }
 
     /// <summary>
