@@ -6,22 +6,14 @@ using System.Collections.Generic;
 /// version are kept in a cache file (AttendanceData.txt) so a later start can ask with that
 /// version.
 /// </summary>
-public class AttendanceDataManager
+public class AttendanceDataManager : CachedTableManagerBase<AttendanceInfo>
 {
     public static AttendanceDataManager instance = new AttendanceDataManager();
 
     private const string CacheFile = "AttendanceData.txt";
-    private const string DataTag = CacheFile + "?tag=data";
-    private const string VersionTag = CacheFile + "?tag=version";
 
-    public List<AttendanceInfo> data = new List<AttendanceInfo>();
-
-    public AttendanceDataManager()
+    public AttendanceDataManager() : base(CacheFile)
     {
-        if (ES2.Exists(DataTag))
-        {
-            data = ES2.Load<List<AttendanceInfo>>(DataTag) ?? new List<AttendanceInfo>();
-        }
     }
 
     /// <summary>
@@ -30,12 +22,7 @@ public class AttendanceDataManager
     /// </summary>
     public bool SetAttendanceData(List<AttendanceInfo> list)
     {
-        if (list == null || list.Count == 0)
-            return false;
-
-        data = new List<AttendanceInfo>(list);
-        ES2.Save(data, DataTag);
-        return true;
+        return SetData(list);
     }
 
     /// <summary>
@@ -43,7 +30,7 @@ public class AttendanceDataManager
     /// </summary>
     public static void SaveData(int version)
     {
-        ES2.Save(version, VersionTag);
+        SaveVersion(CacheFile, version);
     }
 
     /// <summary>
@@ -51,9 +38,6 @@ public class AttendanceDataManager
     /// </summary>
     public static int LoadVersion()
     {
-        if (ES2.Exists(DataTag) == false || ES2.Exists(VersionTag) == false)
-            return 0;
-
-        return ES2.Load<int>(VersionTag);
+        return LoadVersion(CacheFile);
     }
 }

@@ -7,22 +7,14 @@ using System.Collections.Generic;
 /// current; the table and its version are kept in a cache file (ShortAttendData.txt) so a later
 /// start can ask with that version.
 /// </summary>
-public class ShortAttendDataManager
+public class ShortAttendDataManager : CachedTableManagerBase<AttendanceShortRewardInfo>
 {
     public static ShortAttendDataManager instance = new ShortAttendDataManager();
 
     private const string CacheFile = "ShortAttendData.txt";
-    private const string DataTag = CacheFile + "?tag=data";
-    private const string VersionTag = CacheFile + "?tag=version";
 
-    public List<AttendanceShortRewardInfo> data = new List<AttendanceShortRewardInfo>();
-
-    public ShortAttendDataManager()
+    public ShortAttendDataManager() : base(CacheFile)
     {
-        if (ES2.Exists(DataTag))
-        {
-            data = ES2.Load<List<AttendanceShortRewardInfo>>(DataTag) ?? new List<AttendanceShortRewardInfo>();
-        }
     }
 
     /// <summary>
@@ -31,12 +23,7 @@ public class ShortAttendDataManager
     /// </summary>
     public bool SetShortTermAttendanceData(List<AttendanceShortRewardInfo> list)
     {
-        if (list == null || list.Count == 0)
-            return false;
-
-        data = new List<AttendanceShortRewardInfo>(list);
-        ES2.Save(data, DataTag);
-        return true;
+        return SetData(list);
     }
 
     /// <summary>
@@ -44,7 +31,7 @@ public class ShortAttendDataManager
     /// </summary>
     public static void SaveData(int version)
     {
-        ES2.Save(version, VersionTag);
+        SaveVersion(CacheFile, version);
     }
 
     /// <summary>
@@ -52,9 +39,6 @@ public class ShortAttendDataManager
     /// </summary>
     public static int LoadVersion()
     {
-        if (ES2.Exists(DataTag) == false || ES2.Exists(VersionTag) == false)
-            return 0;
-
-        return ES2.Load<int>(VersionTag);
+        return LoadVersion(CacheFile);
     }
 }

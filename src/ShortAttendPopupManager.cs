@@ -6,22 +6,14 @@ using System.Collections.Generic;
 /// client holds is not current; the table and its version are kept in a cache file
 /// (ShortAttendPopup.txt) so a later start can ask with that version.
 /// </summary>
-public class ShortAttendPopupManager
+public class ShortAttendPopupManager : CachedTableManagerBase<AttendanceShortPopupInfo>
 {
     public static ShortAttendPopupManager instance = new ShortAttendPopupManager();
 
     private const string CacheFile = "ShortAttendPopup.txt";
-    private const string DataTag = CacheFile + "?tag=data";
-    private const string VersionTag = CacheFile + "?tag=version";
 
-    public List<AttendanceShortPopupInfo> data = new List<AttendanceShortPopupInfo>();
-
-    public ShortAttendPopupManager()
+    public ShortAttendPopupManager() : base(CacheFile)
     {
-        if (ES2.Exists(DataTag))
-        {
-            data = ES2.Load<List<AttendanceShortPopupInfo>>(DataTag) ?? new List<AttendanceShortPopupInfo>();
-        }
     }
 
     /// <summary>
@@ -30,12 +22,7 @@ public class ShortAttendPopupManager
     /// </summary>
     public bool SetShortTermAttendanceData(List<AttendanceShortPopupInfo> list)
     {
-        if (list == null || list.Count == 0)
-            return false;
-
-        data = new List<AttendanceShortPopupInfo>(list);
-        ES2.Save(data, DataTag);
-        return true;
+        return SetData(list);
     }
 
     /// <summary>
@@ -43,7 +30,7 @@ public class ShortAttendPopupManager
     /// </summary>
     public static void SaveData(int version)
     {
-        ES2.Save(version, VersionTag);
+        SaveVersion(CacheFile, version);
     }
 
     /// <summary>
@@ -51,9 +38,6 @@ public class ShortAttendPopupManager
     /// </summary>
     public static int LoadVersion()
     {
-        if (ES2.Exists(DataTag) == false || ES2.Exists(VersionTag) == false)
-            return 0;
-
-        return ES2.Load<int>(VersionTag);
+        return LoadVersion(CacheFile);
     }
 }
