@@ -8,18 +8,14 @@ using UnityEngine;
 /// picked, plays the result and tells the equipment menu (CompleteDivertDirection when the result
 /// has played, CompleteDivertDetail when the player leaves it).
 /// </summary>
-public class EquipmentDivertGUI : WindowGUI
+public class EquipmentDivertGUI : EquipmentWorkBaseGUI
 {
-    [SerializeField] private UILabel uiTitleLabel;
     [SerializeField] private UILabel uiBaseNameLabel;
     [SerializeField] private UILabel uiSetNameLabel;
     [SerializeField] private UILabel uiGuideLabel;
-    [SerializeField] private UILabel uiResultLabel;
-    [SerializeField] private GameObject uiBaseIconParent;
     [SerializeField] private UIButton[] uiCandidateButtons;
     [SerializeField] private GameObject uiEffectObj;
     [SerializeField] private UIButton uiDivertButton;
-    [SerializeField] private UIButton uiCloseButton;
 
     /// <summary>
     /// How long the result direction plays.
@@ -30,9 +26,7 @@ public class EquipmentDivertGUI : WindowGUI
     private List<EquipTable> candidates = new List<EquipTable>();
     private int selectedIndex = -1;
     private long divertedInstanceID = -1;
-    private bool isWaitingResult;
     private bool isPlayingEffect;
-    private PortraitIconAsEquip baseIcon;
 
     protected override WindowType windowType { get { return WindowType.EquipmentDivert; } }
 
@@ -41,45 +35,12 @@ public class EquipmentDivertGUI : WindowGUI
         uiTitleLabel.text = StringTableManager.GetString(UIText.EquipDivertTitle);
         uiGuideLabel.text = StringTableManager.GetString(UIText.EquipDivertGuide);
         uiDivertButton.titleText = StringTableManager.GetString(UIText.EquipDivertButton);
-        uiCloseButton.titleText = StringTableManager.GetString(UIText.Close);
+        base.Awake();
 
         UIEventListener.Get(uiDivertButton.gameObject).onClick += OnDivertButtonPressed;
-        UIEventListener.Get(uiCloseButton.gameObject).onClick += OnCloseButtonPressed;
         for (int i = 0; i < uiCandidateButtons.Length; i++)
         {
             UIEventListener.Get(uiCandidateButtons[i].gameObject).onClick += OnCandidateButtonPressed;
-        }
-    }
-
-    /// <summary>
-    /// The back key leaves as the close button does, so that a finished divert reaches the menu.
-    /// </summary>
-    protected override void OnEnable()
-    {
-        if (InputController.instance != null)
-        {
-            InputController.instance.PushPopup(OnCloseButtonPressed);
-        }
-        EventGenerator.instance.OnEquipInventory += OnEquipInventory;
-    }
-
-    protected override void OnDisable()
-    {
-        if (InputController.instance != null)
-        {
-            InputController.instance.RemoveAtPopupAction(OnCloseButtonPressed);
-        }
-        if (EventGenerator.instance != null)
-        {
-            EventGenerator.instance.OnEquipInventory -= OnEquipInventory;
-        }
-    }
-
-    protected override void OnDestroy()
-    {
-        if (baseIcon != null)
-        {
-            UtilFunc.Destroy(baseIcon.gameObject);
         }
     }
 
@@ -96,14 +57,9 @@ public class EquipmentDivertGUI : WindowGUI
     /// </summary>
     public void DisplaySetEquipments(InventoryEquipmentData invenEquipData)
     {
-        if (invenEquipData == null || invenEquipData.data == null)
+        if (!OpenFor(invenEquipData))
         {
-            CloseWindow();
             return;
-        }
-        if (!isOpened)
-        {
-            OpenWindow();
         }
 
         baseEquipData = invenEquipData;
@@ -217,9 +173,10 @@ public class EquipmentDivertGUI : WindowGUI
 
     /// <summary>
     /// Leaving: after a divert the menu refreshes its inventory (and closes this window with its
-    /// detail popups); before one the window just closes.
+    /// detail popups); before one the window just closes. The back key leaves this way too, so
+    /// that a finished divert reaches the menu.
     /// </summary>
-    private void OnCloseButtonPressed(GameObject go)
+    protected override void OnCloseButtonPressed(GameObject go)
     {
         if (isWaitingResult || isPlayingEffect)
         {
@@ -234,7 +191,7 @@ public class EquipmentDivertGUI : WindowGUI
         }
     }
 
-    private void OnEquipInventory(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
+    protected override void OnEquipInventory(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
     {
         if (invenEvent != EquipInventoryEventType.Divert || !isWaitingResult || !isOpened)
         {

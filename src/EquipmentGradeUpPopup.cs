@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -7,12 +6,9 @@ using UnityEngine;
 /// result before telling the equipment menu the piece changed. Its back button hands the back
 /// action to the menu, which returns to the set list.
 /// </summary>
-public class EquipmentGradeUpPopup : WindowGUI
+public class EquipmentGradeUpPopup : EquipmentComposePopupBase
 {
     public delegate void OnGradeUPEquipmentHandler();
-    public delegate void OnForceBackHandler();
-    public delegate void OnCompleteComposeEffectHandler(long baseEquipID);
-    public delegate void OnBaseEquipmentSelectHandler(long baseEquipID);
 
     /// <summary>
     /// Raised as an enhance is sent.
@@ -20,48 +16,18 @@ public class EquipmentGradeUpPopup : WindowGUI
     public event OnGradeUPEquipmentHandler OnGradeUPEquipmentEvent;
 
     /// <summary>
-    /// The back button: the menu leaves the enhance.
-    /// </summary>
-    public event OnForceBackHandler OnForceBackEvent;
-
-    /// <summary>
-    /// Raised with the piece once the result has been shown.
-    /// </summary>
-    public event OnCompleteComposeEffectHandler OnCompleteComposeEffectEvent;
-
-    /// <summary>
-    /// The piece's icon was touched (the menu shows or hides its details).
-    /// </summary>
-    public event OnBaseEquipmentSelectHandler OnBaseEquipmentSelectEvent;
-
-    /// <summary>
     /// The automatic enhance goes up to this level (NetworkManager.SendDecidedGradeUpEquipment).
     /// </summary>
     private const int AutoGradeUpTarget = 9;
 
-    [SerializeField] private UILabel uiTitleLabel;
-    [SerializeField] private UILabel uiNameLabel;
-    [SerializeField] private UILabel uiGradeLabel;
     [SerializeField] private UILabel uiEnchantBeforeLabel;
     [SerializeField] private UILabel uiEnchantAfterLabel;
-    [SerializeField] private UILabel uiResultLabel;
-    [SerializeField] private GameObject uiBaseIconParent;
-    [SerializeField] private GameObject uiEffectObj;
     [SerializeField] private UIButton uiGradeUPButton;
     [SerializeField] private UIButton uiAutoGradeUPButton;
-    [SerializeField] private UIButton uiBackButton;
-
-    /// <summary>
-    /// How long the result shows before the menu is told.
-    /// </summary>
-    public float effectSeconds = 1f;
-
-    private long baseEquipID = -1;
-    private bool isWaitingResult;
-    private bool isPlayingEffect;
-    private PortraitIconAsEquip baseIcon;
 
     protected override WindowType windowType { get { return WindowType.EquipmentGradeUp; } }
+
+    protected override EquipInventoryEventType replyEventType { get { return EquipInventoryEventType.Upgrade; } }
 
     public GameObject uiGradeUPButtonObj
     {
@@ -73,62 +39,19 @@ public class EquipmentGradeUpPopup : WindowGUI
         uiTitleLabel.text = StringTableManager.GetString(UIText.EquipEnchantTitle);
         uiGradeUPButton.titleText = StringTableManager.GetString(UIText.EquipEnchantButton);
         uiAutoGradeUPButton.titleText = string.Format(StringTableManager.GetString(UIText.EquipAutoEnchantButton), AutoGradeUpTarget);
-        uiBackButton.titleText = StringTableManager.GetString(UIText.Close);
+        base.Awake();
 
         UIEventListener.Get(uiGradeUPButton.gameObject).onClick += OnGradeUPButtonPressed;
         UIEventListener.Get(uiAutoGradeUPButton.gameObject).onClick += OnAutoGradeUPButtonPressed;
-        UIEventListener.Get(uiBackButton.gameObject).onClick += OnBackButtonPressed;
-        UIEventListener.Get(uiBaseIconParent).onClick += OnBaseIconPressed;
-    }
-
-    /// <summary>
-    /// The device's back key stays with the equipment menu, which leaves the enhance itself.
-    /// </summary>
-    protected override void OnEnable()
-    {
-        EventGenerator.instance.OnEquipInventory += OnEquipInventory;
-    }
-
-    protected override void OnDisable()
-    {
-        if (EventGenerator.instance != null)
-        {
-            EventGenerator.instance.OnEquipInventory -= OnEquipInventory;
-        }
-    }
-
-    protected override void OnDestroy()
-    {
-        if (baseIcon != null)
-        {
-            UtilFunc.Destroy(baseIcon.gameObject);
-        }
-    }
-
-    public override bool OpenWindow()
-    {
-        isWaitingResult = false;
-        isPlayingEffect = false;
-        uiEffectObj.SetActive(false);
-        uiResultLabel.text = string.Empty;
-        return base.OpenWindow();
-    }
-
-    public override bool CloseWindow()
-    {
-        StopAllCoroutines();
-        isWaitingResult = false;
-        isPlayingEffect = false;
-        return base.CloseWindow();
     }
 
     /// <summary>
     /// Shows the piece to enhance: its level now and after one step; a piece at its limit shows
     /// the limit and cannot be enhanced.
     /// </summary>
-    public void UpdateDisplay(long baseEquipID)
+    public override void UpdateDisplay(long baseEquipID)
     {
-        this.baseEquipID = baseEquipID;
+        baseID = baseEquipID;
         InventoryEquipmentData equipData = InventoryEquipmentManager.instance.GetItem(baseEquipID);
         if (equipData == null || equipData.data == null)
         {
@@ -148,12 +71,7 @@ public class EquipmentGradeUpPopup : WindowGUI
         uiAutoGradeUPButton.gameObject.SetActive(!isMax && equipData.enchantCount < AutoGradeUpTarget
             && equipData.maxEnchantCount >= AutoGradeUpTarget);
 
-        if (baseIcon == null)
-        {
-            baseIcon = EquipmentIconFactory.CreateEquipIcon(uiBaseIconParent.transform);
-            baseIcon.OnSelectPortraitEvent += OnBaseIconSelected;
-        }
-        EquipmentIconFactory.ShowEquipment(baseIcon, equipData.data, equipData.enchantCount);
+        ShowBaseIcon(equipData);
     }
 
     private void OnGradeUPButtonPressed(GameObject go)
@@ -168,100 +86,17 @@ public class EquipmentGradeUpPopup : WindowGUI
 
     private void SendGradeUP(bool isAuto)
     {
-        if (isWaitingResult || isPlayingEffect)
+        if (!CanSend(GameRule.CanEquipmentEnchantUP))
         {
             return;
         }
 
-        string message;
-        if (!GameRule.CanEquipmentEnchantUP(baseEquipID, out message))
-        {
-            SoundManager.PlayTouchSound(UITouchSoundType.ButtonCancel);
-            AlarmManager.instance.AlarmClientMessage(message);
-            return;
-        }
-
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        uiResultLabel.text = string.Empty;
-
-        bool isSent = isAuto
-            ? NetworkManager.instance.SendDecidedGradeUpEquipment(baseEquipID)
-            : NetworkManager.instance.SendGradeUpEquipment(baseEquipID, false);
-        if (!isSent)
-        {
-            return;
-        }
-
-        isWaitingResult = true;
-        if (OnGradeUPEquipmentEvent != null)
+        bool isSent = Send(() => isAuto
+            ? NetworkManager.instance.SendDecidedGradeUpEquipment(baseID)
+            : NetworkManager.instance.SendGradeUpEquipment(baseID, false));
+        if (isSent && OnGradeUPEquipmentEvent != null)
         {
             OnGradeUPEquipmentEvent();
-        }
-    }
-
-    private void OnBackButtonPressed(GameObject go)
-    {
-        if (isWaitingResult || isPlayingEffect)
-        {
-            return;
-        }
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonCancel);
-        if (OnForceBackEvent != null)
-        {
-            OnForceBackEvent();
-        }
-        else
-        {
-            CloseWindow();
-        }
-    }
-
-    private void OnBaseIconSelected(PortraitIconBase portrait)
-    {
-        OnBaseIconPressed(portrait.gameObject);
-    }
-
-    private void OnBaseIconPressed(GameObject go)
-    {
-        if (Global.IsInvalidValue(baseEquipID))
-        {
-            return;
-        }
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        if (OnBaseEquipmentSelectEvent != null)
-        {
-            OnBaseEquipmentSelectEvent(baseEquipID);
-        }
-    }
-
-    private void OnEquipInventory(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
-    {
-        if (invenEvent != EquipInventoryEventType.Upgrade || instanceID != baseEquipID || !isOpened)
-        {
-            return;
-        }
-        isWaitingResult = false;
-        StartCoroutine(PlayComposeEffect(isSuccess));
-    }
-
-    /// <summary>
-    /// Shows success or failure for effectSeconds, then the piece as it is now, and tells the menu.
-    /// </summary>
-    private IEnumerator PlayComposeEffect(bool isSuccess)
-    {
-        isPlayingEffect = true;
-        uiEffectObj.SetActive(true);
-        uiResultLabel.text = StringTableManager.GetString(isSuccess ? UIText.EquipEnchantSuccess : UIText.EquipEnchantFail);
-
-        yield return new WaitForSeconds(effectSeconds);
-
-        uiEffectObj.SetActive(false);
-        isPlayingEffect = false;
-        UpdateDisplay(baseEquipID);
-
-        if (OnCompleteComposeEffectEvent != null)
-        {
-            OnCompleteComposeEffectEvent(baseEquipID);
         }
     }
 }

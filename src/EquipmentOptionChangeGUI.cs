@@ -5,7 +5,7 @@ using UnityEngine;
 /// piece's options, each of which can be locked so that it is kept, shows the option change stones
 /// held, and sends the change; the reply's result shows the options before and after.
 /// </summary>
-public class EquipmentOptionChangeGUI : WindowGUI
+public class EquipmentOptionChangeGUI : EquipmentWorkBaseGUI
 {
     public delegate void OnOptionChangeEquipmentHandler();
     public delegate void OnBaseEquipmentSelectHandler(long baseEquipID);
@@ -20,65 +20,38 @@ public class EquipmentOptionChangeGUI : WindowGUI
     /// </summary>
     public event OnBaseEquipmentSelectHandler OnBaseEquipmentSelectEvent;
 
-    [SerializeField] private UILabel uiTitleLabel;
     [SerializeField] private UILabel uiNameLabel;
     [SerializeField] private UILabel uiGradeLabel;
     [SerializeField] private UILabel[] uiOptionLabels;
     [SerializeField] private UIButton[] uiOptionLockButtons;
     [SerializeField] private UILabel uiStoneLabel;
-    [SerializeField] private UILabel uiResultLabel;
-    [SerializeField] private GameObject uiBaseIconParent;
     [SerializeField] private UIButton uiChangeButton;
-    [SerializeField] private UIButton uiCloseButton;
 
     private long baseEquipID = -1;
-    private bool isWaitingResult;
 
     /// <summary>
     /// One entry per option line: true keeps the option through the change.
     /// </summary>
     private bool[] optionLocks = new bool[0];
 
-    private PortraitIconAsEquip baseIcon;
-
     protected override WindowType windowType { get { return WindowType.EquipmentOptionChange; } }
+
+    /// <summary>
+    /// The device's back key stays with the equipment menu, which leaves the option change itself.
+    /// </summary>
+    protected override bool closesOnBackKey { get { return false; } }
 
     protected override void Awake()
     {
         uiTitleLabel.text = StringTableManager.GetString(UIText.EquipOptionChangeTitle);
         uiChangeButton.titleText = StringTableManager.GetString(UIText.EquipOptionChangeButton);
-        uiCloseButton.titleText = StringTableManager.GetString(UIText.Close);
+        base.Awake();
 
         UIEventListener.Get(uiChangeButton.gameObject).onClick += OnChangeButtonPressed;
-        UIEventListener.Get(uiCloseButton.gameObject).onClick += OnCloseButtonPressed;
         UIEventListener.Get(uiBaseIconParent).onClick += OnBaseIconPressed;
         for (int i = 0; i < uiOptionLockButtons.Length; i++)
         {
             UIEventListener.Get(uiOptionLockButtons[i].gameObject).onClick += OnOptionLockButtonPressed;
-        }
-    }
-
-    /// <summary>
-    /// The device's back key stays with the equipment menu, which leaves the option change itself.
-    /// </summary>
-    protected override void OnEnable()
-    {
-        EventGenerator.instance.OnEquipInventory += OnEquipInventory;
-    }
-
-    protected override void OnDisable()
-    {
-        if (EventGenerator.instance != null)
-        {
-            EventGenerator.instance.OnEquipInventory -= OnEquipInventory;
-        }
-    }
-
-    protected override void OnDestroy()
-    {
-        if (baseIcon != null)
-        {
-            UtilFunc.Destroy(baseIcon.gameObject);
         }
     }
 
@@ -222,7 +195,7 @@ public class EquipmentOptionChangeGUI : WindowGUI
         }
     }
 
-    private void OnCloseButtonPressed(GameObject go)
+    protected override void OnCloseButtonPressed(GameObject go)
     {
         if (isWaitingResult)
         {
@@ -253,7 +226,7 @@ public class EquipmentOptionChangeGUI : WindowGUI
     /// <summary>
     /// The reply: the options before (from the result) and after, and the stones used.
     /// </summary>
-    private void OnEquipInventory(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
+    protected override void OnEquipInventory(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
     {
         if (invenEvent != EquipInventoryEventType.OptionChange || instanceID != baseEquipID || !isOpened)
         {

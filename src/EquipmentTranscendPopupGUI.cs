@@ -6,18 +6,14 @@ using UnityEngine;
 /// equipment), and the transcend itself. Closing tells the menu (CloseTranscendPopup); a finished
 /// transcend shows the enhance level before and after and has the menu list the materials again.
 /// </summary>
-public class EquipmentTranscendPopupGUI : WindowGUI
+public class EquipmentTranscendPopupGUI : EquipmentWorkBaseGUI
 {
-    [SerializeField] private UILabel uiTitleLabel;
     [SerializeField] private UILabel uiBaseNameLabel;
     [SerializeField] private UILabel uiBaseEnchantLabel;
     [SerializeField] private UILabel uiMaterialNameLabel;
     [SerializeField] private UILabel uiMaterialGuideLabel;
-    [SerializeField] private UILabel uiResultLabel;
-    [SerializeField] private GameObject uiBaseIconParent;
     [SerializeField] private GameObject uiMaterialIconParent;
     [SerializeField] private UIButton uiTranscendButton;
-    [SerializeField] private UIButton uiCloseButton;
 
     [System.NonSerialized]
     public InventoryEquipmentData baseEquipData;
@@ -25,8 +21,6 @@ public class EquipmentTranscendPopupGUI : WindowGUI
     [System.NonSerialized]
     public InventoryEquipmentData materialEquipData;
 
-    private bool isWaitingResult;
-    private PortraitIconAsEquip baseIcon;
     private PortraitIconAsEquip materialIcon;
 
     protected override WindowType windowType { get { return WindowType.EquipmentTranscend; } }
@@ -36,42 +30,14 @@ public class EquipmentTranscendPopupGUI : WindowGUI
         uiTitleLabel.text = StringTableManager.GetString(UIText.EquipTranscendTitle);
         uiMaterialGuideLabel.text = StringTableManager.GetString(UIText.EquipTranscendMaterialGuide);
         uiTranscendButton.titleText = StringTableManager.GetString(UIText.EquipTranscendButton);
-        uiCloseButton.titleText = StringTableManager.GetString(UIText.Close);
+        base.Awake();
 
         UIEventListener.Get(uiTranscendButton.gameObject).onClick += OnTranscendButtonPressed;
-        UIEventListener.Get(uiCloseButton.gameObject).onClick += OnCloseButtonPressed;
-    }
-
-    /// <summary>
-    /// The back key closes the transcend as the close button does, so the menu is told.
-    /// </summary>
-    protected override void OnEnable()
-    {
-        if (InputController.instance != null)
-        {
-            InputController.instance.PushPopup(OnCloseButtonPressed);
-        }
-        EventGenerator.instance.OnEquipInventory += OnEquipInventory;
-    }
-
-    protected override void OnDisable()
-    {
-        if (InputController.instance != null)
-        {
-            InputController.instance.RemoveAtPopupAction(OnCloseButtonPressed);
-        }
-        if (EventGenerator.instance != null)
-        {
-            EventGenerator.instance.OnEquipInventory -= OnEquipInventory;
-        }
     }
 
     protected override void OnDestroy()
     {
-        if (baseIcon != null)
-        {
-            UtilFunc.Destroy(baseIcon.gameObject);
-        }
+        base.OnDestroy();
         if (materialIcon != null)
         {
             UtilFunc.Destroy(materialIcon.gameObject);
@@ -91,14 +57,9 @@ public class EquipmentTranscendPopupGUI : WindowGUI
     /// </summary>
     public void UpdateDisplay(InventoryEquipmentData invenEquipData)
     {
-        if (invenEquipData == null || invenEquipData.data == null)
+        if (!OpenFor(invenEquipData))
         {
-            CloseWindow();
             return;
-        }
-        if (!isOpened)
-        {
-            OpenWindow();
         }
 
         baseEquipData = invenEquipData;
@@ -169,7 +130,10 @@ public class EquipmentTranscendPopupGUI : WindowGUI
         isWaitingResult = NetworkManager.instance.SendTranscendEquipmentByEquipment(baseEquipData.instanceId, materialEquipData.instanceId);
     }
 
-    private void OnCloseButtonPressed(GameObject go)
+    /// <summary>
+    /// Closes the transcend and tells the menu; the back key closes it this way too.
+    /// </summary>
+    protected override void OnCloseButtonPressed(GameObject go)
     {
         if (isWaitingResult)
         {
@@ -185,7 +149,7 @@ public class EquipmentTranscendPopupGUI : WindowGUI
     /// The reply: the piece is shown as it is now with its level before, the material slot is
     /// emptied and the menu lists the materials for the piece again.
     /// </summary>
-    private void OnEquipInventory(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
+    protected override void OnEquipInventory(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)
     {
         if (invenEvent != EquipInventoryEventType.CompleteTranscend || baseEquipData == null || instanceID != baseEquipData.instanceId)
         {
