@@ -9,12 +9,8 @@ using UnityEngine;
 /// (EQUIPMENT_UNDRESS). The tab follows the equipment inventory's reports. Another lord's hero,
 /// or none, is only shown.
 /// </summary>
-public class HeroInfoEquipmentGUI : WindowGUI
+public class HeroInfoEquipmentGUI : HeroInfoSpareTabBaseGUI<InventoryEquipmentData>
 {
-    [SerializeField]
-    private UILabel uiTitleLabel;
-    [SerializeField]
-    private UILabel uiHeroLabel;
     [SerializeField]
     private UILabel uiCombatPowerLabel;
     [SerializeField]
@@ -25,25 +21,11 @@ public class HeroInfoEquipmentGUI : WindowGUI
     private UIButton uiWornPrevButton;
     [SerializeField]
     private UIButton uiWornNextButton;
-    /// <summary>
-    /// One page of the free pieces; tapping one equips it.
-    /// </summary>
-    [SerializeField]
-    private UIButton[] uiSpareButtons;
-    [SerializeField]
-    private UIButton uiSparePrevButton;
-    [SerializeField]
-    private UIButton uiSpareNextButton;
-    [SerializeField]
-    private UILabel uiSparePageLabel;
     [SerializeField]
     private UIButton uiUnequipAllButton;
 
-    private InventoryCreatureData invenCreatureData;
     private readonly List<InventoryEquipmentData> wornItems = new List<InventoryEquipmentData>();
-    private readonly List<InventoryEquipmentData> spareItems = new List<InventoryEquipmentData>();
     private int wornPage;
-    private int sparePage;
 
     protected override void Awake()
     {
@@ -53,33 +35,17 @@ public class HeroInfoEquipmentGUI : WindowGUI
         uiNoWornLabel.text = StringTableManager.GetString(UIText.EquipmentNoneWorn);
         uiUnequipAllButton.titleText = StringTableManager.GetString(UIText.UnequipAll);
 
-        for (int i = 0; i < uiSpareButtons.Length; i++)
-            UIEventListener.Get(uiSpareButtons[i].gameObject).onClick += OnSpareButton;
         UIEventListener.Get(uiWornPrevButton.gameObject).onClick += OnWornPrevButton;
         UIEventListener.Get(uiWornNextButton.gameObject).onClick += OnWornNextButton;
-        UIEventListener.Get(uiSparePrevButton.gameObject).onClick += OnSparePrevButton;
-        UIEventListener.Get(uiSpareNextButton.gameObject).onClick += OnSpareNextButton;
         UIEventListener.Get(uiUnequipAllButton.gameObject).onClick += OnUnequipAllButton;
     }
 
     protected override void OnDestroy()
     {
-        if (uiSpareButtons != null)
-        {
-            for (int i = 0; i < uiSpareButtons.Length; i++)
-            {
-                if (uiSpareButtons[i] != null)
-                    UIEventListener.Get(uiSpareButtons[i].gameObject).onClick -= OnSpareButton;
-            }
-        }
         if (uiWornPrevButton != null)
             UIEventListener.Get(uiWornPrevButton.gameObject).onClick -= OnWornPrevButton;
         if (uiWornNextButton != null)
             UIEventListener.Get(uiWornNextButton.gameObject).onClick -= OnWornNextButton;
-        if (uiSparePrevButton != null)
-            UIEventListener.Get(uiSparePrevButton.gameObject).onClick -= OnSparePrevButton;
-        if (uiSpareNextButton != null)
-            UIEventListener.Get(uiSpareNextButton.gameObject).onClick -= OnSpareNextButton;
         if (uiUnequipAllButton != null)
             UIEventListener.Get(uiUnequipAllButton.gameObject).onClick -= OnUnequipAllButton;
         base.OnDestroy();
@@ -116,7 +82,7 @@ public class HeroInfoEquipmentGUI : WindowGUI
         Refresh();
     }
 
-    private bool canChange
+    protected override bool canChange
     {
         get
         {
@@ -151,12 +117,6 @@ public class HeroInfoEquipmentGUI : WindowGUI
         return string.Format(StringTableManager.GetString(UIText.EquipmentSummary), equipment.data.equipGrade, equipment.data.quality, equipment.enchantCount);
     }
 
-    private static int PageCount(int itemCount, int pageSize)
-    {
-        pageSize = Mathf.Max(1, pageSize);
-        return Mathf.Max(1, (itemCount + pageSize - 1) / pageSize);
-    }
-
     private void ReadItems()
     {
         wornItems.Clear();
@@ -182,10 +142,10 @@ public class HeroInfoEquipmentGUI : WindowGUI
         }
 
         wornPage = Mathf.Clamp(wornPage, 0, PageCount(wornItems.Count, uiWornLabels.Length) - 1);
-        sparePage = Mathf.Clamp(sparePage, 0, PageCount(spareItems.Count, uiSpareButtons.Length) - 1);
+        ClampSparePage();
     }
 
-    private void Refresh()
+    protected override void Refresh()
     {
         ReadItems();
 
@@ -207,33 +167,24 @@ public class HeroInfoEquipmentGUI : WindowGUI
         uiWornPrevButton.gameObject.SetActive(wornPages > 1);
         uiWornNextButton.gameObject.SetActive(wornPages > 1);
 
-        int firstSpare = sparePage * uiSpareButtons.Length;
-        for (int i = 0; i < uiSpareButtons.Length; i++)
-        {
-            int index = firstSpare + i;
-            uiSpareButtons[i].gameObject.SetActive(index < spareItems.Count);
-            if (index < spareItems.Count)
-                uiSpareButtons[i].titleText = GetEquipmentText(spareItems[index]);
-        }
-        int sparePages = PageCount(spareItems.Count, uiSpareButtons.Length);
-        uiSparePageLabel.gameObject.SetActive(canChange);
-        uiSparePageLabel.text = string.Format(StringTableManager.GetString(UIText.PageNumber), sparePage + 1, sparePages);
-        uiSparePrevButton.gameObject.SetActive(canChange && sparePages > 1);
-        uiSpareNextButton.gameObject.SetActive(canChange && sparePages > 1);
+        ShowSpareButtons();
+        ShowSparePager();
 
         uiUnequipAllButton.gameObject.SetActive(canChange);
         uiUnequipAllButton.isEnabled = wornItems.Count > 0;
     }
 
-    private void OnSpareButton(GameObject go)
+    protected override string GetSpareText(InventoryEquipmentData spare)
     {
-        int slot = System.Array.FindIndex(uiSpareButtons, button => button != null && button.gameObject == go);
-        int index = sparePage * uiSpareButtons.Length + slot;
-        if (slot < 0 || index >= spareItems.Count || canChange == false)
-            return;
+        return GetEquipmentText(spare);
+    }
 
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        NetworkManager.instance.SendSetEquipment(invenCreatureData.instanceId, spareItems[index].instanceId, false, string.Empty);
+    /// <summary>
+    /// Puts the piece on (SET_EQUIPMENT).
+    /// </summary>
+    protected override void SendSpare(InventoryEquipmentData spare)
+    {
+        NetworkManager.instance.SendSetEquipment(invenCreatureData.instanceId, spare.instanceId, false, string.Empty);
     }
 
     private void OnUnequipAllButton(GameObject go)
@@ -260,29 +211,6 @@ public class HeroInfoEquipmentGUI : WindowGUI
     private void OnWornNextButton(GameObject go)
     {
         MovePage(ref wornPage, 1, PageCount(wornItems.Count, uiWornLabels.Length));
-    }
-
-    private void OnSparePrevButton(GameObject go)
-    {
-        MovePage(ref sparePage, -1, PageCount(spareItems.Count, uiSpareButtons.Length));
-    }
-
-    private void OnSpareNextButton(GameObject go)
-    {
-        MovePage(ref sparePage, 1, PageCount(spareItems.Count, uiSpareButtons.Length));
-    }
-
-    /// <summary>
-    /// The pages go round: past the last comes the first.
-    /// </summary>
-    private void MovePage(ref int page, int step, int pageCount)
-    {
-        if (pageCount <= 1)
-            return;
-
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        page = (page + step + pageCount) % pageCount;
-        Refresh();
     }
 
     private void OnEquipInventoryEvent(EquipInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)

@@ -9,35 +9,20 @@ using UnityEngine;
 /// (RUNE_UNDRESS). The tab follows the rune inventory's reports. Another lord's hero, or none, is
 /// only shown.
 /// </summary>
-public class HeroInfoRuneGUI : WindowGUI
+public class HeroInfoRuneGUI : HeroInfoSpareTabBaseGUI<InventoryRuneData>
 {
     public const int RuneSlotCount = 3;
 
-    [SerializeField]
-    private UILabel uiTitleLabel;
-    [SerializeField]
-    private UILabel uiHeroLabel;
     [SerializeField]
     private UIButton[] uiSlotButtons;
     [SerializeField]
     private GameObject[] uiSlotSelectMarks;
     [SerializeField]
-    private UIButton[] uiSpareButtons;
-    [SerializeField]
-    private UIButton uiSparePrevButton;
-    [SerializeField]
-    private UIButton uiSpareNextButton;
-    [SerializeField]
-    private UILabel uiSparePageLabel;
-    [SerializeField]
     private UILabel uiNoSpareLabel;
     [SerializeField]
     private UIButton uiTakeOffButton;
 
-    private InventoryCreatureData invenCreatureData;
     private RuneCategory selectedSlot = RuneCategory.Weapon;
-    private readonly List<InventoryRuneData> spareRunes = new List<InventoryRuneData>();
-    private int sparePage;
 
     protected override void Awake()
     {
@@ -49,10 +34,6 @@ public class HeroInfoRuneGUI : WindowGUI
 
         for (int i = 0; i < uiSlotButtons.Length; i++)
             UIEventListener.Get(uiSlotButtons[i].gameObject).onClick += OnSlotButton;
-        for (int i = 0; i < uiSpareButtons.Length; i++)
-            UIEventListener.Get(uiSpareButtons[i].gameObject).onClick += OnSpareButton;
-        UIEventListener.Get(uiSparePrevButton.gameObject).onClick += OnSparePrevButton;
-        UIEventListener.Get(uiSpareNextButton.gameObject).onClick += OnSpareNextButton;
         UIEventListener.Get(uiTakeOffButton.gameObject).onClick += OnTakeOffButton;
     }
 
@@ -66,18 +47,6 @@ public class HeroInfoRuneGUI : WindowGUI
                     UIEventListener.Get(uiSlotButtons[i].gameObject).onClick -= OnSlotButton;
             }
         }
-        if (uiSpareButtons != null)
-        {
-            for (int i = 0; i < uiSpareButtons.Length; i++)
-            {
-                if (uiSpareButtons[i] != null)
-                    UIEventListener.Get(uiSpareButtons[i].gameObject).onClick -= OnSpareButton;
-            }
-        }
-        if (uiSparePrevButton != null)
-            UIEventListener.Get(uiSparePrevButton.gameObject).onClick -= OnSparePrevButton;
-        if (uiSpareNextButton != null)
-            UIEventListener.Get(uiSpareNextButton.gameObject).onClick -= OnSpareNextButton;
         if (uiTakeOffButton != null)
             UIEventListener.Get(uiTakeOffButton.gameObject).onClick -= OnTakeOffButton;
         base.OnDestroy();
@@ -109,7 +78,7 @@ public class HeroInfoRuneGUI : WindowGUI
         Refresh();
     }
 
-    private bool canChange
+    protected override bool canChange
     {
         get
         {
@@ -128,19 +97,9 @@ public class HeroInfoRuneGUI : WindowGUI
         return string.Format(StringTableManager.GetString(UIText.RuneSummary), rune.data.runeGrade, rune.enchantCount);
     }
 
-    private int spareSize
-    {
-        get { return Mathf.Max(1, uiSpareButtons.Length); }
-    }
-
-    private int sparePageCount
-    {
-        get { return Mathf.Max(1, (spareRunes.Count + spareSize - 1) / spareSize); }
-    }
-
     private void ReadSpareRunes()
     {
-        spareRunes.Clear();
+        spareItems.Clear();
         if (canChange)
         {
             foreach (InventoryRuneData rune in InventoryRuneManager.instance.items)
@@ -149,9 +108,9 @@ public class HeroInfoRuneGUI : WindowGUI
                     continue;
                 if (rune.creatureInstanceID == invenCreatureData.instanceId || GameRule.CanWeared(rune, invenCreatureData) == false)
                     continue;
-                spareRunes.Add(rune);
+                spareItems.Add(rune);
             }
-            spareRunes.Sort((a, b) =>
+            spareItems.Sort((a, b) =>
             {
                 int result = b.data.runeGrade.CompareTo(a.data.runeGrade);
                 if (result == 0)
@@ -159,10 +118,10 @@ public class HeroInfoRuneGUI : WindowGUI
                 return result != 0 ? result : a.instanceId.CompareTo(b.instanceId);
             });
         }
-        sparePage = Mathf.Clamp(sparePage, 0, sparePageCount - 1);
+        ClampSparePage();
     }
 
-    private void Refresh()
+    protected override void Refresh()
     {
         ReadSpareRunes();
 
@@ -182,19 +141,9 @@ public class HeroInfoRuneGUI : WindowGUI
                 uiSlotSelectMarks[i].SetActive(hasSlot && category == selectedSlot);
         }
 
-        int first = sparePage * spareSize;
-        for (int i = 0; i < uiSpareButtons.Length; i++)
-        {
-            int index = first + i;
-            uiSpareButtons[i].gameObject.SetActive(index < spareRunes.Count);
-            if (index < spareRunes.Count)
-                uiSpareButtons[i].titleText = GetRuneText(spareRunes[index]);
-        }
-        uiNoSpareLabel.gameObject.SetActive(canChange && spareRunes.Count == 0);
-        uiSparePageLabel.gameObject.SetActive(canChange);
-        uiSparePageLabel.text = string.Format(StringTableManager.GetString(UIText.PageNumber), sparePage + 1, sparePageCount);
-        uiSparePrevButton.gameObject.SetActive(canChange && sparePageCount > 1);
-        uiSpareNextButton.gameObject.SetActive(canChange && sparePageCount > 1);
+        ShowSpareButtons();
+        uiNoSpareLabel.gameObject.SetActive(canChange && spareItems.Count == 0);
+        ShowSparePager();
 
         uiTakeOffButton.gameObject.SetActive(canChange);
         uiTakeOffButton.isEnabled = canChange && invenCreatureData.GetRune(selectedSlot) != null;
@@ -212,15 +161,17 @@ public class HeroInfoRuneGUI : WindowGUI
         Refresh();
     }
 
-    private void OnSpareButton(GameObject go)
+    protected override string GetSpareText(InventoryRuneData spare)
     {
-        int slot = System.Array.FindIndex(uiSpareButtons, button => button != null && button.gameObject == go);
-        int index = sparePage * spareSize + slot;
-        if (slot < 0 || index >= spareRunes.Count || canChange == false)
-            return;
+        return GetRuneText(spare);
+    }
 
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        NetworkManager.instance.SendSetRune(invenCreatureData.instanceId, spareRunes[index].instanceId);
+    /// <summary>
+    /// Fits the rune in its slot (RUNE_MOUNT).
+    /// </summary>
+    protected override void SendSpare(InventoryRuneData spare)
+    {
+        NetworkManager.instance.SendSetRune(invenCreatureData.instanceId, spare.instanceId);
     }
 
     private void OnTakeOffButton(GameObject go)
@@ -230,30 +181,6 @@ public class HeroInfoRuneGUI : WindowGUI
 
         SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
         NetworkManager.instance.SendTakeOffRune(invenCreatureData.instanceId, new List<int> { (int)selectedSlot }, string.Empty);
-    }
-
-    private void OnSparePrevButton(GameObject go)
-    {
-        MovePage(-1);
-    }
-
-    private void OnSpareNextButton(GameObject go)
-    {
-        MovePage(1);
-    }
-
-    /// <summary>
-    /// The pages go round: past the last comes the first.
-    /// </summary>
-    private void MovePage(int step)
-    {
-        int pageCount = sparePageCount;
-        if (pageCount <= 1)
-            return;
-
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        sparePage = (sparePage + step + pageCount) % pageCount;
-        Refresh();
     }
 
     private void OnRuneInventoryEvent(RuneInventoryEventType invenEvent, long instanceID, bool isSuccess, long creatureInstanceID)

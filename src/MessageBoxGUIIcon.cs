@@ -9,45 +9,11 @@ using UnityEngine;
 /// Closing the window any other way (the back key, a window closing its boxes) answers the box
 /// shown with Cancel.
 /// </summary>
-public class MessageBoxGUIIcon : WindowGUI
+public class MessageBoxGUIIcon : MessageBoxBaseGUI
 {
-    public UILabel uiTitleLabel;
-    public UILabel uiMessageLabel;
-    public UILabel uiWarningLabel;
     public GameObject uiIconGroup;
     public UISprite uiIconSprite;
     public UILabel uiPriceLabel;
-    public UIButton uiOKButton;
-    public UIButton uiCancelButton;
-    /// <summary>
-    /// The dark background; a tap on it cancels a box that allows it.
-    /// </summary>
-    public GameObject uiBackground;
-
-    /// <summary>
-    /// The box on screen (not answered yet); null while the window waits or is closed.
-    /// </summary>
-    [System.NonSerialized]
-    public MessageBoxData shownData;
-
-    private bool isClosing;
-
-    protected override void Awake()
-    {
-        UIEventListener.Get(uiOKButton.gameObject).onClick += OnOKButtonPressed;
-        UIEventListener.Get(uiCancelButton.gameObject).onClick += OnCancelButtonPressed;
-        UIEventListener.Get(uiBackground).onClick += OnBackgroundPressed;
-    }
-
-    protected override void OnDestroy()
-    {
-        if (uiOKButton != null)
-            UIEventListener.Get(uiOKButton.gameObject).onClick -= OnOKButtonPressed;
-        if (uiCancelButton != null)
-            UIEventListener.Get(uiCancelButton.gameObject).onClick -= OnCancelButtonPressed;
-        if (uiBackground != null)
-            UIEventListener.Get(uiBackground).onClick -= OnBackgroundPressed;
-    }
 
     /// <summary>
     /// Queues the box (MessageBoxManager.RequestOpen) and opens the window; the box shows when
@@ -55,127 +21,29 @@ public class MessageBoxGUIIcon : WindowGUI
     /// </summary>
     public void Show(MessageBoxIconData data)
     {
-        MessageBoxData box = data;
-        MessageBoxManager.instance.RequestOpen(ref box);
-
-        if (isOpened)
-            UpdateDisplay();
-        else
-            OpenWindow();
-    }
-
-    public override bool OpenWindow()
-    {
-        bool result = base.OpenWindow();
-        shownData = null;
-        // A window opened before its box is queued (the caller shows the box next) waits for it;
-        // with still nothing to show, it closes on the next frame.
-        UpdateDisplay(false);
-        return result;
-    }
-
-    public override bool CloseWindow()
-    {
-        isClosing = true;
-        try
-        {
-            if (isPreparingWindow == false)
-                Answer(MessageBoxResultType.Cancel);
-            shownData = null;
-            return base.CloseWindow();
-        }
-        finally
-        {
-            isClosing = false;
-        }
+        QueueAndShow(data);
     }
 
     /// <summary>
-    /// Boxes queued while the window is open show in their turn.
+    /// The first box of the queue when it is one of this window's.
     /// </summary>
-    protected override void Update()
+    protected override MessageBoxData GetCurrent()
     {
-        if (isOpened && (shownData == null || shownData != MessageBoxManager.instance.current))
-            UpdateDisplay();
-    }
-
-    /// <summary>
-    /// Shows the first box of the queue when it is one of this window's; closes the window when
-    /// none of its boxes waits.
-    /// </summary>
-    public void UpdateDisplay()
-    {
-        UpdateDisplay(true);
-    }
-
-    private void UpdateDisplay(bool isCloseWhenEmpty)
-    {
-        if (isClosing || isOpened == false)
-            return;
-
         MessageBoxData current = MessageBoxManager.instance.current;
-        if (current != null && IsOwnBox(current))
-        {
-            if (current != shownData)
-                ShowBox(current);
-            return;
-        }
-
-        shownData = null;
-        if (MessageBoxManager.instance.messageBoxes.Exists(IsOwnBox) == false && isCloseWhenEmpty)
-        {
-            CloseWindow();
-            return;
-        }
-
-        // Nothing of this window's is first (another window's box, or none yet): it waits.
-        uiTitleLabel.text = string.Empty;
-        uiMessageLabel.text = string.Empty;
-        uiWarningLabel.gameObject.SetActive(false);
-        uiIconGroup.SetActive(false);
-        uiOKButton.gameObject.SetActive(false);
-        uiCancelButton.gameObject.SetActive(false);
+        return current != null && IsOwnBox(current) ? current : null;
     }
 
-    /// <summary>
-    /// Answers the box shown, as its buttons do; false when no box shows.
-    /// </summary>
-    public bool Answer(MessageBoxResultType resultType)
-    {
-        MessageBoxData data = shownData;
-        if (data == null || MessageBoxManager.instance.current != data)
-            return false;
-
-        shownData = null;
-        MessageBoxManager.instance.Answer(resultType);
-        UpdateDisplay();
-        return true;
-    }
-
-    private static bool IsOwnBox(MessageBoxData data)
+    protected override bool IsOwnBox(MessageBoxData data)
     {
         return (data is MessageAlramBoxData) == false;
     }
 
-    private void ShowBox(MessageBoxData data)
+    protected override void ShowExtra(MessageBoxData data)
     {
-        shownData = data;
-
-        uiTitleLabel.text = data.titleMessage;
-        uiMessageLabel.text = data.messageText;
-
-        bool hasWarning = string.IsNullOrEmpty(data.warningMessage) == false;
-        uiWarningLabel.gameObject.SetActive(hasWarning);
-        uiWarningLabel.text = hasWarning ? data.warningMessage : string.Empty;
-
-        ShowIcon(data);
-
-        uiOKButton.gameObject.SetActive(true);
-        uiOKButton.titleText = string.IsNullOrEmpty(data.OKButtonText) ? StringTableManager.GetString(UIText.OK) : data.OKButtonText;
-
-        bool hasCancel = data.messageBoxButtonType == MessageBoxShowType.OK_CANCEL;
-        uiCancelButton.gameObject.SetActive(hasCancel);
-        uiCancelButton.titleText = string.IsNullOrEmpty(data.cancelButtonText) ? StringTableManager.GetString(UIText.Cancel) : data.cancelButtonText;
+        if (data == null)
+            uiIconGroup.SetActive(false);
+        else
+            ShowIcon(data);
     }
 
     /// <summary>
@@ -261,26 +129,5 @@ public class MessageBoxGUIIcon : WindowGUI
             atlas = AtlasManager.GetAtlasRewardType(rewardType);
             spriteName = SpriteManager.GetRewardType(rewardType);
         }
-    }
-
-    private void OnOKButtonPressed(GameObject go)
-    {
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        Answer(MessageBoxResultType.OK);
-    }
-
-    private void OnCancelButtonPressed(GameObject go)
-    {
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonCancel);
-        Answer(MessageBoxResultType.Cancel);
-    }
-
-    private void OnBackgroundPressed(GameObject go)
-    {
-        if (shownData == null || shownData.allowBackgroundTouch == false)
-            return;
-
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonCancel);
-        Answer(MessageBoxResultType.Cancel);
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -7,31 +6,14 @@ using UnityEngine;
 /// turn a bubble tells the turn for a moment; a score ball can fly into the score when points are
 /// won (DirectScoreWithScoreBall).
 /// </summary>
-public class ScoreTableGUI : InGamePanelGUI
+public class ScoreTableGUI : TurnInfoPanelGUI
 {
-    /// <summary>
-    /// Seconds the turn bubble shows.
-    /// </summary>
-    public const float TurnInfoShowTime = 2f;
-
     public UILabel uiScoreLabel;
-    public UILabel uiTurnLabel;
-    public GameObject uiTurnInfoRoot;
-    public UILabel uiTurnInfoLabel;
 
     [System.NonSerialized]
     public int score;
 
-    [System.NonSerialized]
-    public bool isPlaying;
-
     private EventGenerator subscribedGenerator;
-    private Coroutine turnInfoCoroutine;
-
-    protected override void Awake()
-    {
-        uiTurnInfoRoot.SetActive(false);
-    }
 
     protected override void OnDestroy()
     {
@@ -58,51 +40,12 @@ public class ScoreTableGUI : InGamePanelGUI
         CloseTurnInfo();
     }
 
-    /// <summary>
-    /// The turn count changed: the table shows the turn being played.
-    /// </summary>
-    public void ChangeTurn()
-    {
-        uiTurnLabel.text = string.Format(StringTableManager.GetString(UIText.InGameTurn), GameStage.instance.currentTurnNo + 1);
-    }
-
-    /// <summary>
-    /// A character's turn begins: the bubble tells the turn for a moment.
-    /// </summary>
-    public void StartTurn()
-    {
-        if (isPlaying == false)
-            return;
-
-        uiTurnInfoLabel.text = string.Format(StringTableManager.GetString(UIText.InGameTurn), GameStage.instance.currentTurnNo + 1);
-        uiTurnInfoRoot.SetActive(true);
-
-        if (turnInfoCoroutine != null)
-            StopCoroutine(turnInfoCoroutine);
-        turnInfoCoroutine = gameObject.activeInHierarchy ? StartCoroutine(CloseTurnInfoAfter(TurnInfoShowTime)) : null;
-    }
-
-    public void CloseTurnInfo()
-    {
-        if (turnInfoCoroutine != null)
-            StopCoroutine(turnInfoCoroutine);
-        turnInfoCoroutine = null;
-        uiTurnInfoRoot.SetActive(false);
-    }
-
     public void DirectScoreWithScoreBall()
     {
         if (gameObject.activeInHierarchy == false)
             return;
 
         EmitScoreBall(uiScoreLabel.transform);
-    }
-
-    private IEnumerator CloseTurnInfoAfter(float seconds)
-    {
-        yield return new WaitForSeconds(seconds);
-        turnInfoCoroutine = null;
-        uiTurnInfoRoot.SetActive(false);
     }
 
     private void SetScore(int value)

@@ -7,33 +7,25 @@ using UnityEngine;
 /// plays the wave clear effect; at the start of each character's turn a bubble tells the turn for
 /// a moment.
 /// </summary>
-public class StageTableGUI : InGamePanelGUI
+public class StageTableGUI : TurnInfoPanelGUI
 {
     /// <summary>
-    /// Seconds the turn bubble and the wave clear effect show.
+    /// Seconds the wave clear effect shows.
     /// </summary>
-    public const float TurnInfoShowTime = 2f;
     public const float WaveClearShowTime = 2f;
 
     public UILabel uiWaveLabel;
-    public UILabel uiTurnLabel;
-    public GameObject uiTurnInfoRoot;
-    public UILabel uiTurnInfoLabel;
     public GameObject uiWaveClearEffect;
     public UILabel uiWaveClearLabel;
 
     [System.NonSerialized]
     public int clearedWaveCount;
 
-    [System.NonSerialized]
-    public bool isPlaying;
-
-    private Coroutine turnInfoCoroutine;
     private Coroutine waveClearCoroutine;
 
     protected override void Awake()
     {
-        uiTurnInfoRoot.SetActive(false);
+        base.Awake();
         uiWaveClearEffect.SetActive(false);
     }
 
@@ -59,32 +51,6 @@ public class StageTableGUI : InGamePanelGUI
         isPlaying = false;
         CloseTurnInfo();
         HideWaveClearEffect();
-    }
-
-    public void ChangeTurn()
-    {
-        uiTurnLabel.text = string.Format(StringTableManager.GetString(UIText.InGameTurn), GameStage.instance.currentTurnNo + 1);
-    }
-
-    public void StartTurn()
-    {
-        if (isPlaying == false)
-            return;
-
-        uiTurnInfoLabel.text = string.Format(StringTableManager.GetString(UIText.InGameTurn), GameStage.instance.currentTurnNo + 1);
-        uiTurnInfoRoot.SetActive(true);
-
-        if (turnInfoCoroutine != null)
-            StopCoroutine(turnInfoCoroutine);
-        turnInfoCoroutine = gameObject.activeInHierarchy ? StartCoroutine(HideTurnInfoAfter(TurnInfoShowTime)) : null;
-    }
-
-    public void CloseTurnInfo()
-    {
-        if (turnInfoCoroutine != null)
-            StopCoroutine(turnInfoCoroutine);
-        turnInfoCoroutine = null;
-        uiTurnInfoRoot.SetActive(false);
     }
 
     /// <summary>
@@ -114,13 +80,6 @@ public class StageTableGUI : InGamePanelGUI
             StopCoroutine(waveClearCoroutine);
         waveClearCoroutine = null;
         uiWaveClearEffect.SetActive(false);
-    }
-
-    private IEnumerator HideTurnInfoAfter(float seconds)
-    {
-        yield return new WaitForSeconds(seconds);
-        turnInfoCoroutine = null;
-        uiTurnInfoRoot.SetActive(false);
     }
 
     private IEnumerator HideWaveClearAfter(float seconds)

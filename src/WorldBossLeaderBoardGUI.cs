@@ -8,7 +8,7 @@ using UnityEngine;
 /// (SendGetWorldBossRank); the rows are shown again when it answers
 /// (WorldBossEvent.WorldBossGetWorldBossRankInfo).
 /// </summary>
-public class WorldBossLeaderBoardGUI : WindowGUI
+public class WorldBossLeaderBoardGUI : WorldBossPopupBaseGUI
 {
     public enum RankTab
     {
@@ -16,8 +16,6 @@ public class WorldBossLeaderBoardGUI : WindowGUI
         Previous,
     }
 
-    [SerializeField]
-    private UILabel uiTitle;
     [SerializeField]
     private SpriteOnOff uiCurrentTab;
     [SerializeField]
@@ -45,8 +43,6 @@ public class WorldBossLeaderBoardGUI : WindowGUI
     private UILabel uiMyScore;
     [SerializeField]
     private UISprite uiMyGradeSprite;
-    [SerializeField]
-    private UIButton uiCloseButton;
 
     private RankTab selectedTab = RankTab.Current;
 
@@ -55,10 +51,14 @@ public class WorldBossLeaderBoardGUI : WindowGUI
         get { return selectedTab; }
     }
 
+    protected override UIText TitleText
+    {
+        get { return UIText.WorldBossRankInfoTitle; }
+    }
+
     protected override void Awake()
     {
-        if (uiTitle != null)
-            uiTitle.text = StringTableManager.GetString(UIText.WorldBossRankInfoTitle);
+        base.Awake();
         if (uiMyRankTitle != null)
             uiMyRankTitle.text = StringTableManager.GetString(UIText.WorldBossMyRankText);
         if (uiMyScoreTitle != null)
@@ -74,24 +74,6 @@ public class WorldBossLeaderBoardGUI : WindowGUI
             uiPreviousTab.SetLabel(StringTableManager.GetString(UIText.WorldBossPreviousRanking));
             UIEventListener.Get(uiPreviousTab.gameObject).onClick += OnTabPressed;
         }
-        if (uiCloseButton != null)
-        {
-            uiCloseButton.titleText = StringTableManager.GetString(UIText.Close);
-            UIEventListener.Get(uiCloseButton.gameObject).onClick += OnCloseButtonPressed;
-        }
-    }
-
-    protected override void OnEnable()
-    {
-        base.OnEnable();
-        EventGenerator.instance.OnUpdateWorldBoss += OnUpdateWorldBoss;
-    }
-
-    protected override void OnDisable()
-    {
-        base.OnDisable();
-        if (EventGenerator.instance != null)
-            EventGenerator.instance.OnUpdateWorldBoss -= OnUpdateWorldBoss;
     }
 
     protected override void OnDestroy()
@@ -100,8 +82,7 @@ public class WorldBossLeaderBoardGUI : WindowGUI
             UIEventListener.Get(uiCurrentTab.gameObject).onClick -= OnTabPressed;
         if (uiPreviousTab != null)
             UIEventListener.Get(uiPreviousTab.gameObject).onClick -= OnTabPressed;
-        if (uiCloseButton != null)
-            UIEventListener.Get(uiCloseButton.gameObject).onClick -= OnCloseButtonPressed;
+        base.OnDestroy();
     }
 
     /// <summary>
@@ -178,7 +159,7 @@ public class WorldBossLeaderBoardGUI : WindowGUI
             labels[index].text = text;
     }
 
-    private void OnUpdateWorldBoss(WorldBossEvent worldBossEvent)
+    protected override void OnUpdateWorldBoss(WorldBossEvent worldBossEvent)
     {
         if (worldBossEvent == WorldBossEvent.WorldBossGetWorldBossRankInfo)
             UpdateDisplay();
@@ -192,11 +173,5 @@ public class WorldBossLeaderBoardGUI : WindowGUI
 
         SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
         SelectTab(tab);
-    }
-
-    private void OnCloseButtonPressed(GameObject go)
-    {
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonCancel);
-        CloseWindow();
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// lobby (Spwan.LOBBY) or found on the way (Spwan.TRAVEL, a lobby event), which the NPC's line
 /// tells apart. It follows the ship's info while it shows.
 /// </summary>
-public class WorldBossLobbyRepairGUI : WindowGUI
+public class WorldBossLobbyRepairGUI : WorldBossPopupBaseGUI
 {
     /// <summary>
     /// Where the repair shop was reached.
@@ -23,8 +23,6 @@ public class WorldBossLobbyRepairGUI : WindowGUI
     /// </summary>
     public const int TravelNpcLineId = 103940;
 
-    [SerializeField]
-    private UILabel uiTitle;
     [SerializeField]
     private UILabel uiNpcName;
     [SerializeField]
@@ -43,8 +41,6 @@ public class WorldBossLobbyRepairGUI : WindowGUI
     private UIButton uiRepairTimeButton;
     [SerializeField]
     private UIButton uiRepairNowButton;
-    [SerializeField]
-    private UIButton uiCloseButton;
 
     private Spwan spawnType = Spwan.LOBBY;
     private float elapsedTimeUpdate;
@@ -54,10 +50,14 @@ public class WorldBossLobbyRepairGUI : WindowGUI
         get { return spawnType; }
     }
 
+    protected override UIText TitleText
+    {
+        get { return UIText.WorldBossRepairTitle; }
+    }
+
     protected override void Awake()
     {
-        if (uiTitle != null)
-            uiTitle.text = StringTableManager.GetString(UIText.WorldBossRepairTitle);
+        base.Awake();
         if (uiNpcName != null)
             uiNpcName.text = StringTableManager.GetStringAtValue(WorldBossRaidManager.NPCNameStringId);
         if (uiRepairTimeTitle != null)
@@ -73,24 +73,6 @@ public class WorldBossLobbyRepairGUI : WindowGUI
             uiRepairNowButton.titleText = StringTableManager.GetString(UIText.WorldBossRepairUseCash);
             UIEventListener.Get(uiRepairNowButton.gameObject).onClick += OnRepairNowButtonPressed;
         }
-        if (uiCloseButton != null)
-        {
-            uiCloseButton.titleText = StringTableManager.GetString(UIText.Close);
-            UIEventListener.Get(uiCloseButton.gameObject).onClick += OnCloseButtonPressed;
-        }
-    }
-
-    protected override void OnEnable()
-    {
-        base.OnEnable();
-        EventGenerator.instance.OnUpdateWorldBoss += OnUpdateWorldBoss;
-    }
-
-    protected override void OnDisable()
-    {
-        base.OnDisable();
-        if (EventGenerator.instance != null)
-            EventGenerator.instance.OnUpdateWorldBoss -= OnUpdateWorldBoss;
     }
 
     protected override void OnDestroy()
@@ -99,8 +81,7 @@ public class WorldBossLobbyRepairGUI : WindowGUI
             UIEventListener.Get(uiRepairTimeButton.gameObject).onClick -= OnRepairTimeButtonPressed;
         if (uiRepairNowButton != null)
             UIEventListener.Get(uiRepairNowButton.gameObject).onClick -= OnRepairNowButtonPressed;
-        if (uiCloseButton != null)
-            UIEventListener.Get(uiCloseButton.gameObject).onClick -= OnCloseButtonPressed;
+        base.OnDestroy();
     }
 
     /// <summary>
@@ -241,7 +222,7 @@ public class WorldBossLobbyRepairGUI : WindowGUI
         NetworkManager.instance.SendRepairImmediatly(WorldBossRaidManager.instance.worldBossRaidInfo.cycleNo);
     }
 
-    private void OnUpdateWorldBoss(WorldBossEvent worldBossEvent)
+    protected override void OnUpdateWorldBoss(WorldBossEvent worldBossEvent)
     {
         switch (worldBossEvent)
         {
@@ -252,11 +233,5 @@ public class WorldBossLobbyRepairGUI : WindowGUI
                 UpdateDisplay();
                 break;
         }
-    }
-
-    private void OnCloseButtonPressed(GameObject go)
-    {
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonCancel);
-        CloseWindow();
     }
 }

@@ -9,10 +9,8 @@ using UnityEngine;
 /// board (OpenWeeklyStampReward) stamps each day's finished voyage; the lobby opens it once the
 /// day's rowing is done.
 /// </summary>
-public class WorldBossMiniMapPopup : WindowGUI
+public class WorldBossMiniMapPopup : WorldBossPopupBaseGUI
 {
-    [SerializeField]
-    private UILabel uiTitle;
     [SerializeField]
     private UILabel uiRegionName;
     [SerializeField]
@@ -34,8 +32,6 @@ public class WorldBossMiniMapPopup : WindowGUI
     private UISlider uiBossHpSlider;
     [SerializeField]
     private UIButton uiBattleButton;
-    [SerializeField]
-    private UIButton uiCloseButton;
 
     [SerializeField]
     private GameObject uiWeeklyStampPanel;
@@ -51,10 +47,14 @@ public class WorldBossMiniMapPopup : WindowGUI
     [SerializeField]
     private UIButton uiWeeklyStampCloseButton;
 
+    protected override UIText TitleText
+    {
+        get { return UIText.WorldBossMapTitle; }
+    }
+
     protected override void Awake()
     {
-        if (uiTitle != null)
-            uiTitle.text = StringTableManager.GetString(UIText.WorldBossMapTitle);
+        base.Awake();
         if (uiWeeklyStampTitle != null)
             uiWeeklyStampTitle.text = StringTableManager.GetString(UIText.WorldBossWeeklyStampTitle);
 
@@ -63,11 +63,6 @@ public class WorldBossMiniMapPopup : WindowGUI
             uiBattleButton.titleText = StringTableManager.GetString(UIText.WorldBossBattleButton);
             UIEventListener.Get(uiBattleButton.gameObject).onClick += OnBattleButtonPressed;
         }
-        if (uiCloseButton != null)
-        {
-            uiCloseButton.titleText = StringTableManager.GetString(UIText.Close);
-            UIEventListener.Get(uiCloseButton.gameObject).onClick += OnCloseButtonPressed;
-        }
         if (uiWeeklyStampCloseButton != null)
         {
             uiWeeklyStampCloseButton.titleText = StringTableManager.GetString(UIText.OK);
@@ -75,27 +70,13 @@ public class WorldBossMiniMapPopup : WindowGUI
         }
     }
 
-    protected override void OnEnable()
-    {
-        base.OnEnable();
-        EventGenerator.instance.OnUpdateWorldBoss += OnUpdateWorldBoss;
-    }
-
-    protected override void OnDisable()
-    {
-        base.OnDisable();
-        if (EventGenerator.instance != null)
-            EventGenerator.instance.OnUpdateWorldBoss -= OnUpdateWorldBoss;
-    }
-
     protected override void OnDestroy()
     {
         if (uiBattleButton != null)
             UIEventListener.Get(uiBattleButton.gameObject).onClick -= OnBattleButtonPressed;
-        if (uiCloseButton != null)
-            UIEventListener.Get(uiCloseButton.gameObject).onClick -= OnCloseButtonPressed;
         if (uiWeeklyStampCloseButton != null)
             UIEventListener.Get(uiWeeklyStampCloseButton.gameObject).onClick -= OnWeeklyStampCloseButtonPressed;
+        base.OnDestroy();
     }
 
     /// <summary>
@@ -255,7 +236,7 @@ public class WorldBossMiniMapPopup : WindowGUI
         GUIManager.instance.dungeonGUIManager.OnEnterDungeonDetail(dungeonId);
     }
 
-    private void OnUpdateWorldBoss(WorldBossEvent worldBossEvent)
+    protected override void OnUpdateWorldBoss(WorldBossEvent worldBossEvent)
     {
         switch (worldBossEvent)
         {
@@ -274,11 +255,5 @@ public class WorldBossMiniMapPopup : WindowGUI
         SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
         if (uiWeeklyStampPanel != null)
             uiWeeklyStampPanel.SetActive(false);
-    }
-
-    private void OnCloseButtonPressed(GameObject go)
-    {
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonCancel);
-        CloseWindow();
     }
 }
