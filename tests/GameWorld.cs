@@ -84,7 +84,7 @@ public sealed class GameWorld : IDisposable
     /// </summary>
     public void EnterLobby()
     {
-        EngineLoop.Tap(GameObject.Find("GUI/TitleGUI_CN/uiTouchToStartLabel"));
+        Assert.True(EngineLoop.Tap(GameObject.Find("GUI/TitleGUI_CN/uiTouchToStartLabel")), "the title's touch prompt is not there");
         if (!EngineLoop.RunUntil(() => GUIManager.instance.IsOpen(WindowType.MainLobby), 600))
             throw new TimeoutException("the lobby was not reached");
         RunUntilAnswered();

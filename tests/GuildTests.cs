@@ -842,7 +842,9 @@ public class GuildTests
         Net.SendGameResultGuildRaid(RaidDungeon, 77, 15, 800, 1);
         RunUntilHandled(world);
 
-        Assert.DoesNotContain("\"replay_data\":\"\"", world.LastRequest("REQ_RESULT_GAME_GUILD"));
+        string sent = world.LastRequest("REQ_RESULT_GAME_GUILD");
+        Assert.NotNull(sent);
+        Assert.DoesNotContain("\"replay_data\":\"\"", sent);
     }
 
     [Fact]

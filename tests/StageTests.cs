@@ -58,7 +58,7 @@ public class StageTests
 
         GameSnapShotSystem.instance = new GameSnapShotSystem();
         GameApp.instance.InitializeGame();
-        EngineLoop.Tap(GameObject.Find("GUI/TitleGUI_CN/uiTouchToStartLabel"));
+        Assert.True(EngineLoop.Tap(GameObject.Find("GUI/TitleGUI_CN/uiTouchToStartLabel")), "the title's touch prompt is not there");
         Assert.True(EngineLoop.RunUntil(() => GameStage.instance != null && (GameStage.instance.isStartGame || !untilStarted), 900));
     }
 

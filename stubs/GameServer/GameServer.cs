@@ -16,9 +16,10 @@ using Ionic.Zlib;
 /// An HTTP listener on 127.0.0.1 that speaks the game's packet format: the body is deflated
 /// (DotNetZip) Base64 of AES-256-CBC (PKCS7) JSON, keyed by SecureDataManager. The reply for a CMD
 /// is the one set by SetReply, else replies/&lt;CMD&gt;.json, else {"CMD":…,"ERROR":0}; CMD and
-/// packet_no are copied from the request. Default keys are used until a LOGIN / LOGIN_ANDROID
-/// reply with ERROR 0 and a server_code is sent; after that the session keys made from the
-/// request's login_code and the reply's server_code. Requests are handled one at a time.
+/// packet_no are copied from the request. A request is read with the session keys (made from a
+/// LOGIN / LOGIN_ANDROID request's login_code and its ERROR 0 reply's server_code) or the default
+/// keys, and answered with the keys it came with: a request sent before the login may arrive after
+/// it. Requests are handled one at a time.
 /// </summary>
 public class GameServer : IDisposable
 {
@@ -32,10 +33,11 @@ public class GameServer : IDisposable
     HttpListener listener;
     Thread loop;
 
-    // The server side's current keys (touched only by the loop thread): default until a login.
+    // Touched only by the loop thread: the keys of the last login (null before one), and the
+    // game's current keys, as its last request other than LOG_EXCEPTION_ERRORS showed them.
+    string sessionKey, sessionIV;
     string key = SecureDataManager.GetNetworkCryptKey(true);
     string iv = SecureDataManager.GetNetworkCryptIV(true);
-    bool inSession;
 
     /// <summary>Port 0 picks a free port; repliesFolder defaults to "replies" beside the binaries.</summary>
     public GameServer(int port = 8010, string repliesFolder = null)
@@ -132,16 +134,15 @@ public class GameServer : IDisposable
         string cipherText = null;
         try { cipherText = DeflateStream.UncompressString(body.ToArray()); } catch (Exception) { }
 
-        // The current keys first; then the default keys (LOG_EXCEPTION_ERRORS always uses them,
-        // and the game goes back to them before GET_SERVER_INFO and LOGIN).
-        string defaultKey = SecureDataManager.GetNetworkCryptKey(true);
-        string defaultIV = SecureDataManager.GetNetworkCryptIV(true);
-        bool sentWithDefault = !inSession;
-        string text = Decrypt(cipherText, key, iv);
-        if (text == null && inSession)
+        // The session keys first, then the default keys (the game goes back to them before
+        // GET_SERVER_INFO and LOGIN, and sends LOG_EXCEPTION_ERRORS with them).
+        string usedKey = sessionKey, usedIV = sessionIV;
+        string text = sessionKey == null ? null : Decrypt(cipherText, sessionKey, sessionIV);
+        if (text == null)
         {
-            text = Decrypt(cipherText, defaultKey, defaultIV);
-            sentWithDefault = true;
+            usedKey = SecureDataManager.GetNetworkCryptKey(true);
+            usedIV = SecureDataManager.GetNetworkCryptIV(true);
+            text = Decrypt(cipherText, usedKey, usedIV);
         }
         if (text == null)
         {
@@ -153,12 +154,12 @@ public class GameServer : IDisposable
 
         JsonObject request = (JsonObject)JsonNode.Parse(text);
         string cmd = request["CMD"].GetValue<string>();
-        if (inSession && sentWithDefault && cmd != "LOG_EXCEPTION_ERRORS")
+        if (cmd != "LOG_EXCEPTION_ERRORS")
         {
-            // The game has dropped its session keys, so its reply is read with the default ones.
-            key = defaultKey;
-            iv = defaultIV;
-            inSession = false;
+            // The game reads the reply with the keys it sent with; LOG_EXCEPTION_ERRORS always goes
+            // with the default keys and its reply is read with the game's current ones.
+            key = usedKey;
+            iv = usedIV;
         }
 
         JsonObject reply = FindReply(cmd);
@@ -175,9 +176,8 @@ public class GameServer : IDisposable
             SecureDataManager.GenerateIxdetix(
                 request["login_code"]?.GetValue<string>() ?? string.Empty,
                 serverCode.GetValueKind() == JsonValueKind.String ? serverCode.GetValue<string>() : serverCode.ToJsonString());
-            key = SecureDataManager.GetNetworkCryptKey(false);
-            iv = SecureDataManager.GetNetworkCryptIV(false);
-            inSession = true;
+            key = sessionKey = SecureDataManager.GetNetworkCryptKey(false);
+            iv = sessionIV = SecureDataManager.GetNetworkCryptIV(false);
             Log?.WriteLine("GameServer: " + cmd + " (session keys from now on)");
         }
         else
