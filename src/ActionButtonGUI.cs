@@ -33,21 +33,6 @@ public class ActionButtonGUI : InGamePanelGUI
     private Skill _selectedSkill;
     private bool _isMoveButtonPressed;
 
-    public Character currentOwner
-    {
-        get { return owner; }
-    }
-
-    public Skill selectedSkill
-    {
-        get { return _selectedSkill; }
-    }
-
-    public bool isMoveButtonPressed
-    {
-        get { return _isMoveButtonPressed; }
-    }
-
     protected override void Awake()
     {
         skills = new Skill[uiSkillButtons.Length];
@@ -106,14 +91,6 @@ public class ActionButtonGUI : InGamePanelGUI
         SkillInfoGUI skillInfo = GUIManager.instance != null ? GUIManager.instance.GetWindow(WindowType.SkillInfoGUI) as SkillInfoGUI : null;
         if (skillInfo != null)
             skillInfo.HideSkillInfo();
-    }
-
-    /// <summary>
-    /// Offers the portal to the character whose turn it is (it stands by one).
-    /// </summary>
-    public void ShowPortalButton()
-    {
-        uiPortalButton.gameObject.SetActive(true);
     }
 
     public void HidePortalButton()

@@ -35,7 +35,7 @@ public class ArenaTeamListManager
             return Global.INVALID_VALUE;
         weeks.Sort();
 
-        DateTime gameNow = UtilFunc.GetUtcNow().AddMinutes(UtilFunc.GetGameTimeZoneOffset());
+        DateTime gameNow = UtilFunc.GetUtcNow().AddMinutes(-UtilFunc.GetGameTimeZoneOffset());
         long weeksPassed = (long)Math.Floor((gameNow - FirstMonday).TotalDays / 7d);
         int turn = (int)(((weeksPassed % weeks.Count) + weeks.Count) % weeks.Count);
         return weeks[turn];

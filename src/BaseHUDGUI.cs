@@ -51,11 +51,6 @@ public class BaseHUDGUI : MonoBehaviour
     public List<int> buffIconSkillIds = new List<int>();
     public List<HudText> hudTexts = new List<HudText>();
 
-    public Character owner
-    {
-        get { return _owner; }
-    }
-
     /// <summary>
     /// Whether the HUD can be seen: it is shown and HUDs are not all hidden.
     /// </summary>

@@ -16,11 +16,6 @@ public class BaseTabGroup : MonoBehaviour
     private BaseTab.OnClickDelegate onSelectTab;
     private int selectedIndex = Global.INVALID_VALUE;
 
-    public int selectedTabIndex
-    {
-        get { return selectedIndex; }
-    }
-
     private void Awake()
     {
         HideTemplate();

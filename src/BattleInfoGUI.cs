@@ -18,11 +18,6 @@ public class BattleInfoGUI : InGamePanelGUI
 
     private Character character;
 
-    public Character currentCharacter
-    {
-        get { return character; }
-    }
-
     protected override void OnDestroy()
     {
         SetCharacter(null);

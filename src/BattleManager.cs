@@ -42,14 +42,6 @@ public class BattleManager
     }
 
     /// <summary>
-    /// The character whose turn it is recognised a target (MoveAction to TargetOn).
-    /// </summary>
-    public void SetReconizeTarget(Character target)
-    {
-        reconizeTarget = target;
-    }
-
-    /// <summary>
     /// Lets the recognised target go, back to MoveAction (a popup was opened in TargetOn). Nothing
     /// happens when no target is recognised.
     /// </summary>
@@ -66,20 +58,4 @@ public class BattleManager
             handler(target);
     }
 
-    /// <summary>
-    /// A character starts a move, attack or skill; the recognised target, if any, is used by it.
-    /// </summary>
-    public void BeginCharacterAction(Character character)
-    {
-        actionCharacter = character;
-        reconizeTarget = null;
-    }
-
-    /// <summary>
-    /// The action has played out; the next character waits for input (or acts in its turn).
-    /// </summary>
-    public void EndCharacterAction()
-    {
-        actionCharacter = null;
-    }
 }

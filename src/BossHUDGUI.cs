@@ -24,11 +24,6 @@ public class BossHUDGUI : InGamePanelGUI
     private Character owner;
     private bool isTrailFalling;
 
-    public Character currentOwner
-    {
-        get { return owner; }
-    }
-
     protected override void OnDestroy()
     {
         SetOwner(null);

@@ -27,14 +27,6 @@ public class CharacterDetailPopupGUI : WindowGUI
 
     private Character target;
 
-    /// <summary>
-    /// The stage object shown; null while the popup is closed.
-    /// </summary>
-    public Character currentTarget
-    {
-        get { return target; }
-    }
-
     protected override void Awake()
     {
         UIEventListener.Get(uiCloseButton.gameObject).onClick += OnCloseButtonPressed;

@@ -46,8 +46,4 @@ public class CharacterEffects
         return effect;
     }
 
-    public void Clear()
-    {
-        statusEffects.Clear();
-    }
 }

@@ -14,26 +14,6 @@ public class CharacterSkills : IEnumerable<Skill>
         this.owner = owner;
     }
 
-    public int Count
-    {
-        get { return skills.Count; }
-    }
-
-    /// <summary>
-    /// Adds a skill; one with the same id replaces the one there.
-    /// </summary>
-    public void Add(Skill skill)
-    {
-        if (skill == null)
-            return;
-
-        int index = skills.FindIndex(s => s.skillId == skill.skillId);
-        if (index >= 0)
-            skills[index] = skill;
-        else
-            skills.Add(skill);
-    }
-
     /// <summary>
     /// The skill with that id, or null when the object does not have it.
     /// </summary>

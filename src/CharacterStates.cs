@@ -21,19 +21,6 @@ public class CharacterStates
         current.isActive = true;
     }
 
-    public CharacterState currentState
-    {
-        get { return current; }
-    }
-
-    /// <summary>
-    /// How many states wait after the current one.
-    /// </summary>
-    public int queuedCount
-    {
-        get { return queue.Count; }
-    }
-
     public bool IsEqualState<T>() where T : CharacterState
     {
         return current is T;

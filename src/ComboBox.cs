@@ -23,16 +23,6 @@ public class ComboBox : MonoBehaviour
     private bool isPopupOpened;
     private bool isListening;
 
-    public int selectedIndex
-    {
-        get { return selectIndex; }
-    }
-
-    public bool isOpenedPopup
-    {
-        get { return isPopupOpened; }
-    }
-
     private void Awake()
     {
         Listen();

@@ -36,11 +36,6 @@ public class ComposeResultPopupLevelUP : MonoBehaviour
             UIEventListener.Get(uiOkButton.gameObject).onClick -= OnOkButton;
     }
 
-    public bool isShowing
-    {
-        get { return gameObject.activeSelf; }
-    }
-
     public void Show(CreatureEXPResult result)
     {
         if (result == null)

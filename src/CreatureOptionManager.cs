@@ -32,21 +32,6 @@ public class CreatureOptionManager
         return option;
     }
 
-    /// <summary>
-    /// Shows or hides the soul gear of one part (0 to 2) of a creature, and keeps the choice.
-    /// </summary>
-    public void SetShowSoulGear(int dataId, int partIndex, bool isShow)
-    {
-        if (partIndex < 0 || partIndex >= CreatureOption.SoulGearPartCount)
-        {
-            return;
-        }
-
-        GetCreatureOption(dataId).isShowSoulGear[partIndex] = isShow;
-        PlayerPrefs.SetInt(GetSoulGearKey(dataId, partIndex), isShow ? 1 : 0);
-        PlayerPrefs.Save();
-    }
-
     private static string GetSoulGearKey(int dataId, int partIndex)
     {
         return "CreatureOption_" + LordUserManager.instance.lordData.lordID + "_" + dataId + "_SoulGear" + partIndex;

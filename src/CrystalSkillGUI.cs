@@ -31,11 +31,6 @@ public class CrystalSkillGUI : InGamePanelGUI
 
     private int _reservedSkillIndex = -1;
 
-    public int reservedSkillIndex
-    {
-        get { return _reservedSkillIndex; }
-    }
-
     protected override void Awake()
     {
         for (int i = 0; i < uiSkillButtons.Length; i++)

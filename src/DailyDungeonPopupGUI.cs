@@ -48,16 +48,6 @@ public class DailyDungeonPopupGUI : WindowGUI
     private readonly List<RegionData> regions = new List<RegionData>();
     private int selectedRegionId = -1;
 
-    public RegionType regionType
-    {
-        get { return _regionType; }
-    }
-
-    public int selectedRegion
-    {
-        get { return selectedRegionId; }
-    }
-
     protected override void Awake()
     {
         if (uiClearCountTitle != null)

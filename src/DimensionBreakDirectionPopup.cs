@@ -41,16 +41,6 @@ public class DimensionBreakDirectionPopup : WindowGUI
     private DirectionType _directionType = DirectionType.None;
     private bool isPlaying;
 
-    public DirectionType directionType
-    {
-        get { return _directionType; }
-    }
-
-    public bool isPlayingDirection
-    {
-        get { return isPlaying; }
-    }
-
     protected override void Awake()
     {
         if (uiSkipButton != null)

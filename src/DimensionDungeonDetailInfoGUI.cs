@@ -23,11 +23,6 @@ public class DimensionDungeonDetailInfoGUI : DungeonDetailPanelGUI
 
     private int stageNo = -1;
 
-    public int currentStageNo
-    {
-        get { return stageNo; }
-    }
-
     protected override void Awake()
     {
         base.Awake();

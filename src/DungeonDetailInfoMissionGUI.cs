@@ -35,11 +35,6 @@ public class DungeonDetailInfoMissionGUI : MonoBehaviour
     private DungeonData currentDungeon;
     private readonly List<GameRule.DungeonMissionTable> missions = new List<GameRule.DungeonMissionTable>();
 
-    public int missionCount
-    {
-        get { return missions.Count; }
-    }
-
     private void Awake()
     {
         if (uiMissionTitle != null)

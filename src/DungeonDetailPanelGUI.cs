@@ -24,14 +24,6 @@ public abstract class DungeonDetailPanelGUI : WindowGUI
 
     protected DungeonData currentDungeon;
 
-    /// <summary>
-    /// The dungeon shown; null before the first.
-    /// </summary>
-    public DungeonData dungeonData
-    {
-        get { return currentDungeon; }
-    }
-
     protected override void Awake()
     {
         if (uiEnterButton != null)

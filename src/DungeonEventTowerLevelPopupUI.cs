@@ -25,11 +25,6 @@ public class DungeonEventTowerLevelPopupUI : WindowGUI
 
     private DungeonTOGEventLevelType selectedLevel = DungeonTOGEventLevelType.Normal;
 
-    public DungeonTOGEventLevelType popupLevel
-    {
-        get { return selectedLevel; }
-    }
-
     protected override void Awake()
     {
         if (uiTitle != null)

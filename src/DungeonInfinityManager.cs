@@ -297,7 +297,7 @@ public class DungeonInfinityManager
     /// </summary>
     private static int GetCurrentYYMM()
     {
-        DateTime now = UtilFunc.GetUtcNow().AddMinutes(UtilFunc.GetGameTimeZoneOffset());
+        DateTime now = UtilFunc.GetUtcNow().AddMinutes(-UtilFunc.GetGameTimeZoneOffset());
         return (now.Year % 100) * 100 + now.Month;
     }
 }

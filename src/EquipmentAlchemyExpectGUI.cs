@@ -85,13 +85,13 @@ public class EquipmentAlchemyExpectGUI : WindowGUI
         {
             return false;
         }
-        else if (equipData.IsDisAssemblyLock())
-        {
-            refusal = ClientMessage.DisAssemblyLockedEquipment;
-        }
         else if (equipData.isWeared())
         {
             refusal = ClientMessage.DisAssemblyWornEquipment;
+        }
+        else if (equipData.IsDisAssemblyLock())
+        {
+            refusal = ClientMessage.DisAssemblyLockedEquipment;
         }
         else if (equipData.data.equipGrade != currentGrade)
         {

@@ -10,11 +10,6 @@ public class EquipmentDetailWithPlatinumPopup : EquipmentDetailPopup
     [SerializeField] private UILabel uiPlatinumLabel;
     [SerializeField] private UIButton uiTranscendButton;
 
-    public GameObject transcendGo
-    {
-        get { return uiTranscendButton != null ? uiTranscendButton.gameObject : null; }
-    }
-
     protected override void Awake()
     {
         base.Awake();

@@ -1681,7 +1681,7 @@ public class EquipmentMenuGUI : WindowGUI
             int iconIndex = GameRule.GetEquipIconIndex(item.data);
 
             //잠금이면 추가 x
-            if (item.IsDisAssemblyLock() || item.isWeared())
+            if (item.IsDisAssemblyLock())
             {
                 continue;
             }

@@ -54,11 +54,6 @@ public abstract class EventAction : MonoBehaviour
         OnExecute();
     }
 
-    public void Finish()
-    {
-        isFinished = true;
-    }
-
     protected abstract void SetupAction(string[] data);
 
     protected abstract void OnExecute();

@@ -27,16 +27,6 @@ public class EventRegionInfoUI : MonoBehaviour
     private EventTimeLineType timeLineType = EventTimeLineType.None;
     private float elapsedTimeUpdate;
 
-    public int eventRegionId
-    {
-        get { return regionId; }
-    }
-
-    public GameEventInfo currentEvent
-    {
-        get { return eventInfo; }
-    }
-
     /// <summary>
     /// The time left is counted down once a second; an event that ends or starts meanwhile is
     /// shown again as it stands.

@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// One expedition under way (ExpeditionManager), made from the server's ExpeditionGroupInfo.
 /// Member creature ids of 0 mean the slot is unused; endSecond is the GameRule.totalSecond at
@@ -61,19 +59,6 @@ public class ExpeditionInfo
         friendCreatureGrades[1] = info.crs_grade_2;
 
         endSecond = GameRule.totalSecond + info.left_seconds;
-    }
-
-    /// <summary>
-    /// Seconds until the expedition ends, 0 once it has.
-    /// </summary>
-    public int remainSeconds
-    {
-        get { return (int)Math.Max(0.0, Math.Ceiling(endSecond - GameRule.totalSecond)); }
-    }
-
-    public bool isFinished
-    {
-        get { return remainSeconds <= 0; }
     }
 
     private static int ConvertCode(string code)

@@ -23,11 +23,6 @@ public class FriendChangeGUI : InGamePanelGUI
     private bool _isReservedTag;
     private TagManager subscribedTagManager;
 
-    public bool isReservedTag
-    {
-        get { return _isReservedTag; }
-    }
-
     protected override void Awake()
     {
         UIEventListener.Get(uiTagButton.gameObject).onClick += OnTagButtonPressed;

@@ -16,11 +16,6 @@ public class GUIMovieManager
     public MovieType? lastPlayedMovie;
     public int playCount;
 
-    public bool isPlaying
-    {
-        get { return currentMovie.HasValue; }
-    }
-
     /// <summary>
     /// Plays a movie in place of the one playing. The first intro phase ends in the age check and
     /// account creation, the second in the login (with no movie to wait for, at once).

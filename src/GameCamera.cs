@@ -40,14 +40,6 @@ public class GameCamera : MonoBehaviour
             instance.StartMove(isSmooth);
     }
 
-    /// <summary>
-    /// The point the camera looks at now.
-    /// </summary>
-    public Vector3 lookAtPosition
-    {
-        get { return transform.position - viewOffset; }
-    }
-
     void Awake()
     {
         instance = this;

@@ -41,14 +41,6 @@ public class GameMissionManager
     }
 
     /// <summary>
-    /// How many turns the dungeon may last; 0 when it has no limit.
-    /// </summary>
-    public int turnLimit
-    {
-        get { return missionData != null && missionData.turnlimit > 0 ? missionData.turnlimit : 0; }
-    }
-
-    /// <summary>
     /// The battle starts (or resumes): the missions of the current dungeon are taken.
     /// </summary>
     public void StartGame()

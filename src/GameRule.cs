@@ -53,7 +53,6 @@ public class GameRule
     /// Ids that differ only in the last digit are grades of the same creature.
     /// </summary>
     public const int HeroCategory = 1;
-    public const int MonsterCategory = 2;
     public const int LordCategory = 3;
 
     /// <summary>

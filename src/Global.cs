@@ -22,8 +22,10 @@ public static class Global
     public const string tagMyMercenaryLostEquipment = "SaveData.txt?tag=myMercenaryLostEquipment";
     public const string tagPVPDefenseTeamLostEquipment = "SaveData.txt?tag=pvpDefenseTeamLostEquipment";
 
-    // A number is invalid when it is negative: -1 (INVALID_VALUE) and the like. 0 is valid, it is
-    // the first index and a real amount.
+    // An int is invalid when it is negative: -1 (INVALID_VALUE) and the like. 0 is valid, it is
+    // the first index and a real amount. A long is one of the server's indexes (of a hero, a
+    // piece, a mail, a lord, a guild), which count from 1: 0 is an unused slot
+    // (ExpeditionGroupInfo) and invalid too.
 
     public static bool IsValidValue(int value)
     {
@@ -32,17 +34,12 @@ public static class Global
 
     public static bool IsValidValue(long value)
     {
-        return value >= 0;
+        return value > 0;
     }
 
     public static bool IsValidValue(float value)
     {
         return value >= 0f;
-    }
-
-    public static bool IsValidValue(double value)
-    {
-        return value >= 0d;
     }
 
     /// <summary>
@@ -64,11 +61,6 @@ public static class Global
     }
 
     public static bool IsInvalidValue(float value)
-    {
-        return !IsValidValue(value);
-    }
-
-    public static bool IsInvalidValue(double value)
     {
         return !IsValidValue(value);
     }

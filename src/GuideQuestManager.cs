@@ -18,18 +18,12 @@ public class GuideQuestManager
     public static class State
     {
         public const GuideQuestSubState Progress = GuideQuestSubState.READY;
-        public const GuideQuestSubState ClearAndNeedReward = GuideQuestSubState.CLEAR_AND_NEED_REWARD;
     }
 
     /// <summary>
     /// clearType of a step cleared by clearing a dungeon (clearValue, or any dungeon).
     /// </summary>
     public const int ClearTypeDungeon = 13;
-
-    /// <summary>
-    /// clearType of the last step of the guide quest, which only gives the final reward.
-    /// </summary>
-    public const int ClearTypeFinal = 99;
 
     /// <summary>
     /// quest_state sent with SendGuideQuestSubClear: the step was cleared, and its reward claimed.

@@ -89,7 +89,7 @@ public class GuildRaidManager
     {
         FillSavedEquipmentDays();
 
-        DayOfWeek today = UtilFunc.GetUtcNow().AddMinutes(UtilFunc.GetGameTimeZoneOffset()).DayOfWeek;
+        DayOfWeek today = UtilFunc.GetUtcNow().AddMinutes(-UtilFunc.GetGameTimeZoneOffset()).DayOfWeek;
         todayMercenaryId = guildRaidMercenaryInfo.GetGuildRaidMercenaryIDAtDay(today);
         todayMercenaryEquipments = savedEquipmentDatas[(int)today];
     }

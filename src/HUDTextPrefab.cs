@@ -29,14 +29,6 @@ public class HUDTextPrefab : MonoBehaviour
     private readonly List<Entry> entries = new List<Entry>();
 
     /// <summary>
-    /// Number of texts shown now.
-    /// </summary>
-    public int count
-    {
-        get { return entries.Count; }
-    }
-
-    /// <summary>
     /// Shows obj as text in the style of the prefab (its colour and stay time); a null prefab means
     /// this object's own style.
     /// </summary>

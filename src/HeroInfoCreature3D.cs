@@ -51,11 +51,6 @@ public class HeroInfoCreature3D : MonoBehaviour
             model.SetActive(visible);
     }
 
-    public bool IsVisibleCreature()
-    {
-        return isVisible && model != null && model.activeSelf;
-    }
-
     private void OnDestroy()
     {
         if (model != null && model.transform.parent == uiModelParent && GUIManager.instance != null)

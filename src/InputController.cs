@@ -14,14 +14,6 @@ public class InputController
     private readonly List<UIEventListener.VoidDelegate> popupActions = new List<UIEventListener.VoidDelegate>();
 
     /// <summary>
-    /// Number of back actions waiting.
-    /// </summary>
-    public int popupActionCount
-    {
-        get { return popupActions.Count; }
-    }
-
-    /// <summary>
     /// Puts a back action on top. With removeDuplicate (the default) an action that is there
     /// already moves to the top instead of being there twice; without it, each push is kept and
     /// each RemoveAtPopupAction takes one away.

@@ -57,11 +57,6 @@ public class InventoryCreatureSmallItem : MonoBehaviour
         get { return uiSelectButton != null ? uiSelectButton.gameObject : gameObject; }
     }
 
-    public long id
-    {
-        get { return itemID; }
-    }
-
     /// <summary>
     /// Shows a hero under the row's id (what OnSelectItem reports); ownerName is empty for the
     /// player's own hero.

@@ -39,11 +39,6 @@ public class InventoryCreatureSmallMercenaryList : InventoryCreatureSmallCompone
         get { return mercenaries.Find(friend => friend.userId == selectedUserId); }
     }
 
-    public int mercenaryCount
-    {
-        get { return mercenaries.Count; }
-    }
-
     /// <summary>
     /// Reads the lords that lend a hero now, with nothing selected.
     /// </summary>

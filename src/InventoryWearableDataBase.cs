@@ -53,10 +53,10 @@ public abstract class InventoryWearableDataBase<TInfo> : InventoryDataBase
     }
 
     /// <summary>
-    /// A locked piece is left out of disassembly.
+    /// A locked piece, or one a hero wears, is left out of disassembly.
     /// </summary>
     public bool IsDisAssemblyLock()
     {
-        return isLock;
+        return isLock || isWeared();
     }
 }

@@ -52,22 +52,6 @@ public class LordSkillGUI : InGamePanelGUI
     private float displayedGauge;
 
     /// <summary>
-    /// The reserved skill's index among the battle's skills; -1 for none.
-    /// </summary>
-    public int reservedSkillIndex
-    {
-        get { return _reservedSkillIndex; }
-    }
-
-    /// <summary>
-    /// The reserved lord skill's id; -1 for none (and for a guild skill).
-    /// </summary>
-    public int reservedSkillId
-    {
-        get { return _reservedSkillIndex >= 0 && _reservedSkillIndex < skillIds.Count ? skillIds[_reservedSkillIndex] : -1; }
-    }
-
-    /// <summary>
     /// The gauge as the panel shows it now.
     /// </summary>
     public int shownGauge

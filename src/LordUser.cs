@@ -239,12 +239,6 @@ public class LordUser
         gift.isReceivedMail = isReceivedMail;
     }
 
-    public CoocooGiftData GetCoocooGiftData(MonthlyDeliveryType deliveryType)
-    {
-        CoocooGiftData gift;
-        return coocooGifts.TryGetValue(deliveryType, out gift) ? gift : null;
-    }
-
     /// <summary>
     /// True when every monthly delivery kind was bought.
     /// </summary>

@@ -47,10 +47,4 @@ public class MailBox
             totalMailCount -= removed;
     }
 
-    public void Clear()
-    {
-        mailContainer.Clear();
-        totalMailCount = 0;
-        isShowExpiredMail = false;
-    }
 }

@@ -9,11 +9,6 @@ public class MapObject : Character
         characterType = CharacterType.MapObject;
     }
 
-    public MapObjectData odata
-    {
-        get { return data.mapObjectData; }
-    }
-
     public override void Init(int dataId, SpawnContainerAdditionalData specialSpawnData, bool[] isActiveEquip, InventoryCreatureData itemData)
     {
         base.Init(dataId, specialSpawnData, isActiveEquip, itemData);

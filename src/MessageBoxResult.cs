@@ -9,13 +9,11 @@ public class MessageBoxResult
     public static class RESULT
     {
         public const MessageBoxResultType OK = MessageBoxResultType.OK;
-        public const MessageBoxResultType CANCEL = MessageBoxResultType.Cancel;
     }
 
     public static class ResultType
     {
         public const MessageBoxResultType Ok = MessageBoxResultType.OK;
-        public const MessageBoxResultType Cancel = MessageBoxResultType.Cancel;
     }
 
     public static class Type

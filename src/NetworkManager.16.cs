@@ -366,15 +366,6 @@ public partial class NetworkManager : MonoBehaviour
 		_Send(NetworkDefine.urlGameServer, postPacket, OnWorldBossRaidGameResultForCancellation);
 	}
 	
-	/// <summary>
-	/// Resends the raid result last saved under Global.tagSave; the message box result is not used.
-	/// </summary>
-	public void FallbackSendWorldBossRaidGameResult(MessageBoxResult result)
-	{
-		Packet_WORLDBOSS_RESULT_GAME postPacket = UtilFunc.JsonDeserialize<Packet_WORLDBOSS_RESULT_GAME>(ES2.Load<string>(Global.tagSave));
-		_Send(NetworkDefine.urlGameServer, postPacket, OnGameResultWorldBossRaid);
-	}
-	
 	public bool SendGameResultWorldBossRaid(int dungeonID, int dungeonKey, bool isWin)
 	{
 		Packet_WORLDBOSS_RESULT_GAME postPacket = new Packet_WORLDBOSS_RESULT_GAME();

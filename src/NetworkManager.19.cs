@@ -3012,6 +3012,19 @@ public partial class NetworkManager : MonoBehaviour
 
     #endregion
 
+    #region World boss raid
+
+    /// <summary>
+    /// Resends the raid result last saved under Global.tagSave; the message box result is not used.
+    /// </summary>
+    public void FallbackSendWorldBossRaidGameResult(MessageBoxResult result)
+    {
+        Packet_WORLDBOSS_RESULT_GAME postPacket = UtilFunc.JsonDeserialize<Packet_WORLDBOSS_RESULT_GAME>(ES2.Load<string>(Global.tagSave));
+        _Send(NetworkDefine.urlGameServer, postPacket, OnGameResultWorldBossRaid);
+    }
+
+    #endregion
+
     #region Boards
 
     /// <summary>

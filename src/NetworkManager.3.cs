@@ -27,11 +27,10 @@ public partial class NetworkManager : MonoBehaviour
         }
 
         //인스펙트 서버 경우에 실제 처리를 넘어 가지 않음
-        if (GameConfig.instance.isInspectServer == false && result.game_reward != null)
+        if (GameConfig.instance.isInspectServer == false)
         {
             // Win or loss is taken from the client-side reward state, not from the server reply.
-            // The inspect-server check and a reply without game_reward (an error) skip only this
-            // analytics report.
+            // The inspect-server check skips only this analytics report.
             if (LordUserManager.instance.dungeonClientReward.winner)
             {
                 TDGAMission.OnCompleted(result.game_reward.dg_code);

@@ -635,15 +635,15 @@ public partial class NetworkManager : MonoBehaviour
 
         // 통계
         int memberCount = 0;
-        if (result.expedition.my_crs_idx > 0)
+        if (Global.IsValidValue(result.expedition.my_crs_idx))
         {
             memberCount++;
         }
-        if (result.expedition.friend_idx_1 > 0)
+        if (Global.IsValidValue(result.expedition.friend_idx_1))
         {
             memberCount++;
         }
-        if (result.expedition.friend_idx_2 > 0)
+        if (Global.IsValidValue(result.expedition.friend_idx_2))
         {
             memberCount++;
         }
@@ -659,7 +659,7 @@ public partial class NetworkManager : MonoBehaviour
         LimitCountInfo limitCountInfo = null;
 
         // 생성된 파견 정보에, 친구의 파견 마지막 날짜를 갱신해준다
-        if (result.expedition.friend_idx_1 > 0)
+        if (Global.IsValidValue(result.expedition.friend_idx_1))
         {
             // Each friend used as a mercenary gets a daily use count of 1. This is done only for
             // slots the server filled with a valid friend.
@@ -668,7 +668,7 @@ public partial class NetworkManager : MonoBehaviour
             LimitCountManager.instance.AddLimitCount(limitCountInfo);
         }
 
-        if (result.expedition.friend_idx_2 > 0)
+        if (Global.IsValidValue(result.expedition.friend_idx_2))
         {
             limitCountInfo = new LimitCountInfo(LimitCountType.ExpeditionMercenary, LimitCountPeriodType.Daily, result.expedition.friend_idx_2);
             limitCountInfo.usedCount++;

@@ -442,7 +442,7 @@ public partial class NetworkManager : MonoBehaviour {
                 // GameRule.totalSecond must be measured from that same point for the subtraction
                 // to hold.
                 DateTime utcRematchTime =
-                    recvPkt.rematch_time.AddMinutes(-UtilFunc.GetGameTimeZoneOffset());
+                    recvPkt.rematch_time.AddMinutes(UtilFunc.GetGameTimeZoneOffset());
                 TimeSpan kstRemainTimeTicks = new TimeSpan(utcRematchTime.Ticks);
                 // Add a 60-second margin past the rematch time. For example, if the rematch moment
                 // is 30 s ahead of GameRule.totalSecond, the refresh waits 90 s.

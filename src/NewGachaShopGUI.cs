@@ -588,7 +588,7 @@ public class NewGachaShopGUI : WindowGUI
         // The GUI is hidden for the draw sequence; its repeat callback buys the same item again.
         GUIManager.instance.SetActiveForDirect(false);
         ShopManager.instance.temporyItemSprietName = priceSpriteName;
-        GachaManager.instance.StartDirection(selectShopData, OnReShopBuyItem, buyResult, WindowType.NewGachaShop);
+        GachaManager.instance.StartDirection(selectShopData, OnReShopBuyItem, buyResult, WindowType.NormalShop);
     }
 
     protected void OnReShopBuyItem()

@@ -308,7 +308,7 @@ public class PackageShopManager
     /// </summary>
     private static string GetGameDay()
     {
-        DateTime gameNow = UtilFunc.GetUtcNow().AddMinutes(UtilFunc.GetGameTimeZoneOffset());
+        DateTime gameNow = UtilFunc.GetUtcNow().AddMinutes(-UtilFunc.GetGameTimeZoneOffset());
         return gameNow.ToString(DayFormat, CultureInfo.InvariantCulture);
     }
 

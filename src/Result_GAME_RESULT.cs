@@ -11,7 +11,10 @@ public class Result_GAME_RESULT : ResultPacket
     /// </summary>
     public LordInfo lord_info;
     public int return_stamina;
-    public GameRewardInfo game_reward;
+    /// <summary>
+    /// Empty (no dg_code) when the reply has none, as an error reply.
+    /// </summary>
+    public GameRewardInfo game_reward = new GameRewardInfo();
     public FirstClearReward_forResult first_clear_reward;
 
     public List<GetCreatureExp> crs_exp_result;

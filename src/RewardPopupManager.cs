@@ -4,8 +4,7 @@ using System.Collections.Generic;
 /// Keeps the heroes a reward brought (e.g. from mail) to be shown one by one in the hero reward
 /// popup. AddRewardHero queues a hero; PlayReward, called once after all of a reward's heroes were
 /// queued, starts showing them in that order. A hero queued but not played (the player declined)
-/// waits for the next PlayReward. The popup shows the first playing hero and calls
-/// ShowNextReward when it has been seen.
+/// waits for the next PlayReward.
 /// </summary>
 public class RewardPopupManager
 {
@@ -36,16 +35,6 @@ public class RewardPopupManager
     /// </summary>
     public List<RewardHero> playingRewards = new List<RewardHero>();
 
-    public bool isPlaying
-    {
-        get { return playingRewards.Count > 0; }
-    }
-
-    public RewardHero current
-    {
-        get { return playingRewards.Count > 0 ? playingRewards[0] : null; }
-    }
-
     public void AddRewardHero(InventoryCreatureData creature, RecruitType recruitType)
     {
         if (creature == null)
@@ -68,15 +57,4 @@ public class RewardPopupManager
         waitingRewards.Clear();
     }
 
-    /// <summary>
-    /// Ends the hero shown and returns the next one, or null when the reward is over.
-    /// </summary>
-    public RewardHero ShowNextReward()
-    {
-        if (playingRewards.Count > 0)
-        {
-            playingRewards.RemoveAt(0);
-        }
-        return current;
-    }
 }

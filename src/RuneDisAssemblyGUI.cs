@@ -123,13 +123,13 @@ public class RuneDisAssemblyGUI : WindowGUI
         {
             refusal = ClientMessage.RuneNotFound;
         }
-        else if (runeData.IsDisAssemblyLock())
-        {
-            refusal = ClientMessage.DisAssemblyLockedRune;
-        }
         else if (runeData.isWeared())
         {
             refusal = ClientMessage.DisAssemblyWornRune;
+        }
+        else if (runeData.IsDisAssemblyLock())
+        {
+            refusal = ClientMessage.DisAssemblyLockedRune;
         }
         else if (selectedRunes.Count >= MaxSelectCount)
         {

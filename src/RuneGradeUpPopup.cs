@@ -21,11 +21,6 @@ public class RuneGradeUpPopup : ComposePopupBase<PortraitIconAsRune>
 
     protected override WindowType windowType { get { return WindowType.RuneGradeUp; } }
 
-    public GameObject uiGradeUPButtonObj
-    {
-        get { return uiGradeUPButton != null ? uiGradeUPButton.gameObject : null; }
-    }
-
     protected override void Awake()
     {
         uiTitleLabel.text = StringTableManager.GetString(UIText.RuneEnchantTitle);

@@ -10,11 +10,4 @@ public class ShopEventInfo
     public DateTime startDate;
     public DateTime endDate;
 
-    /// <summary>
-    /// True while the sale runs: from startDate up to, not including, endDate.
-    /// </summary>
-    public bool IsProceeding(DateTime now)
-    {
-        return now >= startDate && now < endDate;
-    }
 }

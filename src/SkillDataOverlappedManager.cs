@@ -39,28 +39,4 @@ public class SkillDataOverlappedManager
         return Array.Find(data, row => row.skillId == skillId);
     }
 
-    /// <summary>
-    /// Registers the character's own copy of a skill (replacing an earlier one of the same id).
-    /// </summary>
-    public static void SetOverlappedData(long instanceId, SkillData skillData)
-    {
-        if (skillData == null)
-            return;
-
-        Dictionary<int, SkillData> skills;
-        if (!_overlapped.TryGetValue(instanceId, out skills))
-        {
-            skills = new Dictionary<int, SkillData>();
-            _overlapped.Add(instanceId, skills);
-        }
-        skills[skillData.skillId] = skillData;
-    }
-
-    /// <summary>
-    /// Forgets the copies of a character that leaves the stage.
-    /// </summary>
-    public static void RemoveOverlappedData(long instanceId)
-    {
-        _overlapped.Remove(instanceId);
-    }
 }

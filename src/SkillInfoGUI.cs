@@ -13,14 +13,6 @@ public class SkillInfoGUI : InGamePanelGUI
 
     private Skill skill;
 
-    /// <summary>
-    /// The skill shown; null while hidden.
-    /// </summary>
-    public Skill currentSkill
-    {
-        get { return skill; }
-    }
-
     public void ShowSkillInfo(Skill skill)
     {
         if (skill == null || skill.data == null)

@@ -50,11 +50,6 @@ public class StatChangeTraceLogManager
 
     private readonly List<string> lines = new List<string>();
 
-    public int lineCount
-    {
-        get { return lines.Count; }
-    }
-
     /// <summary>
     /// Writes a creature's state into the trace: its id, and with withStats its level, HP and MP.
     /// </summary>

@@ -25,15 +25,6 @@ public class StrategyInfoGUI : InGamePanelGUI
     /// </summary>
     public const float EmitBallFlyTime = 0.3f;
 
-    public int emitBallCount
-    {
-        get
-        {
-            emitBalls.RemoveAll(ball => ball == null);
-            return emitBalls.Count;
-        }
-    }
-
     public override bool CloseWindow()
     {
         DestroyEmitBall();

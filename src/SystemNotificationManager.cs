@@ -3,8 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Keeps the system notifications (achievements the server reported as completed) to be shown.
 /// Enqueue collects them while a reply is handled; Notify, called once after the reply's
-/// achievements were queued, releases them to be shown in the order they were queued. The
-/// notification window shows the first released one and calls ShowNext when it has been seen.
+/// achievements were queued, releases them to be shown in the order they were queued.
 /// </summary>
 public class SystemNotificationManager
 {
@@ -19,11 +18,6 @@ public class SystemNotificationManager
     /// Released by Notify and not yet seen, oldest first; the first is the one shown.
     /// </summary>
     public List<Achievement> notifications = new List<Achievement>();
-
-    public Achievement current
-    {
-        get { return notifications.Count > 0 ? notifications[0] : null; }
-    }
 
     /// <summary>
     /// Queues an achievement that became completed; null (a code the player has no achievement
@@ -51,15 +45,4 @@ public class SystemNotificationManager
         waitingNotifications.Clear();
     }
 
-    /// <summary>
-    /// Ends the notification shown and returns the next one, or null when none is left.
-    /// </summary>
-    public Achievement ShowNext()
-    {
-        if (notifications.Count > 0)
-        {
-            notifications.RemoveAt(0);
-        }
-        return current;
-    }
 }

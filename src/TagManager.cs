@@ -49,11 +49,6 @@ public class TagManager
     /// </summary>
     public bool isPlaying;
 
-    public bool hasMercenary
-    {
-        get { return mercenaryCreatureData != null; }
-    }
-
     /// <summary>
     /// A battle with a mercenary starts: keeps the friend, its hero (the friend's
     /// firstCreatureData, which the start reply has set) and the gear lists, and clears the tag

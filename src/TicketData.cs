@@ -5,8 +5,6 @@
 /// </summary>
 public class TicketData
 {
-    public const int ColumnCount = 13;
-
     public int ticketId;
     public int ticketName;
     public int ticketType;

@@ -12,11 +12,6 @@ public class ToastMessageBox
     /// </summary>
     public List<string> messages = new List<string>();
 
-    public string currentMessage
-    {
-        get { return messages.Count > 0 ? messages[0] : null; }
-    }
-
     /// <summary>
     /// Queues msg to be shown; an empty message shows nothing.
     /// </summary>
@@ -29,14 +24,4 @@ public class ToastMessageBox
         messages.Add(msg);
     }
 
-    /// <summary>
-    /// Ends the message shown; the next one, if any, is shown after it.
-    /// </summary>
-    public void CloseWindow()
-    {
-        if (messages.Count > 0)
-        {
-            messages.RemoveAt(0);
-        }
-    }
 }

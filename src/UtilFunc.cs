@@ -13,10 +13,11 @@ using UnityEngine;
 public static class UtilFunc
 {
     /// <summary>
-    /// The game's time zone (the service's, China Standard Time) in minutes east of UTC. The
-    /// server's dates without a zone (event terms, local_time) are wall-clock times in it.
+    /// The game's time zone (the service's, China Standard Time, UTC+8) as the minutes added to a
+    /// time of it to reach UTC. The server's dates without a zone (event terms, local_time,
+    /// rematch_time) are wall-clock times in it.
     /// </summary>
-    public const int GameTimeZoneOffsetMinutes = 8 * 60;
+    public const int GameTimeZoneOffsetMinutes = -8 * 60;
 
     private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -141,7 +142,7 @@ public static class UtilFunc
             default:
                 if (time == DateTime.MinValue || time == DateTime.MaxValue)
                     return DateTime.SpecifyKind(time, DateTimeKind.Utc);
-                return DateTime.SpecifyKind(time.AddMinutes(-GetGameTimeZoneOffset()), DateTimeKind.Utc);
+                return DateTime.SpecifyKind(time.AddMinutes(GetGameTimeZoneOffset()), DateTimeKind.Utc);
         }
     }
 
@@ -194,7 +195,7 @@ public static class UtilFunc
     }
 
     /// <summary>
-    /// The game's time zone, in minutes east of UTC.
+    /// The game's time zone, as the minutes added to a time of it to reach UTC (-480 for UTC+8).
     /// </summary>
     public static int GetGameTimeZoneOffset()
     {
@@ -202,12 +203,13 @@ public static class UtilFunc
     }
 
     /// <summary>
-    /// A time zone offset in minutes written as "+08:00" / "-03:30".
+    /// A time zone given as GetGameTimeZoneOffset gives it, written as its UTC offset: -480 is
+    /// "+08:00", 210 is "-03:30".
     /// </summary>
     public static string GetUtcOffsetString(int offsetMinutes)
     {
         int minutes = Math.Abs(offsetMinutes);
-        return string.Format(CultureInfo.InvariantCulture, "{0}{1:00}:{2:00}", offsetMinutes < 0 ? "-" : "+", minutes / 60, minutes % 60);
+        return string.Format(CultureInfo.InvariantCulture, "{0}{1:00}:{2:00}", offsetMinutes > 0 ? "-" : "+", minutes / 60, minutes % 60);
     }
 
     /// <summary>

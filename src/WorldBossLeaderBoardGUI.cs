@@ -46,11 +46,6 @@ public class WorldBossLeaderBoardGUI : WorldBossPopupBaseGUI
 
     private RankTab selectedTab = RankTab.Current;
 
-    public RankTab currentTab
-    {
-        get { return selectedTab; }
-    }
-
     protected override UIText TitleText
     {
         get { return UIText.WorldBossRankInfoTitle; }

@@ -45,11 +45,6 @@ public class WorldBossLobbyRepairGUI : WorldBossPopupBaseGUI
     private Spwan spawnType = Spwan.LOBBY;
     private float elapsedTimeUpdate;
 
-    public Spwan spawn
-    {
-        get { return spawnType; }
-    }
-
     protected override UIText TitleText
     {
         get { return UIText.WorldBossRepairTitle; }

@@ -32,11 +32,6 @@ public class WorldBossPracticeModePopupGUI : WindowGUI
 
     private readonly List<DungeonData> practiceDungeons = new List<DungeonData>();
 
-    public List<DungeonData> dungeons
-    {
-        get { return practiceDungeons; }
-    }
-
     protected override void Awake()
     {
         if (uiTitle != null)

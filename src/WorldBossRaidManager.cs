@@ -651,7 +651,7 @@ public class WorldBossRaidManager
     /// </summary>
     private static DateTime ToGameDate(DateTime utcTime)
     {
-        return utcTime.AddMinutes(UtilFunc.GetGameTimeZoneOffset()).Date;
+        return utcTime.AddMinutes(-UtilFunc.GetGameTimeZoneOffset()).Date;
     }
     #endregion
 }

@@ -39,16 +39,6 @@ public class WorldBossRewardResultPopup : WindowGUI
     private long _rank;
     private long _totalUsers;
 
-    public long score
-    {
-        get { return _score; }
-    }
-
-    public long rank
-    {
-        get { return _rank; }
-    }
-
     protected override void Awake()
     {
         if (uiTitle != null)

@@ -14,11 +14,6 @@ public class WorldBossShipHUDGUI : MonoBehaviour
 
     private Character owner;
 
-    public Character currentOwner
-    {
-        get { return owner; }
-    }
-
     void OnDestroy()
     {
         SetOwner(null);

@@ -915,7 +915,7 @@ public class GuildTests
     #region Guild raid mercenaries
     static DayOfWeek Today()
     {
-        return UtilFunc.GetUtcNow().AddMinutes(UtilFunc.GetGameTimeZoneOffset()).DayOfWeek;
+        return UtilFunc.GetUtcNow().AddMinutes(-UtilFunc.GetGameTimeZoneOffset()).DayOfWeek;
     }
 
     const string Decks = "\"guild_hired_soldier_info\":{\"crs_idx_list\":[10,11,12,13,14,15,16]},"

@@ -913,7 +913,7 @@ public class MoreJobsTests
         string request = Sent(world, "LOG_LATENCY");
         Assert.Contains("'log_cmd':'Login'", request);
         Assert.Contains("'latency':350", request);
-        Assert.Contains("'time_zone':'" + UtilFunc.GetUtcOffsetString(UtilFunc.GetGameTimeZoneOffset()) + "'", request);
+        Assert.Contains("'time_zone':'+08:00'", request); // the game's time zone, China Standard Time
         Assert.NotNull(world.LastRequest("TEST"));
         Assert.Null(AlarmManager.instance.current);
         Assert.Empty(EngineLoop.Exceptions);

@@ -160,7 +160,7 @@ public class PvpTests
             world.SignIn();
             GameRule.startSecond = new TimeSpan(DateTime.UtcNow.Ticks).TotalSeconds;
             // The server's times are in the game's time zone; this one is 30 s ahead.
-            DateTime rematch = DateTime.UtcNow.AddMinutes(UtilFunc.GetGameTimeZoneOffset()).AddSeconds(30);
+            DateTime rematch = DateTime.UtcNow.AddMinutes(-UtilFunc.GetGameTimeZoneOffset()).AddSeconds(30);
             world.server.SetReply("REQ_MATCHING_PVP", "{\"ERROR\":0,\"rematch_time\":\"" + rematch.ToString("yyyy-MM-ddTHH:mm:ss") + "\"}");
 
             NetworkManager.instance.SendReqPVPMatching(true);

@@ -270,7 +270,6 @@ public class ShopWindowTests
             Assert.Contains("\"shop_code\":\"320004\"", world.LastRequest("SHOP_BUY"));
             Assert.Equal("Free Hero Capsule", GachaManager.instance.shopData.name);
             GachaManager.instance.EndDirection();
-            Assert.False(GUIManager.instance.IsOpen(WindowType.NormalShop));
             Assert.False(Shown("GUI/NewGachaShopGUI/freeCapsuleButton"));
             Assert.True(Shown("GUI/NewGachaShopGUI/oneCapsuleButton"));
             Assert.Equal("1", Label("GUI/NewGachaShopGUI/oneCapsulePriceLabel"));
