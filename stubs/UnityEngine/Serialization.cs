@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not a rebuilt engine). There are no scenes or prefab files:
 // when a component is added, each serialized field that is null and holds a GameObject, a
-// Component or an array/List of those is filled as a saved prefab would be, with a child
+// Component or an array/List of those is filled as a saved prefab would be (not a
+// [HideInInspector] one: the inspector never sets it, the code assigns it), with a child
 // GameObject named after the field. Arrays get 5 elements unless
 // Resources/Prefabs/<ClassName>.json gives {"field": length}; an array the class already made
 // keeps its length and gets its empty elements filled (an empty List it made gets the length the
@@ -70,6 +71,8 @@ namespace UnityEngine
                 List<FieldInfo> sharing = new List<FieldInfo>();
                 foreach (FieldInfo f in SerializedFields(comp.GetType()))
                 {
+                    if (f.IsDefined(typeof(HideInInspector), false))
+                        continue;
                     object value = f.GetValue(comp);
                     Type ft = f.FieldType;
                     string className;
