@@ -227,7 +227,8 @@ public class InventoryCreatureData : InventoryDataBase
     }
 
     /// <summary>
-    /// Fits the rune; the rune in the same slot comes off.
+    /// Fits the rune; the rune in the same slot comes off the hero, and the reply's entry for it
+    /// (before or after this one) frees it.
     /// </summary>
     public void SetRune(long runeInstanceId, bool isUpdate = true)
     {
@@ -241,7 +242,6 @@ public class InventoryCreatureData : InventoryDataBase
             if (fitted != null && fitted != rune)
             {
                 runes.Remove(fitted);
-                fitted.creatureInstanceID = -1;
             }
         }
 
@@ -255,7 +255,7 @@ public class InventoryCreatureData : InventoryDataBase
 
     public void UnSetRune(long runeInstanceId)
     {
-        InventoryRuneData rune = runes.Find(r => r.instanceId == runeInstanceId);
+        InventoryRuneData rune = InventoryRuneManager.instance.GetItem(runeInstanceId);
         if (rune == null)
             return;
 

@@ -361,6 +361,8 @@ public class EquipmentWindowTests
             Assert.Equal("Alchemy Essence I +3", Label("GUI/EquipmentDisAssemblyGUI/uiRewardResultPoup/uiAlchemyPointLabel"));
             Tap("GUI/EquipmentDisAssemblyGUI/uiRewardResultPoup/uiOkButton");
             Assert.Null(Icon(47));
+            Assert.NotNull(GameObject.Find("GUI/EquipmentDisAssemblyGUI/uiStartDisAmssembly"));
+            Assert.Equal("Selected 0/25", Label("GUI/EquipmentAlchemyExpectGUI/uiSelectCountLabel"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

@@ -779,15 +779,17 @@ public class GrowthTests
 
     // ---- Runes ----
 
-    [Fact]
-    public void MountingARuneReplacesTheOneInItsSlot()
+    [Theory]
+    [InlineData("{'rune_idx':42,'crs_idx':-1},{'rune_idx':41,'crs_idx':11}")]
+    [InlineData("{'rune_idx':41,'crs_idx':11},{'rune_idx':42,'crs_idx':-1}")]
+    public void MountingARuneReplacesTheOneInItsSlot(string runes)
     {
         using (GameWorld world = World())
         {
             InventoryCreatureData hero = Hero(11);
             InventoryRuneData old = Rune(42, RuneA3, 11), rune = Rune(41, RuneA);
             Wear();
-            List<string> log = Answer(world, "RUNE_MOUNT", "{'ERROR':0,'runes':[{'rune_idx':42,'crs_idx':-1},{'rune_idx':41,'crs_idx':11}]}", () => Net.SendSetRune(11, 41));
+            List<string> log = Answer(world, "RUNE_MOUNT", "{'ERROR':0,'runes':[" + runes + "]}", () => Net.SendSetRune(11, 41));
 
             Sent(world, "RUNE_MOUNT", "'rune_idx':41,'crs_idx':11");
             Assert.Equal(new List<InventoryRuneData> { rune }, hero.runes);
