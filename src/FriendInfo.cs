@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// A lord in one of the friend lists (FriendManager), made from the server's LordFriend; which
 /// list is friendType. userId is the lord's id (friend_idx). firstCreatureData is the hero the lord
-/// lends as a mercenary, once it is known (SetMecenary).
+/// lends as a mercenary (hired_soldier), with its gear once the second start sends it (SetMecenary).
 /// </summary>
 public class FriendInfo
 {
@@ -32,6 +32,8 @@ public class FriendInfo
         line = friend.line;
         lastPlayDate = friend.last_play_date;
         hiredSoldier = friend.hired_soldier;
+        if (hiredSoldier != null)
+            firstCreatureData = new InventoryCreatureData(hiredSoldier, LordType.Player);
     }
 
     public void SetMecenary(InventoryCreatureData creature)

@@ -74,8 +74,8 @@ public class GameApp : MonoBehaviour
 
     /// <summary>
     /// The login is done: the title gives way to the main lobby, or to the battle the device saved
-    /// (a battle cut off before the restart): its key is checked and the reply restores its stage
-    /// (OnCheckDungeonKey).
+    /// (a battle cut off before the restart): its key is checked by the check of its kind, whose
+    /// reply restores its stage.
     /// </summary>
     public void EnterLobby()
     {
@@ -85,10 +85,31 @@ public class GameApp : MonoBehaviour
 
         GameSnapShotSystem.BasisSnapInfo basis = GameSnapShotSystem.instance.basisSnapInfo;
         if (GameSnapShotSystem.instance.inGameSnapInfo != null
-            && NetworkManager.instance.SendCheckDungeonKey(basis.lordUser_dungeonID, basis.lordUser_dungeonKey))
+            && SendCheckSavedRunKey(basis))
             return;
 
         GUIManager.instance.OpenWindow(WindowType.MainLobby);
+    }
+
+    static bool SendCheckSavedRunKey(GameSnapShotSystem.BasisSnapInfo basis)
+    {
+        int dungeonId = basis.lordUser_dungeonID;
+        DungeonData dungeon = DungeonDataManager.GetData(dungeonId);
+        switch (dungeon != null ? GameRule.GetGameStageTypeFromRegionId(dungeon.regionId) : GameStageType.Basic)
+        {
+            case GameStageType.Defense:
+                int waves = basis.defenseBasis != null && basis.defenseBasis.defenseData != null
+                    ? basis.defenseBasis.defenseData.lastClearedWaveCount : 0;
+                return NetworkManager.instance.SendCheckDefenseDungeonKey(dungeonId, basis.lordUser_dungeonKey, waves);
+            case GameStageType.InfinityDungeon:
+                return NetworkManager.instance.SendCheckInfinityDungeonKey(dungeonId, basis.lordUser_dungeonKey);
+            case GameStageType.GuildRaidDungeon:
+                return NetworkManager.instance.SendCheckGuildRaidKey(dungeonId, basis.lordUser_dungeonKey);
+            case GameStageType.WorldBoss:
+                return NetworkManager.instance.SendCheckWorldBossRaidKey(dungeonId, basis.lordUser_dungeonKey, basis.worldBossRaidBasis.cycleNo);
+            default:
+                return NetworkManager.instance.SendCheckDungeonKey(dungeonId, basis.lordUser_dungeonKey);
+        }
     }
 
     /// <summary>
@@ -114,11 +135,14 @@ public class GameApp : MonoBehaviour
     }
 
     /// <summary>
-    /// Hands the saved stage to GameStage, which spawns it again.
+    /// Hands the saved stage to GameStage, which spawns it again; the lord's dungeon key and gauge
+    /// are the saved run's again.
     /// </summary>
     public void RestoreGameStage(bool useReborn = false)
     {
         SetGameSceneType(GameSceneType.Dungeon);
+        LordUserManager.instance.lordUser.dungeonKey = GameSnapShotSystem.instance.basisSnapInfo.lordUser_dungeonKey;
+        LordUserManager.instance.lordData.SetLordGauge(GameSnapShotSystem.instance.basisSnapInfo.lordData_lordGauge);
         if (GameStage.instance == null)
         {
             new GameObject("GameStage").AddComponent<GameStage>();

@@ -1,6 +1,6 @@
 /// <summary>
-/// Mercenary a friend has lent (LordFriend.hired_soldier).
+/// Mercenary a friend has lent (LordFriend.hired_soldier): the hero the lord lends.
 /// </summary>
-public class HiredInfo
+public class HiredInfo : CreatureInfo
 {
 }

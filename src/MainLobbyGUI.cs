@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The main lobby the game enters after login. Its lord info bar shows the lord (nickname, level,
 /// currencies); its menu buttons lead to the menus: a menu screen takes the lobby's place (the
-/// lobby closes, and the menu opens the lobby again when left), a popup (mail, guide quest) opens
+/// lobby closes, and the menu opens the lobby again when left), a popup (the guide quest) opens
 /// over it. The buttons show the menus' new marks.
 /// The first time the lobby opens after a login it shows the login popups one after another: the
 /// attendance book, then the short-term, returning-player and new-player attendance books the
@@ -34,10 +34,7 @@ public class MainLobbyGUI : WindowGUI
     public MenuButton uiAttackTeamButton;
     public MenuButton uiEquipmentButton;
     public MenuButton uiDungeonButton;
-    public MenuButton uiPVPButton;
-    public MenuButton uiGuildButton;
     public MenuButton uiAchievementButton;
-    public MenuButton uiMailButton;
     public MenuButton uiLordButton;
     public MenuButton uiGuideQuestButton;
     public MenuButton uiExpeditionButton;
@@ -67,10 +64,7 @@ public class MainLobbyGUI : WindowGUI
         uiAttackTeamButton.SetLabel(StringTableManager.GetString(MenuType.InventoryAttackTeam));
         uiEquipmentButton.SetLabel(StringTableManager.GetString(MenuType.EquipmentMenu));
         uiDungeonButton.SetLabel(StringTableManager.GetString(MenuType.DungeonList));
-        uiPVPButton.SetLabel(StringTableManager.GetString(MenuType.BattleArena));
-        uiGuildButton.SetLabel(StringTableManager.GetString(UIText.LobbyGuild));
         uiAchievementButton.SetLabel(StringTableManager.GetString(MenuType.AchievementMenu));
-        uiMailButton.SetLabel(StringTableManager.GetString(UIText.LobbyMail));
         uiLordButton.SetLabel(StringTableManager.GetString(MenuType.LordMenu));
         uiGuideQuestButton.SetLabel(StringTableManager.GetString(UIText.GuideQuestInfoName));
         uiExpeditionButton.SetLabel(StringTableManager.GetString(MenuType.ExpeditionMain));
@@ -81,10 +75,7 @@ public class MainLobbyGUI : WindowGUI
         UIEventListener.Get(uiAttackTeamButton.gameObject).onClick += OnAttackTeamButtonPressed;
         UIEventListener.Get(uiEquipmentButton.gameObject).onClick += OnEquipmentButtonPressed;
         UIEventListener.Get(uiDungeonButton.gameObject).onClick += OnDungeonButtonPressed;
-        UIEventListener.Get(uiPVPButton.gameObject).onClick += OnPVPButtonPressed;
-        UIEventListener.Get(uiGuildButton.gameObject).onClick += OnGuildButtonPressed;
         UIEventListener.Get(uiAchievementButton.gameObject).onClick += OnAchievementButtonPressed;
-        UIEventListener.Get(uiMailButton.gameObject).onClick += OnMailButtonPressed;
         UIEventListener.Get(uiLordButton.gameObject).onClick += OnLordButtonPressed;
         UIEventListener.Get(uiGuideQuestButton.gameObject).onClick += OnGuideQuestButtonPressed;
         UIEventListener.Get(uiExpeditionButton.gameObject).onClick += OnExpeditionButtonPressed;
@@ -161,10 +152,6 @@ public class MainLobbyGUI : WindowGUI
         uiEquipmentButton.SetNew(notify.IsShow(MenuNotifyType.ShowNewEquipment));
         uiAchievementButton.SetNew(notify.IsShow(MenuNotifyType.ShowNewAchieve));
         uiGuideQuestButton.SetNew(notify.IsShow(MenuNotifyType.ShowNewGuideQuest));
-        uiMailButton.SetNew(notify.IsShow(MenuNotifyType.MailNewNormalGet)
-            || notify.IsShow(MenuNotifyType.MailNewRewardGet)
-            || notify.IsShow(MenuNotifyType.MailNewFriendPointGet)
-            || notify.IsShow(MenuNotifyType.MailNewEventGet));
 
         // The guide quest button shows while there is a step to follow.
         uiGuideQuestButton.gameObject.SetActive(GuideQuestManager.instance.CurrentQuestSub != null);
@@ -373,32 +360,11 @@ public class MainLobbyGUI : WindowGUI
         LeaveTo(WindowType.WorldLobby);
     }
 
-    private void OnPVPButtonPressed(GameObject go)
-    {
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        LeaveTo(WindowType.PVPLobby);
-    }
-
-    private void OnGuildButtonPressed(GameObject go)
-    {
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        LeaveTo(WindowType.GuildLobbyGUI);
-    }
-
     private void OnAchievementButtonPressed(GameObject go)
     {
         SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
         EventGenerator.instance.UpdateGUI(GUIEventType.Create, WindowType.Achievement);
         LeaveTo(WindowType.Achievement);
-    }
-
-    /// <summary>
-    /// The mailbox opens over the lobby.
-    /// </summary>
-    private void OnMailButtonPressed(GameObject go)
-    {
-        SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
-        GUIManager.instance.OpenWindow(WindowType.Mail);
     }
 
     private void OnLordButtonPressed(GameObject go)

@@ -461,8 +461,6 @@ public enum UIText
     LordInfoStamina,
     LordInfoRechargeStamina,
     LordInfoRechargePVPStamina,
-    LobbyGuild,
-    LobbyMail,
     MonthlyDeliveryArrived,
     LordInfoExp,
     LordInfoBattlePoint,

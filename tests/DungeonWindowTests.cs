@@ -200,7 +200,8 @@ public class DungeonWindowTests
     public void ADungeonsDetailsStartItInTwoSteps()
     {
         using GameWorld world = InWorldLobby();
-        world.server.SetReply("START_GAME", "{\"ERROR\":0,\"dungeon_key\":77}");
+        world.server.SetReply("START_GAME", "{\"ERROR\":0,\"dungeon_key\":77,\"recommend_list\":[{\"friend_idx\":501," +
+            "\"friend_nick\":\"Ally\",\"lord_level\":9,\"hired_soldier\":{\"crs_idx\":9001,\"crs_code\":\"100301\",\"crs_level\":20}}]}");
         GUIManager.instance.dungeonGUIManager.OnEnterDungeonList(257);
         Tap(world, List + "uiDungeonParent/2 : Warden's Grove/uiDungeonEnter");
         Assert.True(IsOpen(WindowType.DungeonInfoNormal));
@@ -214,8 +215,14 @@ public class DungeonWindowTests
         Assert.True(IsOpen(WindowType.InventoryCreatureSmall));
         Assert.False(IsOpen(WindowType.DungeonInfo));
 
+        // The friends' heroes come first, then the recommended lord's.
+        const string Row = "GUI/InventoryCreatureSmallGUI/uiScrollView/uiItemPrefab_3/";
+        Assert.Equal("Ally (Lv 9)", Label(Row + "uiOwnerLabel"));
+        Assert.Equal("Cael", Label(Row + "uiHeroNameLabel"));
+        Tap(world, Row + "uiSelectButton");
         Tap(world, "GUI/InventoryCreatureSmallGUI/uiStartButton");
         Assert.Contains("\"dg_key\":77", world.LastRequest("START_GAME_2ND"));
+        Assert.Contains("\"friend_idx\":501", world.LastRequest("START_GAME_2ND"));
         Assert.False(IsOpen(WindowType.InventoryCreatureSmall));
         Assert.Equal(1052674, GameConfig.instance.lastPlayedDungeonID);
         Assert.Empty(EngineLoop.Exceptions);
@@ -428,6 +435,23 @@ public class DungeonWindowTests
         Tap(world, "GUI/LordInfoGUI/uiCloseButton");
         Assert.True(IsOpen(WindowType.MainLobby));
         Assert.False(IsOpen(WindowType.Expedetion));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void FinishingAnExpeditionNowFreesItsSlotAndGivesTheHeroItsReward()
+    {
+        using GameWorld world = new GameWorld(true);
+        world.EnterLobby();
+        Tap(world, "GUI/MainLobbyGUI/uiExpeditionButton");
+        Assert.Equal("1/3", Label(Expedition + "uiExpeditionGUI[1]/uiSlotCount"));
+
+        Tap(world, Expedition + "uiExpeditionGUI[1]/uiInstantlyClearButtons[0]");
+        Assert.Contains("\"ex_idx\":91,\"use_cash\":true", world.LastRequest("EXPEDITION_RESULT"));
+        Assert.Equal("0/3", Label(Expedition + "uiExpeditionGUI[1]/uiSlotCount"));
+        Assert.Equal("Ready", Label(Expedition + "uiExpeditionGUI[1]/uiStateLabels[0]"));
+        Assert.Equal(19, InventoryCreatureManager.instance.GetItem(13L).level);
+        Assert.Equal(360, LordUserManager.instance.lordUser.cash);
         Assert.Empty(EngineLoop.Exceptions);
     }
 

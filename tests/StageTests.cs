@@ -97,6 +97,27 @@ public class StageTests
         }
     }
 
+    [Theory]
+    [InlineData(32769, "CHECK_DUNGEON_KEY_DEFENCE", "\"dg_key\":5150,\"wave_count\":0")]
+    [InlineData(6291457, "INFINITY_CHECK_DUNGEON_KEY", "\"dg_key\":5150")]
+    [InlineData(28673, "CHECK_DUNGEON_KEY_GUILD", "\"dg_key\":5150")]
+    [InlineData(45057, "WORLDBOSS_CHECK_DUNGEON_KEY", "\"dungeon_key\":5150")]
+    public void ASavedRunIsCheckedByTheKeyCheckOfItsKindAndGivesTheLordItsKeyAndGaugeBack(int dungeonId, string cmd, string sent)
+    {
+        using (GameWorld world = new GameWorld(true))
+        {
+            LordUserManager.instance.lordData.SetLordGauge(10);
+            SaveAndRestart(dungeonId, Battle());
+
+            Assert.Contains(sent, world.LastRequest(cmd));
+            Assert.Null(world.LastRequest("CHECK_DUNGEON_KEY"));
+            // The login gave the lord gauge 40 and no key.
+            Assert.Equal(5150, LordUserManager.instance.lordUser.dungeonKey);
+            Assert.Equal(10, LordUserManager.instance.lordData.lordGauge);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
     [Fact]
     public void TheTaggedOutHeroIsSpawnedOutsideTheCampsAndTheTagIsTakenBack()
     {

@@ -49,6 +49,28 @@ public class WayInTests
     }
 
     [Fact]
+    public void EachMenuButtonOfTheLobbyOpensAWindow()
+    {
+        using (GameWorld world = new GameWorld(true))
+        {
+            world.EnterLobby();
+            foreach (MenuButton button in GameObject.Find("GUI/MainLobbyGUI").GetComponentsInChildren<MenuButton>())
+            {
+                foreach (WindowGUI window in GUIManager.instance.GetOpenedWindows())
+                    window.CloseWindow();
+                GUIManager.instance.OpenWindow(WindowType.MainLobby);
+                string before = string.Join(",", GUIManager.instance.GetOpenedWindows());
+
+                Tap("GUI/MainLobbyGUI/" + button.name);
+                world.RunUntilAnswered();
+                string after = string.Join(",", GUIManager.instance.GetOpenedWindows());
+                Assert.True(after != before && after != "", button.name + " opens nothing");
+            }
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void ANewPlayerGivesHisAgeMakesHisAccountAndGoesIn()
     {
         using (GameWorld world = new GameWorld(true))
