@@ -306,7 +306,8 @@ public class ShopManager
     /// Opens a shop message box (queued with MessageBoxManager): a purchase confirmation
     /// (NormalPopupGUI, SubWindow over another window), a count box (CountPopupGUI) or a done
     /// notice (CompletedPopupGUI, which has no answer to wait for). resultHandler hears the
-    /// player's answer.
+    /// player's answer: a box with one asks, with OK and Cancel whatever buttonType says (the
+    /// capsule shops pass OK with their questions); buttonType sets the buttons of a box without.
     /// </summary>
     public ShopMessageBoxData OpenShopMessageBox(OpenMessageBoxType openType, MessageBoxData.DelegateResultHanlder resultHandler, string message,
         string priceText = "", string subMessage = "", string priceSpriteName = "", int itemCount = 0, string itemSpriteName = "",
@@ -315,7 +316,7 @@ public class ShopManager
     {
         ShopMessageBoxData data = new ShopMessageBoxData();
         data.openType = openType;
-        data.SetMessageBoxData(message ?? string.Empty, resultHandler, buttonType);
+        data.SetMessageBoxData(message ?? string.Empty, resultHandler, resultHandler != null ? MessageBoxShowType.OK_CANCEL : buttonType);
         data.priceText = priceText ?? string.Empty;
         data.subMessage = subMessage ?? string.Empty;
         data.priceSpriteName = priceSpriteName ?? string.Empty;

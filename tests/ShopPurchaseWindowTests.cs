@@ -188,7 +188,8 @@ public class ShopPurchaseWindowTests
             Tap(Mastery + "purchaseUtilMasteryButton");
             Assert.Null(MessageBoxManager.instance.current);
             Tap(Mastery + "purchaseBattleMasteryButton");
-            MessageBoxManager.instance.Answer(ResultType.Cancel);
+            Tap("GUI/MessageBoxGUIIcon/uiCancelButton");
+            Assert.Null(MessageBoxManager.instance.current);
 
             LordUserManager.instance.lordUser.cash = 10;
             Tap(Mastery + "purchaseBattleMasteryButton");

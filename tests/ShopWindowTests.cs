@@ -84,6 +84,7 @@ public class ShopWindowTests
             Assert.NotNull(world.LastRequest("GET_SHOP_LIST"));
             Assert.True(GUIManager.instance.IsOpen(WindowType.EventCoinShop));
             Assert.Equal("Festival Potion Box", Label("GUI/EventCoinShopGUI/shopListGUI[0]/scrollView/normalShopListItem_0/titleLabel"));
+            Assert.False(Shown("GUI/EventCoinShopGUI/shopListGUI[0]/scrollView/normalShopListItem_0/soldOutObject"));
             Assert.Equal("100", Label("GUI/EventCoinShopGUI/uiBuyAllCoinLabel/uiOnLabel"));
             Assert.Empty(EngineLoop.Exceptions);
         }
@@ -126,7 +127,7 @@ public class ShopWindowTests
 
             Assert.Contains("\"shop_code\":\"3C0001\"", world.LastRequest("SHOP_BUY"));
             Assert.Equal(180, LordUserManager.instance.lordUser.cash);
-            Assert.True(Shown("GUI/NewPackageShopGUI/packageShopBaseGUI/soldOutObject"));
+            Assert.Equal("Sold Out", Label("GUI/NewPackageShopGUI/packageShopBaseGUI/soldOutObject"));
             Assert.False(Shown("GUI/NewPackageShopGUI/packageShopBaseGUI/buyButton"));
             Assert.Empty(EngineLoop.Exceptions);
         }
@@ -242,6 +243,10 @@ public class ShopWindowTests
             Assert.True(Shown("GUI/GachaShopGUI/gachaShopButtonList[1]/gachaRankChoiseGUI"));
             Tap("GUI/GachaShopGUI/gachaShopButtonList[2]");
             Assert.Equal("5000", Label("GUI/MessageBoxGUIIcon/uiPriceLabel"));
+            Tap("GUI/MessageBoxGUIIcon/uiCancelButton");
+            world.RunUntilAnswered();
+            Assert.Null(world.LastRequest("SHOP_BUY"));
+            Tap("GUI/GachaShopGUI/gachaShopButtonList[2]");
             Tap("GUI/MessageBoxGUIIcon/uiOKButton");
             world.RunUntilAnswered();
 
@@ -319,7 +324,8 @@ public class ShopWindowTests
             Assert.False(Shown("GUI/GoldShopGUI/shopListGUI[0]"));
             Assert.Equal(MenuType.GoldShopTab2, ((LordInfoGUI)GUIManager.instance.GetWindow(WindowType.LordInfo)).currentMenuType);
             Assert.Equal("Gold Chest", Label("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/titleLabel"));
-            Assert.Equal("5", Label("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/coinPriceLabel"));
+            Assert.Equal("5", Label("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/coinPriceParentGameObject"));
+            Assert.False(GameObject.Find("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0").GetComponent<ShopListItem>().disablePurchaseLabel.gameObject.activeInHierarchy);
             world.server.SetReply("SHOP_BUY_CONTENTS", "{\"ERROR\":0,\"use_items\":[{\"item_idx\":42,\"item_code\":\"200002\",\"item_count\":25}],\"daily_limit_count\":{\"daily_type\":" + (int)LimitCountType.ShopPurchaseCount + ",\"daily_code\":\"3A0007\"}}");
 
             Tap("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/selectButton");
@@ -329,7 +335,7 @@ public class ShopWindowTests
 
             Assert.Contains("\"shop_code\":\"3A0007\"", world.LastRequest("SHOP_BUY_CONTENTS"));
             Assert.Equal(25, InventoryItemManager.instance.GetItemCount(2097154));
-            Assert.True(Shown("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/disablePurchase"));
+            Assert.Equal("Sold Out", Label("GUI/GoldShopGUI/shopListGUI[1]/scrollView/shopListItem_0/disablePurchase"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -373,7 +379,7 @@ public class ShopWindowTests
             Assert.Equal("Honor Shop", Label("GUI/LordInfoGUI/uiMenuTitle"));
             Assert.Equal("Honor Shop", Label("GUI/ContentsShopGUI/tabButton[0]/uiOnLabel"));
             Assert.Equal("Honor Refining Stone", Label("GUI/ContentsShopGUI/shopListGUI[0]/scrollView/shopListItem_0/titleLabel"));
-            Assert.Equal("80", Label("GUI/ContentsShopGUI/shopListGUI[0]/scrollView/shopListItem_1/coinPriceLabel"));
+            Assert.Equal("80", Label("GUI/ContentsShopGUI/shopListGUI[0]/scrollView/shopListItem_1/coinPriceParentGameObject"));
 
             Tap("GUI/LordInfoGUI/uiCloseButton");
             Assert.False(GUIManager.instance.IsOpen(WindowType.ContentsShop));
@@ -398,6 +404,7 @@ public class ShopWindowTests
             LimitCountManager.instance.AddLimitCount(new DailyCountInfo { daily_type = LimitCountType.ShopPurchaseCount, daily_code = "3A0002" });
             Tap("GUI/EventCoinShopGUI/baseTabGroup/tab_0");
             Assert.Equal("0", Label("GUI/EventCoinShopGUI/uiBuyAllCoinLabel/uiOffLabel"));
+            Assert.Equal("Sold Out", Label("GUI/EventCoinShopGUI/shopListGUI[0]/scrollView/normalShopListItem_0/soldOutObject"));
             Assert.Equal(ButtonState.Off, GameObject.Find("GUI/EventCoinShopGUI/uiBuyAllBtn").GetComponent<SpriteOnOff>().state);
             Assert.Empty(EngineLoop.Exceptions);
         }
@@ -413,13 +420,13 @@ public class ShopWindowTests
             Assert.Equal("Guild Shop", Label("GUI/LordInfoGUI/uiMenuTitle"));
             Assert.Equal(0, ContentsShopManager.instance.startTabIndex);
             Assert.Equal("Soul Gear Piece Box", Label("GUI/GuildShopGUI/shopListGUI[1]/scrollView/shopListItem_0/titleLabel"));
-            Assert.Equal("Icon_Money_SoulGearChangePiece", GameObject.Find("GUI/GuildShopGUI/shopListGUI[1]/scrollView/shopListItem_0/coinPriceSprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal("Icon_Money_SoulGearChangePiece", GameObject.Find("GUI/GuildShopGUI/shopListGUI[1]/scrollView/shopListItem_0/coinPriceParentGameObject").GetComponent<UISprite>().spriteName);
             Assert.False(Shown("GUI/GuildShopGUI/shopListGUI[0]"));
 
             Tap("GUI/GuildShopGUI/tabButton[0]");
             Assert.Equal("Guild Soul Stone Box", Label("GUI/GuildShopGUI/shopListGUI[0]/scrollView/shopListItem_0/titleLabel"));
-            Assert.Equal("40", Label("GUI/GuildShopGUI/shopListGUI[0]/scrollView/shopListItem_0/coinPriceLabel"));
-            Assert.Equal("Icon_Money_SoulStone", GameObject.Find("GUI/GuildShopGUI/shopListGUI[0]/scrollView/shopListItem_0/coinPriceSprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal("40", Label("GUI/GuildShopGUI/shopListGUI[0]/scrollView/shopListItem_0/coinPriceParentGameObject"));
+            Assert.Equal("Icon_Money_SoulStone", GameObject.Find("GUI/GuildShopGUI/shopListGUI[0]/scrollView/shopListItem_0/coinPriceParentGameObject").GetComponent<UISprite>().spriteName);
             Assert.False(Shown("GUI/GuildShopGUI/shopListGUI[1]"));
             Assert.Empty(EngineLoop.Exceptions);
         }
