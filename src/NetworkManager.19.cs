@@ -430,8 +430,8 @@ public partial class NetworkManager : MonoBehaviour
 
     /// <summary>
     /// A purchase in a shop list, a capsule shop or the package shop (SendShopBuy): the lord's
-    /// currencies, the product's purchase limit and what the product gave are applied, a real cash
-    /// purchase is finished with the store, and the windows hear of it (UpdateShopBuyComplete;
+    /// currencies, the product's purchase limit and what the product gave are applied, and the
+    /// windows hear of it (UpdateShopBuyComplete;
     /// the capsule windows play their direction with the reply). The shop's done notice names the
     /// product, except for a capsule (its direction shows what was drawn) and for the mastery
     /// points, whose window words its own.
@@ -444,11 +444,6 @@ public partial class NetworkManager : MonoBehaviour
         bool isCashPurchase = shopData != null && shopData.cashPrice >= 0;
         if (result.ERROR != ErrorCodes.ERROR_NONE)
         {
-            // The store's purchase of a product the server did not give is not kept pending.
-            if (isCashPurchase)
-            {
-                InAppPurchaseManager.instance.Consume(packet.shop_code, false);
-            }
             AlarmManager.instance.AlarmServerMessage(result.CMD, result);
             return;
         }
@@ -460,11 +455,6 @@ public partial class NetworkManager : MonoBehaviour
             && GUIManager.instance.IsOpen(WindowType.LordMasteryPurchase) == false;
         OnUpdateShopBuy(packet.shop_code, result, isShowCompletedMessage, isCashPurchase);
         ApplyGoods(result, "상점");
-
-        if (isCashPurchase)
-        {
-            InAppPurchaseManager.instance.Consume(packet.shop_code, true);
-        }
 
         EventGenerator.instance.UpdateShopBuyComplete(DataFunc.ConvertHexU32(packet.shop_code), result);
     }
@@ -763,8 +753,8 @@ public partial class NetworkManager : MonoBehaviour
     /// <summary>
     /// The order of a real cash purchase: its product and order number are kept for the delivery
     /// request (ShopGetBuyCash), and the store is asked to charge it. In this build the store
-    /// answers "not paid" (InAppPurchaseManager) and the order goes no further; a paid one asks
-    /// the server for the product.
+    /// answers "not paid" (InAppPurchaseManager): the player is told that the purchase did not go
+    /// through and the order goes no further; a paid one asks the server for the product.
     /// </summary>
     void OnShopInit(string postString, string responseString)
     {
@@ -782,7 +772,7 @@ public partial class NetworkManager : MonoBehaviour
 
         if (InAppPurchaseManager.instance.Purchase(GetShopData(packet.shop_code)) == false)
         {
-            Debug.Log("REQ_SHOP_INIT " + saveShopCode + ": the store did not charge order " + saveOrderNumber);
+            AlarmManager.instance.AlarmClientMessage(StringTableManager.GetString(ShopPopupMessage.PurchaseNotCompleted));
             return;
         }
 

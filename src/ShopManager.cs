@@ -168,8 +168,9 @@ public class ShopManager
 
     #region Purchase checks
     /// <summary>
-    /// Whether the lord can pay the product's price. A real cash price is paid through the store
-    /// (InAppPurchaseManager): false when the store does not answer paid. Too few rubies asks
+    /// Whether the lord can pay the product's price. A real cash price is not the caller's to
+    /// send: its order is asked for (SendShopEnableBuy, whose replies have the store charge it and
+    /// tell the player when it does not) and false is returned. Too few rubies asks
     /// whether to go to the cash shop (onGoToCashShop runs when the player goes, e.g. to close the
     /// window that asked); too little of another currency is told. A null product cannot be
     /// bought.
@@ -183,7 +184,8 @@ public class ShopManager
 
         if (shopData.cashPrice >= 0)
         {
-            return InAppPurchaseManager.instance.Purchase(shopData);
+            NetworkManager.instance.SendShopEnableBuy(shopData.shopId.ToString("X"));
+            return false;
         }
 
         RewardType priceType;

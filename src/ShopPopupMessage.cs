@@ -13,4 +13,5 @@ public enum ShopPopupMessage
     BuyRebirthMaterialMonster,
     CurrentCountDesc,
     ItemNationalCount,
+    PurchaseNotCompleted,
 }

@@ -454,65 +454,6 @@ public class ShopTests
         }
     }
 
-    [Fact]
-    public void APackageTheStoreDidNotChargeIsNotSent()
-    {
-        using (GameWorld world = new GameWorld())
-        {
-            world.SignIn();
-
-            Assert.False(ShopListItem.SendPurchase(ShopDataManager.GetData(0x330001)));
-            world.RunUntilAnswered();
-
-            Assert.Null(world.LastRequest("SHOP_BUY"));
-            Assert.Empty(InAppPurchaseManager.instance.pendingPurchases);
-            Assert.Empty(EngineLoop.Exceptions);
-        }
-    }
-
-    [Fact]
-    public void APackageTheStoreChargedIsBoughtAndItsOrderDelivered()
-    {
-        using (GameWorld world = new GameWorld())
-        {
-            world.SignIn();
-            InAppPurchaseManager.instance.answerPaid = true;
-            int boughtShopId = -1;
-            EventGenerator.instance.OnShopBuyComplete += (shopId, result) => boughtShopId = shopId;
-            world.server.SetReply("SHOP_BUY", "{\"ERROR\":0,\"lord_info\":{\"jewelry\":0,\"cash_jewelry\":30}}");
-
-            Assert.True(ShopListItem.SendPurchase(ShopDataManager.GetData(0x330001)));
-            world.RunUntilAnswered();
-
-            Assert.Contains("\"shop_code\":\"330001\"", world.LastRequest("SHOP_BUY"));
-            Assert.Equal(new List<long> { 1 }, InAppPurchaseManager.instance.deliveredOrderNumbers);
-            Assert.Empty(InAppPurchaseManager.instance.pendingPurchases);
-            Assert.Equal(0x330001, boughtShopId);
-            Assert.True(ShopManager.instance.IsHaveFirstPurchase(0x330001));
-            Assert.Empty(EngineLoop.Exceptions);
-        }
-    }
-
-    [Fact]
-    public void APackageTheServerRefusedIsChargedButNotDelivered()
-    {
-        using (GameWorld world = new GameWorld())
-        {
-            world.SignIn();
-            InAppPurchaseManager.instance.answerPaid = true;
-            world.server.SetReply("SHOP_BUY", Refused);
-
-            ShopListItem.SendPurchase(ShopDataManager.GetData(0x330001));
-            world.RunUntilAnswered();
-
-            Assert.NotNull(AlarmManager.instance.current);
-            Assert.Empty(InAppPurchaseManager.instance.pendingPurchases);
-            Assert.Empty(InAppPurchaseManager.instance.deliveredOrderNumbers);
-            Assert.False(ShopManager.instance.IsHaveFirstPurchase(0x330001));
-            Assert.Empty(EngineLoop.Exceptions);
-        }
-    }
-
     #endregion
 
     #region Contents (event coin) shop

@@ -56,6 +56,38 @@ public class ShopWindowTests
     }
 
     [Fact]
+    public void ACashProductIsOrderedAndTheStoreNotChargingItIsTold()
+    {
+        using (GameWorld world = InShop())
+        {
+            Tap("GUI/IntegratedShopGUI/integratedShopNormalList/scrollView/integratedShopNormalItem_0");
+            world.RunUntilAnswered();
+            const string Row = "GUI/NormalShopGUI/shopListGUI/scrollView/shopListItem_1";
+            Assert.False(GameObject.Find(Row).GetComponent<ShopListItem>().disablePurchaseLabel.gameObject.activeInHierarchy);
+            world.server.SetReply("REQ_SHOP_INIT", "{\"ERROR\":0,\"poid\":\"P-1\"}");
+
+            Tap(Row + "/selectButton");
+            Tap("GUI/MessageBoxGUIIcon/uiOKButton");
+            world.RunUntilAnswered();
+            Assert.Contains("\"shop_code\":\"310002\"", world.LastRequest("SHOP_ENABLE_BUY"));
+            Assert.Contains("\"shop_code\":\"310002\"", world.LastRequest("REQ_SHOP_INIT"));
+            Assert.Null(world.LastRequest("SHOP_BUY"));
+            Assert.Null(world.LastRequest("GET_BUY_CASH_AND_CN"));
+            Assert.Equal("The purchase did not go through.", AlarmManager.instance.Confirm().messageText);
+
+            // An order the server refuses is told and goes no further.
+            world.server.ClearRequests();
+            world.server.SetReply("SHOP_ENABLE_BUY", "{\"ERROR\":1}");
+            Tap(Row + "/selectButton");
+            Tap("GUI/MessageBoxGUIIcon/uiOKButton");
+            world.RunUntilAnswered();
+            Assert.NotNull(AlarmManager.instance.current);
+            Assert.Null(world.LastRequest("REQ_SHOP_INIT"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void ABannerOpensThePackageShopAtItsPackage()
     {
         using (GameWorld world = InShop())
