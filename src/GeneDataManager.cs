@@ -46,7 +46,8 @@ public class GeneDataManager
     }
 
     /// <summary>
-    /// Counts one gene more; a gene the table lacks is kept from then on.
+    /// Sets the count the server reports (one more for an entry without it); a gene the table
+    /// lacks is kept from then on.
     /// </summary>
     public void UpdateGene(GeneInfo info)
     {
@@ -61,7 +62,7 @@ public class GeneDataManager
             genes.Add(gene);
         }
 
-        gene.haveCount++;
+        gene.haveCount = info.gene_count >= 0 ? info.gene_count : gene.haveCount + 1;
     }
 
     private static GeneData MakeGene(int geneID, int creatureId, int needCount)

@@ -61,13 +61,18 @@ public class HeroInfoRuneGUI : HeroInfoSpareTabBaseGUI<InventoryRuneData>
         {
             EventGenerator.instance.OnRuneInventory -= OnRuneInventoryEvent;
             EventGenerator.instance.OnRuneInventory += OnRuneInventoryEvent;
+            EventGenerator.instance.OnMultipleRuneInventory -= OnMultipleRuneInventoryEvent;
+            EventGenerator.instance.OnMultipleRuneInventory += OnMultipleRuneInventoryEvent;
         }
     }
 
     protected override void OnDisable()
     {
         if (EventGenerator.instance != null)
+        {
             EventGenerator.instance.OnRuneInventory -= OnRuneInventoryEvent;
+            EventGenerator.instance.OnMultipleRuneInventory -= OnMultipleRuneInventoryEvent;
+        }
     }
 
     public void UpdateDisplay(InventoryCreatureData item)
@@ -192,5 +197,13 @@ public class HeroInfoRuneGUI : HeroInfoSpareTabBaseGUI<InventoryRuneData>
         if (item != null)
             invenCreatureData = item;
         Refresh();
+    }
+
+    /// <summary>
+    /// A take-off reply reports its runes together.
+    /// </summary>
+    private void OnMultipleRuneInventoryEvent(MultipleRuneInventoryEventType invenEvent, List<long> instanceIdList, bool isSuccess, List<long> creatureInstanceIdList)
+    {
+        OnRuneInventoryEvent(RuneInventoryEventType.SetRune, -1L, isSuccess, -1L);
     }
 }

@@ -56,11 +56,6 @@ public class TutorialManager
         { TutorialFileList.DefenseStart, MenuLockType.Defense },
     };
 
-    /// <summary>
-    /// Name under which the soul gear tutorial is recorded as played.
-    /// </summary>
-    private const string SoulGearTutorial = "SoulGear";
-
     private readonly HashSet<TutorialNumbering> clearedTutorials = new HashSet<TutorialNumbering>();
     private readonly HashSet<string> playedTutorials = new HashSet<string>();
     private long loadedLordId = long.MinValue;
@@ -325,31 +320,12 @@ public class TutorialManager
     }
 
     /// <summary>
-    /// Whether the soul gear tutorial plays for the hero shown: once per lord, for the player's
-    /// own hero that has soul gear, while no other tutorial is going on.
+    /// Whether the soul gear tutorial plays for the hero shown (the hero menu then leaves the info
+    /// tab to it): never, as no tutorial file (TutorialFileList) plays one.
     /// </summary>
     public bool EnableSoulGearTutorial(int creatureId)
     {
-        LoadLordData();
-
-        if (_isWaitServerRequest || curTutorialState != TutorialNumbering.None)
-            return false;
-
-        if (GUIManager.instance != null && GUIManager.instance.visitMode != VisitMode.None)
-            return false;
-
-        if (playedTutorials.Contains(SoulGearTutorial))
-            return false;
-
-        if (InventoryCreatureManager.instance.GetItemAsSameCreature(creatureId) == null)
-            return false;
-
-        SoulGearTable[] soulGears = SoulGearTableManager.instance.data;
-        if (soulGears == null || Array.Exists(soulGears, row => GameRule.IsSameCreature(row.creatureId, creatureId)) == false)
-            return false;
-
-        SetPlayed(SoulGearTutorial);
-        return true;
+        return false;
     }
 
     /// <summary>

@@ -26,8 +26,8 @@ public class HeroWindowTests
     }
 
     /// <summary>
-    /// The lobby reached, the hero inventory opened and its first hero (Aria) opened on the info
-    /// tab (the first hero opened leaves it to the soul gear tutorial).
+    /// The lobby reached, the hero inventory opened and its first hero (Aria) opened: the info tab
+    /// shows her details.
     /// </summary>
     static GameWorld HeroInfo()
     {
@@ -35,8 +35,7 @@ public class HeroWindowTests
         world.EnterLobby();
         Tap("GUI/MainLobbyGUI/uiHeroButton");
         Tap("GUI/InventoryCreatureGUI/_uiItemSlotParent/playerIconPrefab_0");
-        Assert.False(GUIManager.instance.IsOpen(WindowType.HeroInfoDetailInfo));
-        Tap("GUI/HeroInfoMenuGUISeason2/tabGroup/tab_0");
+        Assert.Equal("Aria", Label(Detail2 + "uiNameLabel"));
         return world;
     }
 
@@ -109,15 +108,35 @@ public class HeroWindowTests
         {
             Tap(Detail2 + "uiSkillButton");
             Assert.Equal("Lv 5", Label("GUI/HeroInfoCreatureSkillGUI/uiSkillLevelLabels[0]"));
-            world.server.SetReply("SKILL_LEVELUP_CREATURE", J("{'ERROR':0,'gene_info':{'gene_code':'700001'}," +
+            Assert.Equal("Genes 1/10", Label("GUI/HeroInfoCreatureSkillGUI/uiGeneCountLabel"));
+            world.server.SetReply("SKILL_LEVELUP_CREATURE", J("{'ERROR':0,'gene_info':{'gene_code':'700001','gene_count':0}," +
                 "'creature':{'crs_idx':11,'crs_code':'100102','grade':2,'crs_level':40,'skill_level_01':6,'skill_level_02':4}}"));
             Tap("GUI/HeroInfoCreatureSkillGUI/uiSkillLevelUpButtons[0]");
             world.RunUntilAnswered();
             Assert.Contains("\"gene_code\":\"700001\"", world.LastRequest("SKILL_LEVELUP_CREATURE"));
             Assert.Equal("Lv 6", Label("GUI/HeroInfoCreatureSkillGUI/uiSkillLevelLabels[0]"));
+            Assert.Equal("Genes 0/10", Label("GUI/HeroInfoCreatureSkillGUI/uiGeneCountLabel"));
+
+            // The gene spent, the next level-up is refused.
+            world.server.ClearRequests();
+            Tap("GUI/HeroInfoCreatureSkillGUI/uiSkillLevelUpButtons[0]");
+            Assert.Null(world.LastRequest("SKILL_LEVELUP_CREATURE"));
+            Assert.Equal(StringTableManager.GetString(ClientMessage.NotEnoughGene), AlarmManager.instance.current.messageText);
+            Tap("GUI/MessageBoxGUIResultAlram/uiOKButton");
+
+            // A knight's skills are those of the knight's job.
+            Tap(Season2 + "uiRightIndexButton");
+            Tap(Detail2 + "uiSkillButton");
+            Assert.Equal("Iron Wall", Label("GUI/HeroInfoCreatureSkillGUI/uiSkillNameLabels[0]"));
+            Tap(Season2 + "uiLeftIndexButton");
 
             Tap(Detail2 + "uiPotentialButton");
             Assert.False(GUIManager.instance.IsOpen(WindowType.HeroInfoCretureSkill));
+            Tap("GUI/HeroInfoPotentialUPGUI/uiSlotButtons[3]");
+            Tap("GUI/HeroInfoPotentialUPGUI/uiUnlockButton");
+            world.RunUntilAnswered();
+            Assert.Contains("\"origin_idx\":11,\"potential_idx\":114", world.LastRequest("UNLOCK_POTENTIAL"));
+            Assert.Equal("Slot 4: grade 1, phase 1, Lv 1", Label("GUI/HeroInfoPotentialUPGUI/uiSlotButtons[3]/Label"));
             Tap("GUI/HeroInfoPotentialUPGUI/uiSlotButtons[1]");
             world.server.SetReply("UPGRADE_POTENTIAL_SLOT", J("{'ERROR':0,'left_manastone':2200,'potential':{'idx':112,'pt_no':2,'pt_code':1002,'pt_phase':2,'pt_level':2}}"));
             Tap("GUI/HeroInfoPotentialUPGUI/uiUpgradeButton");
@@ -199,6 +218,12 @@ public class HeroWindowTests
             world.RunUntilAnswered();
             Assert.Contains("\"rune_idx\":53", world.LastRequest("RUNE_MOUNT"));
             Assert.Equal("Slot 3: Grade 2 +0", Label("GUI/HeroInfoRuneGUI/uiSlotButtons[2]/Label"));
+
+            Tap("GUI/HeroInfoRuneGUI/uiSlotButtons[0]");
+            Tap("GUI/HeroInfoRuneGUI/uiTakeOffButton");
+            world.RunUntilAnswered();
+            Assert.Contains("\"crs_idx\":11,\"slot_list\":[1]", world.LastRequest("RUNE_UNDRESS"));
+            Assert.Equal("Slot 1: Empty", Label("GUI/HeroInfoRuneGUI/uiSlotButtons[0]/Label"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
