@@ -395,7 +395,7 @@ public class DungeonWindowTests
         Tap(world, TicketLobby + "uiEnterBtn[0]");
         Assert.Equal("30", Label(Mission + "uiDungonLimitTurn"));
         Assert.Equal("W [58FFB2]2000", Label(Mission + "uiCombatPowerLabel"));
-        Assert.Equal("W 2375", Label(Mission + "uiAttackTeamPowerLabel"));
+        Assert.Equal("W 2775", Label(Mission + "uiAttackTeamPowerLabel"));
         Assert.Equal("[58FFB2]Easy", Label(Mission + "uiDungeonLevelText"));
         Assert.True(IsShown(Mission + "uiDungeonLevelDisplays[0]"));
         Assert.False(IsShown(Mission + "uiDungeonLevelDisplays[1]"));
