@@ -752,9 +752,8 @@ public partial class NetworkManager : MonoBehaviour
 
     /// <summary>
     /// The order of a real cash purchase: its product and order number are kept for the delivery
-    /// request (ShopGetBuyCash), and the store is asked to charge it. In this build the store
-    /// answers "not paid" (InAppPurchaseManager): the player is told that the purchase did not go
-    /// through and the order goes no further; a paid one asks the server for the product.
+    /// request (GetBuyCash), and the order goes to the sign-in SDK's payment (OnTryPurchase). The
+    /// SDK answers through OnGetBuyCashAnd: paid asks the server for the product.
     /// </summary>
     void OnShopInit(string postString, string responseString)
     {
@@ -770,13 +769,7 @@ public partial class NetworkManager : MonoBehaviour
         saveOrderNumber = result.poid ?? string.Empty;
         requestLateLevel = 0;
 
-        if (InAppPurchaseManager.instance.Purchase(GetShopData(packet.shop_code)) == false)
-        {
-            AlarmManager.instance.AlarmClientMessage(StringTableManager.GetString(ShopPopupMessage.PurchaseNotCompleted));
-            return;
-        }
-
-        ShopGetBuyCash(saveShopCode, saveOrderNumber);
+        OnTryPurchase(saveShopCode, result.order_number, result.tsicburl, result.pitemid, result.poid, result.product_id, result.cusinfo);
     }
 
     /// <summary>

@@ -13,5 +13,4 @@ public enum ShopPopupMessage
     BuyRebirthMaterialMonster,
     CurrentCountDesc,
     ItemNationalCount,
-    PurchaseNotCompleted,
 }

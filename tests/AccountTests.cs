@@ -268,8 +268,6 @@ public class AccountTests
     {
         using (GameWorld world = new GameWorld())
         {
-            InAppPurchaseManager.instance.answerPaid = true;
-            InAppPurchaseManager.instance.Purchase(ShopDataManager.GetData(0x330001));
             world.server.SetReply("GET_BUY_PAY_START", "{\"ERROR\":0,\"shop_code\":\"330001\",\"lord_info\":{\"jewelry\":10,\"cash_jewelry\":60}}");
             world.server.SetReply("GET_MY_INFO", MyInfoRefused);
 
@@ -278,8 +276,7 @@ public class AccountTests
             Assert.Contains("\"lord_idx\":1001", world.LastRequest("GET_BUY_PAY_START"));
             Assert.Equal(70, LordUserManager.instance.lordUser.cash);
             Assert.True(ShopManager.instance.IsHaveFirstPurchase(0x330001));
-            Assert.Empty(InAppPurchaseManager.instance.pendingPurchases);
-            Assert.Equal(new long[] { 1 }, InAppPurchaseManager.instance.deliveredOrderNumbers);
+            Assert.Equal(new[] { "330001" }, InAppPurchaseManager.instance.deliveredShopCodes);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

@@ -223,48 +223,29 @@ public class ShopTests
 
     #endregion
 
-    #region Cash purchases (the store answers "not paid" unless a test says otherwise)
+    #region Cash purchases (the sign-in SDK's payment answers "not paid" unless a test says otherwise)
 
     [Fact]
-    public void ACashOrderTheStoreDidNotChargeIsNotDelivered()
+    public void ACashOrderTheSdkChargedIsDeliveredOnce()
     {
         using (GameWorld world = new GameWorld())
         {
             world.SignIn();
-            world.server.SetReply("REQ_SHOP_INIT", "{\"ERROR\":0,\"poid\":\"P-1\"}");
-
-            NetworkManager.instance.SendShopEnableBuy("310001");
-            world.RunUntilAnswered();
-
-            Assert.Contains("\"shop_code\":\"310001\"", world.LastRequest("REQ_SHOP_INIT"));
-            Assert.Null(world.LastRequest("GET_BUY_CASH_AND_CN"));
-            Assert.Empty(InAppPurchaseManager.instance.pendingPurchases);
-            Assert.Empty(InAppPurchaseManager.instance.deliveredOrderNumbers);
-            Assert.False(ShopManager.instance.IsHaveFirstPurchase(0x310001));
-            Assert.Empty(EngineLoop.Exceptions);
-        }
-    }
-
-    [Fact]
-    public void ACashOrderTheStoreChargedIsDeliveredOnce()
-    {
-        using (GameWorld world = new GameWorld())
-        {
-            world.SignIn();
-            InAppPurchaseManager.instance.answerPaid = true;
+            TeldeviaSdk.answerPaid = true;
             int boughtShopId = -1;
             EventGenerator.instance.OnShopBuyComplete += (shopId, result) => boughtShopId = shopId;
-            world.server.SetReply("REQ_SHOP_INIT", "{\"ERROR\":0,\"poid\":\"P-1\"}");
+            world.server.SetReply("REQ_SHOP_INIT", "{\"ERROR\":0,\"order_number\":\"O-1\",\"poid\":\"P-1\"}");
             world.server.SetReply("GET_BUY_CASH_AND_CN", "{\"ERROR\":0,\"shop_code\":\"310001\",\"lord_info\":{\"jewelry\":0,\"cash_jewelry\":60}}");
 
             NetworkManager.instance.SendShopEnableBuy("310001");
-            world.RunUntilAnswered();
+            Assert.True(EngineLoop.RunUntil(() => InAppPurchaseManager.instance.deliveredShopCodes.Count > 0, 300));
 
+            Assert.Contains(TeldeviaSdk.calls, call => call.StartsWith("onPay ") && call.Contains("|O-1|600|") && call.Contains("|60 Jewels|"));
             Assert.Contains("\"poid\":\"P-1\"", world.LastRequest("GET_BUY_CASH_AND_CN"));
-            Assert.Equal(new List<long> { 1 }, InAppPurchaseManager.instance.deliveredOrderNumbers);
-            Assert.Empty(InAppPurchaseManager.instance.pendingPurchases);
+            Assert.Equal(new List<string> { "310001" }, InAppPurchaseManager.instance.deliveredShopCodes);
             Assert.Equal(60, LordUserManager.instance.lordUser.cash);
             Assert.Equal(0x310001, boughtShopId);
+            Assert.False(PacketLockManager.instance.isAllPacketLock);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -275,18 +256,19 @@ public class ShopTests
         using (GameWorld world = new GameWorld())
         {
             world.SignIn();
-            InAppPurchaseManager.instance.answerPaid = true;
+            TeldeviaSdk.answerPaid = true;
             world.server.SetReply("REQ_SHOP_INIT", "{\"ERROR\":0,\"poid\":\"P-1\"}");
             world.server.SetReply("GET_BUY_CASH_AND_CN", Refused);
             NetworkManager.instance.SendShopEnableBuy("310001");
+            Assert.True(EngineLoop.RunUntil(() => world.LastRequest("GET_BUY_CASH_AND_CN") != null, 300));
             world.RunUntilAnswered();
-            Assert.Empty(InAppPurchaseManager.instance.deliveredOrderNumbers);
+            Assert.Empty(InAppPurchaseManager.instance.deliveredShopCodes);
             Assert.Null(AlarmManager.instance.current);
 
             world.server.SetReply("GET_BUY_CASH_AND_CN", "{\"ERROR\":0,\"shop_code\":\"310001\"}");
-            Assert.True(EngineLoop.RunUntil(() => InAppPurchaseManager.instance.deliveredOrderNumbers.Count > 0, 300));
+            Assert.True(EngineLoop.RunUntil(() => InAppPurchaseManager.instance.deliveredShopCodes.Count > 0, 300));
 
-            Assert.Equal(new List<long> { 1 }, InAppPurchaseManager.instance.deliveredOrderNumbers);
+            Assert.Equal(new List<string> { "310001" }, InAppPurchaseManager.instance.deliveredShopCodes);
             Assert.False(PacketLockManager.instance.isAllPacketLock);
             Assert.Empty(EngineLoop.Exceptions);
         }
@@ -298,8 +280,7 @@ public class ShopTests
         using (GameWorld world = new GameWorld())
         {
             world.SignIn();
-            InAppPurchaseManager.instance.answerPaid = true;
-            InAppPurchaseManager.instance.Purchase(ShopDataManager.GetData(0x310001));
+            InAppPurchaseManager.instance.orderNumber = 1;
             world.server.SetReply("SHOP_BUY_CASH_AND_CN", "{\"ERROR\":0,\"poid\":\"P-9\"}");
             world.server.SetReply("GET_BUY_CASH_AND_CN", "{\"ERROR\":0,\"shop_code\":\"310001\"}");
 
@@ -308,7 +289,7 @@ public class ShopTests
 
             Assert.Contains("\"oid\":\"1\"", world.LastRequest("SHOP_BUY_CASH_AND_CN"));
             Assert.Contains("\"poid\":\"P-9\"", world.LastRequest("GET_BUY_CASH_AND_CN"));
-            Assert.Equal(new List<long> { 1 }, InAppPurchaseManager.instance.deliveredOrderNumbers);
+            Assert.Equal(new List<string> { "310001" }, InAppPurchaseManager.instance.deliveredShopCodes);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

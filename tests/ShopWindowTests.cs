@@ -56,7 +56,7 @@ public class ShopWindowTests
     }
 
     [Fact]
-    public void ACashProductIsOrderedAndTheStoreNotChargingItIsTold()
+    public void ACashProductIsOrderedAndAnUnpaidPaymentChangesNothing()
     {
         using (GameWorld world = InShop())
         {
@@ -64,16 +64,19 @@ public class ShopWindowTests
             world.RunUntilAnswered();
             const string Row = "GUI/NormalShopGUI/shopListGUI/scrollView/shopListItem_1";
             Assert.False(GameObject.Find(Row).GetComponent<ShopListItem>().disablePurchaseLabel.gameObject.activeInHierarchy);
-            world.server.SetReply("REQ_SHOP_INIT", "{\"ERROR\":0,\"poid\":\"P-1\"}");
+            world.server.SetReply("REQ_SHOP_INIT", "{\"ERROR\":0,\"order_number\":\"O-1\",\"poid\":\"P-1\"}");
+            var cash = LordUserManager.instance.lordUser.cash;
 
             Tap(Row + "/selectButton");
             Tap("GUI/MessageBoxGUIIcon/uiOKButton");
             world.RunUntilAnswered();
             Assert.Contains("\"shop_code\":\"310002\"", world.LastRequest("SHOP_ENABLE_BUY"));
             Assert.Contains("\"shop_code\":\"310002\"", world.LastRequest("REQ_SHOP_INIT"));
+            Assert.Contains(TeldeviaSdk.calls, call => call.StartsWith("onPay ") && call.Contains("|O-1|3000|") && call.Contains("|300 Jewels|"));
             Assert.Null(world.LastRequest("SHOP_BUY"));
             Assert.Null(world.LastRequest("GET_BUY_CASH_AND_CN"));
-            Assert.Equal("The purchase did not go through.", AlarmManager.instance.Confirm().messageText);
+            Assert.Null(AlarmManager.instance.current);
+            Assert.Equal(cash, LordUserManager.instance.lordUser.cash);
 
             // An order the server refuses is told and goes no further.
             world.server.ClearRequests();

@@ -1,18 +1,24 @@
 // Stand-in for the TELDEVIA sign-in SDK (not the real SDK): the Java side of the device that the
 // game calls through AndroidJavaObject ("login", "logout", …). It signs the device in as a guest
 // and answers as the SDK would, with UnitySendMessage to the game's "NetworkManager" object.
+// Its payment ("onPay") is a billing stand-in: it charges nothing and answers "not paid", unless a
+// test's own call sets answerPaid.
 // The host (example/, the tests) installs it, as the device would carry it.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class TeldeviaSdk
 {
-    /// <summary>The calls the game made on the Java side, in order, with their first argument.</summary>
+    /// <summary>The calls the game made on the Java side, in order, with their arguments joined by '|'.</summary>
     public static readonly List<string> calls = new List<string>();
+
+    /// <summary>What the payment answers: false (the default) is "not paid". Only tests set it.</summary>
+    public static bool answerPaid;
 
     public static void Install()
     {
         calls.Clear();
+        answerPaid = false;
         AndroidJavaObject.javaSide = OnJavaCall;
     }
 
@@ -24,7 +30,7 @@ public static class TeldeviaSdk
 
     static void OnJavaCall(string methodName, object[] args)
     {
-        calls.Add(args != null && args.Length > 0 ? methodName + " " + args[0] : methodName);
+        calls.Add(args != null && args.Length > 0 ? methodName + " " + string.Join("|", args) : methodName);
         switch (methodName)
         {
             case "login":
@@ -34,6 +40,10 @@ public static class TeldeviaSdk
                 break;
             case "logout":
                 UnitySendMessage("OnTELDEVIALogOut", string.Empty);
+                break;
+            case "onPay":
+                // "1": paid, the game asks its server for the product; anything else: not paid.
+                UnitySendMessage("OnGetBuyCashAnd", answerPaid ? "1" : "0");
                 break;
         }
     }
