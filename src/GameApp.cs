@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -75,7 +76,7 @@ public class GameApp : MonoBehaviour
     /// <summary>
     /// The login is done: the title gives way to the main lobby, or to the battle the device saved
     /// (a battle cut off before the restart): its key is checked by the check of its kind, whose
-    /// reply restores its stage.
+    /// reply restores its stage. A refused check drops the saved run, and the lobby opens then.
     /// </summary>
     public void EnterLobby()
     {
@@ -86,9 +87,25 @@ public class GameApp : MonoBehaviour
         GameSnapShotSystem.BasisSnapInfo basis = GameSnapShotSystem.instance.basisSnapInfo;
         if (GameSnapShotSystem.instance.inGameSnapInfo != null
             && SendCheckSavedRunKey(basis))
+        {
+            StartCoroutine(OpenLobbyIfSavedRunDropped());
             return;
+        }
 
         GUIManager.instance.OpenWindow(WindowType.MainLobby);
+    }
+
+    /// <summary>
+    /// Waits for the saved run's key check: a restored run leaves the lobby scene; a refused one
+    /// drops the snapshot (its handler does), and the game goes on in the main lobby.
+    /// </summary>
+    IEnumerator OpenLobbyIfSavedRunDropped()
+    {
+        while (gameSceneType == GameSceneType.Lobby && GameSnapShotSystem.instance.inGameSnapInfo != null)
+            yield return null;
+
+        if (gameSceneType == GameSceneType.Lobby)
+            GUIManager.instance.OpenWindow(WindowType.MainLobby);
     }
 
     static bool SendCheckSavedRunKey(GameSnapShotSystem.BasisSnapInfo basis)

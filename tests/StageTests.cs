@@ -46,9 +46,10 @@ public class StageTests
 
     /// <summary>
     /// The game saves the battle of dungeonId (key 5150) as a battle does, and is started again on
-    /// the same device: a tap on the title logs in; runs until the battle goes on, unless told not.
+    /// the same device: a tap on the title logs in; runs until the battle goes on, unless told
+    /// until what.
     /// </summary>
-    static void SaveAndRestart(int dungeonId, SnapInfo battle, bool untilStarted = true)
+    static void SaveAndRestart(int dungeonId, SnapInfo battle, System.Func<bool> until = null)
     {
         DungeonManager.instance.SetCurrentDungeon(dungeonId);
         LordUserManager.instance.lordUser.dungeonKey = 5150;
@@ -59,7 +60,7 @@ public class StageTests
         GameSnapShotSystem.instance = new GameSnapShotSystem();
         GameApp.instance.InitializeGame();
         Assert.True(EngineLoop.Tap(GameObject.Find("GUI/TitleGUI_CN/uiTouchToStartLabel")), "the title's touch prompt is not there");
-        Assert.True(EngineLoop.RunUntil(() => GameStage.instance != null && (GameStage.instance.isStartGame || !untilStarted), 900));
+        Assert.True(EngineLoop.RunUntil(until ?? (() => GameStage.instance != null && GameStage.instance.isStartGame), 900));
     }
 
     static Character On(string tileName)
@@ -114,6 +115,27 @@ public class StageTests
             // The login gave the lord gauge 40 and no key.
             Assert.Equal(5150, LordUserManager.instance.lordUser.dungeonKey);
             Assert.Equal(10, LordUserManager.instance.lordData.lordGauge);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Theory]
+    [InlineData(32769, "CHECK_DUNGEON_KEY_DEFENCE")]
+    [InlineData(45057, "WORLDBOSS_CHECK_DUNGEON_KEY")]
+    public void ARefusedKeyCheckDropsTheSavedRunAndTheGameGoesOnInTheLobby(int dungeonId, string cmd)
+    {
+        using (GameWorld world = new GameWorld(true))
+        {
+            world.server.SetReply(cmd, "{\"ERROR\":7}");
+            SaveAndRestart(dungeonId, Battle(), () => AlarmManager.instance.current != null);
+
+            Assert.Equal(cmd, AlarmManager.instance.current.cmd);
+            Assert.False(GameSnapShotSystem.IsExistSnapShot());
+            AlarmManager.instance.Confirm();
+            EngineLoop.RunFrame();
+            Assert.True(GUIManager.instance.IsOpen(WindowType.MainLobby));
+            Assert.Equal(GameSceneType.Lobby, GameApp.instance.gameSceneType);
+            Assert.Null(GameStage.instance);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -189,7 +211,7 @@ public class StageTests
     {
         using (GameWorld world = new GameWorld(true))
         {
-            SaveAndRestart(TowerDungeon, Battle(), false);
+            SaveAndRestart(TowerDungeon, Battle(), () => GameStage.instance != null);
             List<string> events = new List<string>();
             GameStage.instance.OnLoadProgressEvent += percent => events.Add(percent + "@" + Time.frameCount);
             GameStage.instance.OnReadyGameEvent += () => events.Add("ready " + GameStage.instance.isStartGame + " " + GameStage.instance.GetComponentsInChildren<Character>(true).Length);
