@@ -96,8 +96,12 @@ public class CostumeGUI : WindowGUI
         {
             bool show = i < costumes.Count;
             uiCostumeSlots[i].SetActive(show);
+            uiCostumeNameLabels[i].gameObject.SetActive(show);
+            uiCostumeStatLabels[i].gameObject.SetActive(show);
             if (!show)
             {
+                uiWornMarks[i].SetActive(false);
+                uiCostumeButtons[i].gameObject.SetActive(false);
                 continue;
             }
 

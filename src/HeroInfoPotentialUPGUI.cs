@@ -186,6 +186,10 @@ public class HeroInfoPotentialUPGUI : WindowGUI
             && result.beforePotential != null && result.afterPotentials.Count > 0;
 
         uiResultGroup.SetActive(show);
+        uiResultBeforeLabel.gameObject.SetActive(show);
+        uiResultAfterLabel.gameObject.SetActive(show);
+        uiKeepButton.gameObject.SetActive(show);
+        uiRevertButton.gameObject.SetActive(show);
         if (show == false)
             return;
 

@@ -144,6 +144,16 @@ public class HeroWindowTests
             Assert.Contains("\"origin_idx\":11,\"potential_idx\":112", world.LastRequest("UPGRADE_POTENTIAL_SLOT"));
             Assert.Equal("Slot 2: grade 2, phase 2, Lv 2", Label("GUI/HeroInfoPotentialUPGUI/uiSlotButtons[1]/Label"));
             Assert.Equal("Slot 2: grade 2, phase 2, Lv 2", Label(Detail2 + "uiPotentialLabels[1]"));
+
+            // A reroll's result and its Keep show only until the choice is answered.
+            Tap("GUI/HeroInfoPotentialUPGUI/uiSlotButtons[0]");
+            Tap("GUI/HeroInfoPotentialUPGUI/uiRerollButton");
+            world.RunUntilAnswered();
+            Assert.Equal("Slot 1: grade 4, phase 1, Lv 1", Label("GUI/HeroInfoPotentialUPGUI/uiResultAfterLabel"));
+            Tap("GUI/HeroInfoPotentialUPGUI/uiKeepButton");
+            world.RunUntilAnswered();
+            Assert.Null(GameObject.Find("GUI/HeroInfoPotentialUPGUI/uiResultAfterLabel"));
+            Assert.Null(GameObject.Find("GUI/HeroInfoPotentialUPGUI/uiKeepButton"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -209,6 +219,13 @@ public class HeroWindowTests
             world.RunUntilAnswered();
             Assert.Contains("\"equip_idx\":46", world.LastRequest("SET_EQUIPMENT"));
             Assert.Equal("Grade 3, quality 2, +4", Label("GUI/HeroInfoEquipmentGUI/uiWornLabels[0]"));
+
+            // The costume tab shows Aria's one costume and no empty rows.
+            Tap("GUI/HeroInfoMenuGUISeason2/tabGroup/tab_2");
+            Assert.Equal("Aria Costume 1", Label("GUI/CostumeGUI/uiCostumeNameLabels[0]"));
+            Assert.Null(GameObject.Find("GUI/CostumeGUI/uiCostumeNameLabels[1]"));
+            Assert.Null(GameObject.Find("GUI/CostumeGUI/uiWornMarks[1]"));
+            Assert.Null(GameObject.Find("GUI/CostumeGUI/uiCostumeButtons[1]"));
 
             Tap("GUI/HeroInfoMenuGUISeason2/tabGroup/tab_4");
             Assert.False(GUIManager.instance.IsOpen(WindowType.HeroInfoEquipment));
