@@ -62,6 +62,7 @@ public class LordInfoLobbyGUI : WindowGUI
     protected override void Awake()
     {
         UIEventListener.Get(uiChattingButton.gameObject).onClick += OnChattingButtonPressed;
+        uiChattingButton.gameObject.SetActive(false);
         for (int i = 0; i < uiCostElements.Length; i++)
             uiCostElements[i].OnShopRewardBuyEvent += OnShopBuyButton;
     }

@@ -162,6 +162,8 @@ public class PackageShopBaseGUI : MonoBehaviour
         soldOutObject.SetActive(isSoldOut);
         buyButton.gameObject.SetActive(buyShopData != null);
         limitCountLabel.gameObject.SetActive(false);
+        priceLabel.gameObject.SetActive(buyShopData != null);
+        priceSprite.gameObject.SetActive(false);
         if (buyShopData == null)
             return;
 

@@ -67,12 +67,12 @@ public class LordWindowTests
     }
 
     [Fact]
-    public void TheBarsRubyButtonOpensTheJewelShopAndItsChatButtonShowsTheGuildAlarm()
+    public void TheBarsRubyAndGoldButtonsOpenTheirShopsAndItHasNoChatButton()
     {
         using (GameWorld world = new GameWorld(true))
         {
             world.EnterLobby();
-            Assert.Equal(ButtonState.On, GameObject.Find(Bar + "uiChattingButton").GetComponent<SpriteOnOff>().state);
+            Assert.False(Shown(Bar + "uiChattingButton"));
 
             Tap(Bar + "uiCostElements[2]/uiShopButton");
             world.RunUntilAnswered();
@@ -81,11 +81,12 @@ public class LordWindowTests
             Assert.Equal(1110, ShopManager.instance.ShopListTableID);
             Assert.True(IsOpen(WindowType.NormalShop));
 
-            // The alarm is read again each time the bar opens.
-            GameConfig.instance.chattingGuildAlarm = false;
             GUIManager.instance.CloseWindow(WindowType.NormalShop);
             GUIManager.instance.OpenWindow(WindowType.MainLobby);
-            Assert.Equal(ButtonState.Off, GameObject.Find(Bar + "uiChattingButton").GetComponent<SpriteOnOff>().state);
+            Tap(Bar + "uiCostElements[1]/uiShopButton");
+            world.RunUntilAnswered();
+            Assert.Equal("Gold", Label("GUI/NormalShopGUI/titleLabel"));
+            Assert.Equal("10,000 Gold", Label("GUI/NormalShopGUI/shopListGUI/scrollView/shopListItem_0/titleLabel"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

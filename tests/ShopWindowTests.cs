@@ -121,6 +121,7 @@ public class ShopWindowTests
             Assert.Equal("Festival Potion Box", Label("GUI/EventCoinShopGUI/shopListGUI[0]/scrollView/normalShopListItem_0/titleLabel"));
             Assert.False(Shown("GUI/EventCoinShopGUI/shopListGUI[0]/scrollView/normalShopListItem_0/soldOutObject"));
             Assert.Equal("100", Label("GUI/EventCoinShopGUI/uiBuyAllCoinLabel/uiOnLabel"));
+            Assert.False(Shown("GUI/EventCoinShopGUI/tabButton[0]"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -164,6 +165,7 @@ public class ShopWindowTests
             Assert.Equal(180, LordUserManager.instance.lordUser.cash);
             Assert.Equal("Sold Out", Label("GUI/NewPackageShopGUI/packageShopBaseGUI/soldOutObject"));
             Assert.False(Shown("GUI/NewPackageShopGUI/packageShopBaseGUI/buyButton"));
+            Assert.False(Shown("GUI/NewPackageShopGUI/packageShopBaseGUI/priceLabel"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
