@@ -1,9 +1,10 @@
 /// <summary>
-/// Equipment quality (the table's quality), lowest first; None is any quality.
+/// Equipment quality (the table's quality), lowest first from 1 (Normal); None is any quality.
 /// </summary>
 public enum EquipQuality
 {
     None,
+    Normal,
     Unique,
     Legend,
 }

@@ -224,6 +224,7 @@ public class DungeonWindowTests
         Assert.Contains("\"dg_key\":77", world.LastRequest("START_GAME_2ND"));
         Assert.Contains("\"friend_idx\":501", world.LastRequest("START_GAME_2ND"));
         Assert.False(IsOpen(WindowType.InventoryCreatureSmall));
+        Assert.Equal(82 - 6, LordUserManager.instance.lordUser.stamina);
         Assert.Equal(1052674, GameConfig.instance.lastPlayedDungeonID);
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -445,6 +446,7 @@ public class DungeonWindowTests
         world.EnterLobby();
         Tap(world, "GUI/MainLobbyGUI/uiExpeditionButton");
         Assert.Equal("1/3", Label(Expedition + "uiExpeditionGUI[1]/uiSlotCount"));
+        Assert.Equal(1, ExpeditionManager.instance.expeditions[0].slot);
 
         Tap(world, Expedition + "uiExpeditionGUI[1]/uiInstantlyClearButtons[0]");
         Assert.Contains("\"ex_idx\":91,\"use_cash\":true", world.LastRequest("EXPEDITION_RESULT"));
@@ -452,6 +454,10 @@ public class DungeonWindowTests
         Assert.Equal("Ready", Label(Expedition + "uiExpeditionGUI[1]/uiStateLabels[0]"));
         Assert.Equal(19, InventoryCreatureManager.instance.GetItem(13L).level);
         Assert.Equal(360, LordUserManager.instance.lordUser.cash);
+
+        Tap(world, Expedition + "uiExpeditionGUI[1]/uiSetPartyButtons[0]");
+        Assert.Contains("\"slot_pos\":1", world.LastRequest("START_EXPEDITION"));
+        Assert.Equal("1/3", Label(Expedition + "uiExpeditionGUI[1]/uiSlotCount"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -272,6 +272,30 @@ public class EquipmentWindowTests
     }
 
     [Fact]
+    public void TheConvertButtonTurnsTheSetPieceIntoAnotherOfItsSet()
+    {
+        using (GameWorld world = OpenMenu())
+        {
+            Tap(Menu + "tabButton[1]");
+            EngineLoop.RunFrame();
+            Tap(Icon(44));
+            Tap(Menu + "equipmentDetailSetPopupInEquipMenu(Clone)/uiDivertButton");
+            Tap("GUI/EquipmentDivertGUI/uiCandidateButtons[0]");
+            Tap("GUI/EquipmentDivertGUI/uiDivertButton");
+            Tap("GUI/MessageBoxGUIIcon/uiOKButton");
+            world.RunUntilAnswered();
+
+            Assert.Contains(J("'base_idx':44,'divert_equip_code':'520201'"), world.LastRequest("EQUIPMENT_DIVERT"));
+            Assert.Equal("Converted into Set Armor!", Label("GUI/EquipmentDivertGUI/uiResultLabel"));
+            Assert.Null(InventoryEquipmentManager.instance.GetItem(44L));
+            EngineLoop.RunUntil(() => false, 40);
+            Tap("GUI/EquipmentDivertGUI/uiCloseButton");
+            Assert.False(GUIManager.instance.IsOpen(WindowType.EquipmentDivert));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void ARuneIsFittedInAnEmptySlotAndAnotherChangedForTheFittedOne()
     {
         using (GameWorld world = OpenMenu())
@@ -350,8 +374,6 @@ public class EquipmentWindowTests
             Tap(Icon(47));
             Assert.Equal("Selected 1/25", Label("GUI/EquipmentAlchemyExpectGUI/uiSelectCountLabel"));
             Tap("GUI/EquipmentDisAssemblyGUI/uiStartDisAmssembly");
-            Assert.Equal("High-quality equipment is selected.", MessageBoxManager.instance.current.warningMessage);
-            Tap("GUI/MessageBoxGUIIcon/uiOKButton");
             world.RunUntilAnswered();
             Assert.Contains(J("'equip_list':[47]"), world.LastRequest("EQUIPMENT_DISASSEMBLE"));
             Assert.True(EngineLoop.RunUntil(() => GameObject.Find("GUI/EquipmentDisAssemblyGUI/uiRewardResultPoup") != null, 90));
@@ -381,6 +403,8 @@ public class EquipmentWindowTests
             Tap(Menu + "uiDisAssembleButton");
             Tap("GUI/EquipmentDisAssemblyGUI/uiStartBlockDisAmssembly");
             Tap("GUI/EquipmentDisAssemblyGUI/uiDisassembleBlockCheckPopup/uiOkButton");
+            Assert.Equal("Quality 2", Label("GUI/EquipmentDisAssemblyGUI/uiDisassembleBlockCheckPopup/uiQualityCheckButtons[1]/Label"));
+            Assert.Null(GameObject.Find("GUI/EquipmentDisAssemblyGUI/uiDisassembleBlockCheckPopup/uiQualityCheckButtons[2]"));
             Assert.Equal(StringTableManager.GetString(ClientMessage.NeedBlockDisassembleCheck), AlarmManager.instance.current.messageText);
             AlarmManager.instance.Answer(ResultType.OK);
 
