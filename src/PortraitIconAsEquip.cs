@@ -81,7 +81,7 @@ public class PortraitIconAsEquip : PortraitIconBase
     public void UpdateDisplayAtQuality(EquipQuality quality, bool isTranscend)
     {
         EnsureMarkInitialized();
-        bool isShow = quality != EquipQuality.None;
+        bool isShow = quality > EquipQuality.Normal;
         SetActive(uiQualitySprite, isShow);
         if (isShow)
             SetSprite(uiQualitySprite, AtlasManager.GetAtlasSelf(AtlasType.CommonIcon2), "Frame_Quality_" + quality);

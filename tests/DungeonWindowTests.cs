@@ -220,6 +220,7 @@ public class DungeonWindowTests
         Assert.Equal("Ally (Lv 9)", Label(Row + "uiOwnerLabel"));
         Assert.Equal("Cael", Label(Row + "uiHeroNameLabel"));
         Tap(world, Row + "uiSelectButton");
+        world.server.SetReply("START_GAME_2ND", "{\"ERROR\":0,\"left_stamina\":76}");
         Tap(world, "GUI/InventoryCreatureSmallGUI/uiStartButton");
         Assert.Contains("\"dg_key\":77", world.LastRequest("START_GAME_2ND"));
         Assert.Contains("\"friend_idx\":501", world.LastRequest("START_GAME_2ND"));

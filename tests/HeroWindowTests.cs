@@ -207,7 +207,7 @@ public class HeroWindowTests
     }
 
     [Fact]
-    public void HeroInfoEquipmentAndRuneTabsPutItemsOnTheHero()
+    public void HeroInfoEquipmentRuneAndCostumeTabsShowTheHerosItems()
     {
         using (GameWorld world = HeroInfo())
         {
