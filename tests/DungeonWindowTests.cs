@@ -421,6 +421,7 @@ public class DungeonWindowTests
         Tap(world, "GUI/MainLobbyGUI/uiExpeditionButton");
         Assert.Equal("Verdant Plains", Label(Expedition + "uiExpeditionGUI[1]/uiRegionNames[0]"));
         Assert.Equal("Mercenaries", Label(Expedition + "baseTabGroup/tab_3/uiOffLabel"));
+        Assert.False(IsShown(Expedition + "uiTabButton[0]"));
 
         Tap(world, Expedition + "baseTabGroup/tab_0");
         Assert.True(IsShown(Expedition + "uiExpeditionGUI[0]"));

@@ -87,6 +87,7 @@ public class LordWindowTests
             world.RunUntilAnswered();
             Assert.Equal("Gold", Label("GUI/NormalShopGUI/titleLabel"));
             Assert.Equal("10,000 Gold", Label("GUI/NormalShopGUI/shopListGUI/scrollView/shopListItem_0/titleLabel"));
+            Assert.Equal("380", Label("GUI/LordInfoGUI/uiCostElements[1]/uiValue"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

@@ -122,6 +122,23 @@ public class ShopWindowTests
             Assert.False(Shown("GUI/EventCoinShopGUI/shopListGUI[0]/scrollView/normalShopListItem_0/soldOutObject"));
             Assert.Equal("100", Label("GUI/EventCoinShopGUI/uiBuyAllCoinLabel/uiOnLabel"));
             Assert.False(Shown("GUI/EventCoinShopGUI/tabButton[0]"));
+            Assert.Equal("120", Label("GUI/LordInfoGUI/uiCostElements[0]/uiValue"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheCoinShopsSpecialTabListsTheProductsWithNoEventCode()
+    {
+        using (GameWorld world = InShop())
+        {
+            Tap("GUI/IntegratedShopGUI/integratedShopEventButton");
+            world.RunUntilAnswered();
+            Tap("GUI/EventCoinShopGUI/baseTabGroup/tab_2");
+
+            Assert.Equal("Festival Rune Box", Label("GUI/EventCoinShopGUI/shopListGUI[2]/scrollView/normalShopListItem_0/titleLabel"));
+            Assert.False(Shown("GUI/EventCoinShopGUI/shopListGUI[0]"));
+            Assert.Equal("Special goods for Winter Festival, only during the event!", Label("GUI/EventCoinShopGUI/coocooScript"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -137,6 +154,7 @@ public class ShopWindowTests
             Assert.NotNull(world.LastRequest("GET_SHOP_LIST"));
             Assert.True(GUIManager.instance.IsOpen(WindowType.PackageShop));
             Assert.Equal(-1, PackagePopUpTableManager.instance.PackagePopUpTableID);
+            Assert.Equal("380", Label("GUI/LordInfoGUI/uiCostElements[1]/uiValue"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -212,6 +230,8 @@ public class ShopWindowTests
             world.RunUntilAnswered();
             Assert.Contains("\"shop_code\":\"3A0001\"", world.LastRequest("SHOP_BUY_CONTENTS"));
             Assert.Null(world.LastRequest("SHOP_BUY_EVENT_ALL"));
+            Assert.Equal("Bought 1/5", Label("GUI/EventCoinShopGUI/shopListGUI[0]/scrollView/normalShopListItem_0/limitCountLabel"));
+            Assert.Equal("110", Label("GUI/LordInfoGUI/uiCostElements[0]/uiValue"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
