@@ -453,7 +453,8 @@ public class ShopWindowTests
             Tap("GUI/IntegratedShopGUI/integratedShopEventButton");
             world.RunUntilAnswered();
             Tap("GUI/EventCoinShopGUI/baseTabGroup/tab_1");
-            Assert.Equal("Festival Hero", Label("GUI/EventCoinShopGUI/shopListGUI[1]/scrollView/shopListItem_0/titleLabel"));
+            Assert.Equal("Festival Hero", Label("GUI/EventCoinShopGUI/shopListGUI[1]/scrollView/normalShopListItem_0/titleLabel"));
+            Assert.Equal("event_coin_01", GameObject.Find("GUI/EventCoinShopGUI/shopListGUI[1]/scrollView/normalShopListItem_0/priceSprite").GetComponent<UISprite>().spriteName);
             Assert.False(Shown("GUI/EventCoinShopGUI/uiBuyAllBtnGroup"));
 
             for (int i = 0; i < 5; i++)
