@@ -19,6 +19,7 @@ public class CheckAgeLimit : WindowGUI
 
 	private int birthYear;
 	private int birthMonth;
+	private bool isAdult;
 
 	public delegate void OnAgeLimitAgreementHandler(int birthYear, int birthMonth);
 	public OnAgeLimitAgreementHandler OnAgeLimitAgreementEvent;
@@ -93,6 +94,7 @@ public class CheckAgeLimit : WindowGUI
 		int.TryParse(birthMonthInput.text, out birthMonth);
 
 		AgeLimitAgreementType ageLimit = GameRule.instance.IsEnableAgeLimit(birthYear, birthMonth, true);
+		isAdult = ageLimit == AgeLimitAgreementType.Adult;
 		
 		switch(ageLimit)
 		{
@@ -104,7 +106,6 @@ public class CheckAgeLimit : WindowGUI
 				break;
 
 			case AgeLimitAgreementType.Adult:
-				GameConfig.instance.ageLimitAgreement = 1;
 				break;
 		}
 		
@@ -128,8 +129,9 @@ public class CheckAgeLimit : WindowGUI
 
 		// Adults are reported to the server first and complete only when ConfirmAdultAge arrives;
 		// others complete at once.
-		if (GameConfig.instance.ageLimitAgreement > 0)
+		if (isAdult)
 		{
+			GameConfig.instance.ageLimitAgreement = 1;
 			NetworkManager.instance.SendAdultLogShopBirthDay(birthYear, birthMonth);
 		}
 		else

@@ -106,6 +106,30 @@ public class WayInTests
     }
 
     [Fact]
+    public void AKidsAgeGivenAfterADeclinedAdultOneIsNotLoggedAsAdult()
+    {
+        using (GameWorld world = new GameWorld(true))
+        {
+            world.server.SetReply("LOGIN_ANDROID", "{\"ERROR\":" + Shared.ErrorCodes.ERROR_NOT_FOUND_ACCOUNT + "}");
+            Tap("GUI/TitleGUI_CN/uiTouchToStartLabel");
+            Assert.True(RunUntilOpen(WindowType.CheckAgeLimit));
+            Type("GUI/CheckAgeLimit/birthYearInput", "1990");
+            Type("GUI/CheckAgeLimit/birthMonthInput", "5");
+            Tap("GUI/CheckAgeLimit/OKButton");
+            Tap("GUI/MessageBoxGUIResultAlram/uiCancelButton");
+
+            Type("GUI/CheckAgeLimit/birthYearInput", "2018");
+            Tap("GUI/CheckAgeLimit/OKButton");
+            Tap("GUI/MessageBoxGUIResultAlram/uiOKButton");
+
+            Assert.True(RunUntilOpen(WindowType.CreateAccount));
+            Assert.Null(world.LastRequest("LOG_SHOP_BIRTHDAY"));
+            Assert.Equal(0, GameConfig.instance.ageLimitAgreement);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void TheNicknameCanBeShuffledClearedOrTheCreationCancelled()
     {
         using (GameWorld world = new GameWorld(true))
