@@ -482,7 +482,7 @@ public class DungeonDetailInfoGUI : WindowGUI
 
         // Only these four regions clear the dungeon from the new-open list and save the list.
         // Other regions keep their new marker after the screen is viewed.
-        RegionType curRegionType = (RegionType)DungeonManager.instance.CurRegion.regionType;
+        RegionType curRegionType = DungeonManager.instance.CurRegion != null ? (RegionType)DungeonManager.instance.CurRegion.regionType : RegionType.Count;
         if (curRegionType == RegionType.LostIsland || curRegionType == RegionType.DailyDungeon || curRegionType == RegionType.TicketDungeon || curRegionType == RegionType.Defense)
         {
             DungeonManager.instance.RemoveNewOpenDungeonList(dungeon.dgId);
