@@ -45,8 +45,8 @@ public class EquipmentDictionaryUI : WindowGUI
 
     [SerializeField] private UIScrollView2 uiListItemSlotParent;
     /// <summary>
-    /// Each scroll row shows this many icons, so the row count is equipList.Count / 3 with integer
-    /// division: 10 items give 3 rows and the tenth item is never shown.
+    /// Each scroll row shows this many icons, so the row count is equipList.Count / 3 rounded
+    /// up: 10 items give 4 rows and the last row holds only the tenth item.
     /// </summary>
     private int iconPerGroup = 3;
     /// <summary>
@@ -173,9 +173,8 @@ public class EquipmentDictionaryUI : WindowGUI
 
         WidgetGUIPrefabs widgetGuiPrefabs = GUIManager.instance.GetWindow(WindowType.WidgetGUIPrefabs) as WidgetGUIPrefabs;
 
-        // Integer division drops a partial last row, so up to two items past the last full row
-        // never appear.
-        gradeGroupCount = equipList.Count / iconPerGroup;
+        // Rounds up so a partial last row of one or two items is still shown.
+        gradeGroupCount = (equipList.Count + iconPerGroup - 1) / iconPerGroup;
 
         EquipmentDictionaryElement prefabElement = widgetGuiPrefabs.equipmentDictionaryElement;
         uiListItemSlotParent.Init(gradeGroupCount, UpdateItemsAsEquipIcon, prefabElement.gameObject, -1);
@@ -205,9 +204,8 @@ public class EquipmentDictionaryUI : WindowGUI
             return;
         }
 
-        // Takes exactly three consecutive entries; this stays in range only because
-        // gradeGroupCount counts full rows only.
-        element.UpdateData(equipList.GetRange(index * iconPerGroup, iconPerGroup));
+        // Takes up to three consecutive entries; the last row may hold fewer.
+        element.UpdateData(equipList.GetRange(index * iconPerGroup, Math.Min(iconPerGroup, equipList.Count - index * iconPerGroup)));
         element.gameObject.SetActive(true);
     }
 
@@ -367,11 +365,12 @@ public class EquipmentDictionaryUI : WindowGUI
     }
 
     /// <summary>
-    /// Builds the catalogue and the owned / total label once; later events only reset to the first
-    /// tab and slot, so ownership shown is from the first build.
+    /// Rebuilds the catalogue and the owned / total label on every event, then resets to the first
+    /// tab and slot.
     /// </summary>
     private void OnUpdateEquipmentDictionary()
     {
+        entireEquipList = null;
         if(entireEquipList == null)
         {
             int entireCount = 0;
@@ -418,7 +417,8 @@ public class EquipmentDictionaryUI : WindowGUI
             uiTabButtons[i].state = ButtonState.Off;
         }
         // Goes through the slot handler so the combo box, slotIndex and display all update
-        // together; with slotIndex already 0 this does nothing and the display is not rebuilt.
+        // together; slotIndex is cleared first so the display is always rebuilt.
+        this.slotIndex = -1;
         this.OnSelectSetSortButton(0);
     }
 }

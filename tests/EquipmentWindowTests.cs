@@ -441,6 +441,10 @@ public class EquipmentWindowTests
             Assert.Equal("Grade 2", Label("GUI/EquipmentDictionaryUI/uiSlotComboBox/uiSelectLabel"));
             Assert.Equal(new[] { 2, 2, 1 }, Enumerable.Range(0, 3).Select(i => EquipTableManager.GetData(GameObject.Find(Row + "uiIconParents[" + i + "]").GetComponentInChildren<PortraitIconAsEquip>().dataID).setgroupid));
             Assert.NotNull(GameObject.Find(Row + "uiNotOwnedMarks[0]"));
+            // The fourth item of that slot fills a last row of its own.
+            const string LastRow = "GUI/EquipmentDictionaryUI/uiListItemSlotParent/equipmentDictionaryElement_1/";
+            Assert.Equal(1, EquipTableManager.GetData(GameObject.Find(LastRow + "uiIconParents[0]").GetComponentInChildren<PortraitIconAsEquip>().dataID).setgroupid);
+            Assert.Null(GameObject.Find(LastRow + "uiIconParents[1]"));
 
             Tap("GUI/LordInfoGUI/uiCloseButton");
             Assert.True(GUIManager.instance.IsOpen(WindowType.MainLobby));
