@@ -1733,7 +1733,7 @@ public class EquipmentMenuGUI : WindowGUI
         selectCount = 0;
         for (int i = 0; i < equipmentInstanceId.Length; ++i)
         {
-            foreach (int instanceId in equipmentInstanceId[i])
+            foreach (long instanceId in equipmentInstanceId[i])
             {
                 ++selectCount;
                 uiDisAssemblyPopup.AddSelectEquipment(instanceId);
@@ -1807,7 +1807,7 @@ public class EquipmentMenuGUI : WindowGUI
         selectCount = 0;
         for (int i = 0; i < equipmentInstanceId.Length; ++i)
         {
-            foreach (int instanceId in equipmentInstanceId[i])
+            foreach (long instanceId in equipmentInstanceId[i])
             {
                 ++selectCount;
                 uiRuneDisAssemblyPopup.AddSelectRune(instanceId);
