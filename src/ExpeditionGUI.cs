@@ -182,7 +182,7 @@ public class ExpeditionGUI : WindowGUI
 
 	private void OnUpdateExpedition(ExpeditionEvent expeditionEvent, long param)
 	{
-		if (expeditionEvent == ExpeditionEvent.GetMercenary)
+		if (expeditionEvent == ExpeditionEvent.GetMercenary && this.selectedTabIndex == 3 && this.isActiveAndEnabled)
 		{
 			this.uiExpeditionGUI[3].OpenWindow();
 		}
