@@ -71,8 +71,7 @@ public class GachaShopButton : MonoBehaviour
 		
 		bool isDirect;
 		
-		var timeSpan = repurchaseLeftTime - UtilFunc.GetUtcNow();
-		elpasedMilliSencondTime += timeSpan.TotalMilliseconds;
+		elpasedMilliSencondTime += Time.deltaTime * 1000.0;
 		if(elpasedMilliSencondTime < 200.0) {
 			return ;
 		}
