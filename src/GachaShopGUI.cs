@@ -165,7 +165,7 @@ public class GachaShopGUI : WindowGUI
 			OnRemoveGachaGUIEvent();
 		}
 		
-		GUIManager.instance.CloseWindow( WindowType.NormalShop );
+		GUIManager.instance.CloseWindow( WindowType.GachaShop );
 		
 		
 		GUIManager.instance.OpenWindow( WindowType.Expedetion );
