@@ -248,8 +248,18 @@ public partial class GameStage : MonoBehaviour
             }
             else
             {
-                // This path has no world boss scoring branch, so objects created this way never
-                // get world boss score hooks.
+                // World boss scoring is hooked here the same way as in the direct creation path.
+                if (type == DungeonType.WorldBoss) {
+                    if (objectType != StageObjectType.Player) {
+                        if (spawningObject.gametag.IsContainName("Boss") == true) {
+                            spawningObject.SetWorldBossRaidScoreOffset();
+                            spawningObject.OnWorldBossRaidScoreEvent += OnWorldBossRaidAddPoint;
+                        } else if (objectType == StageObjectType.Monster) {
+                            spawningObject.OnWorldBossRaidScoreEvent += OnWorldBossRaidAddPoint;
+                        }
+                    }
+                }
+
                 OnRegisterMissionMemberHandler handler = OnRegisterSpawnMemberEvent;
                 if (handler != null)
                     handler(objectType, spawningObject);
