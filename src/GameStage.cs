@@ -70,13 +70,13 @@ public partial class GameStage : MonoBehaviour
 			additionDataForSpawnObject.raidAIData = stageObjectSnapInfo.spawn.specialSpawnData.raidAIData;
 		}
 
-		// A matching inventory creature overwrites the saved creatureIdForItemData before the
-		// lookup below. When no match is found, the value stored in the snapshot is kept.
+		// For a Player, a matching inventory creature overwrites the saved creatureIdForItemData
+		// before the lookup below. Otherwise the value stored in the snapshot is kept.
 		InventoryCreatureData creatureItemData = InventoryCreatureManager.instance.GetItemAsSameCreature(stageObjectSnapInfo.spawn.dataId);
 		if( creatureItemData == null )
 		{
 		}
-		else
+		else if(stageObjectSnapInfo.spawn.stageObjectType == StageObjectType.Player)
 		{
 			stageObjectSnapInfo.spawn.creatureIdForItemData = creatureItemData.instanceId;
 		}
