@@ -90,6 +90,7 @@ public class IntegratedShopPackageButton : SpriteOnOff
 			return;
 		}
 		
+		gameObject.SetActive(true);
 		state								= ButtonState.On;
 		
 		SetOnLabel(StringTableManager.GetString(MenuType.PackagesGroup));
