@@ -78,8 +78,16 @@ public class InventoryAttackTeamFriendlyInfoUI : MonoBehaviour
 				}
 			}
 
-			// Resetting here makes any tooltip timers already running unable to reach zero until
-			// new ones finish.
+			// Stops any tooltip timers still running and restores the lobby effect before
+			// resetting the counter.
+			if (showTooltipCount > 0)
+			{
+				StopAllCoroutines ();
+				if (ResourceManager.instance != null)
+				{
+					ResourceManager.instance.RequestActiveLobbyCharacterEffect ();
+				}
+			}
 			showTooltipCount = 0;
 			int selectedIndex = 0;
 			
