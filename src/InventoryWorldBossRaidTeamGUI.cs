@@ -62,6 +62,8 @@ public class InventoryWorldBossRaidTeamGUI : InventoryBaseGUI
 
     private bool bIsLogWritten = false;
 
+    private PortraitIconAsPlayer lineIconCopy;
+
 
     #region Override Methods
     protected override void Awake()
@@ -202,6 +204,9 @@ public class InventoryWorldBossRaidTeamGUI : InventoryBaseGUI
 
         DestroyItems();
 
+        if (lineIconCopy != null)
+            Destroy(lineIconCopy.gameObject);
+
         if (items != null)
             items.Clear();
     }
@@ -302,10 +307,13 @@ public class InventoryWorldBossRaidTeamGUI : InventoryBaseGUI
         PortraitIconAsPlayerInven invenIconPrefab = widgetGUIPrefabs.playerIconPrefab;
         uiItemSlotParent.Init(maxItemCount, UpdateItemsAsDraggable, invenIconPrefab.gameObject, panelDepth + plusPanelDetpth);
 
-        PortraitIconAsPlayer lineIconPrefab = widgetGUIPrefabs.playerIconPrefab;
+        if (lineIconCopy != null)
+            Destroy(lineIconCopy.gameObject);
+        lineIconCopy = Instantiate<PortraitIconAsPlayer>(widgetGUIPrefabs.playerIconPrefab, widgetGUIPrefabs.transform);
+        PortraitIconAsPlayer lineIconPrefab = lineIconCopy;
         lineIconPrefab.UpdateDisplayAtInvenMode(false);
-        // The line layout uses the shared player prefab at 0.85 scale; the z scale is kept as it
-        // is.
+        // The line layout uses a copy of the shared player prefab at 0.85 scale; the z scale is
+        // kept as it is.
         lineIconPrefab.transform.localScale = new Vector3(0.85f, 0.85f, lineIconPrefab.transform.localScale.z);
         uiItemSlotLine2Parent.Init(maxItemCount, UpdateItemsAsDraggable, lineIconPrefab.gameObject, panelDepth + plusPanelDetpth);
     }
