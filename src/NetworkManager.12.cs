@@ -570,6 +570,7 @@ public partial class NetworkManager : MonoBehaviour
             // FallbackSendGameResult can replay it. Each save overwrites the previous one under
             // the same tag.
             ES2.Save( UtilFunc.JsonSerialize( packet ), Global.tagSave );
+            _lastSavedResultIsTog = false;
 
             return result;
         }
@@ -615,14 +616,23 @@ public partial class NetworkManager : MonoBehaviour
             // Writes to the same tag as SendGameResult, so the fallback reloads whichever result
             // of the two was saved last.
             ES2.Save(UtilFunc.JsonSerialize(packet), Global.tagSave);
+            _lastSavedResultIsTog = true;
 
             return result;
         }
 
+        private bool _lastSavedResultIsTog;
+
         public void FallbackSendGameResult( MessageBoxResult result )
         {
-            // The saved JSON is always read back as Packet_GAME_RESULT and sent to OnGameResult.
-            // The result argument is not used.
+            // The saved JSON is read back as the packet type that was saved last and sent to its
+            // matching handler. The result argument is not used.
+            if (_lastSavedResultIsTog)
+            {
+                var togPacket = UtilFunc.JsonDeserialize<Packet_TOG_RESULT_GAME>(ES2.Load<string>(Global.tagSave));
+                _Send.Invoke(NetworkDefine.urlGameServer, togPacket, OnTogGameResult);
+                return;
+            }
             var packet = UtilFunc.JsonDeserialize<Packet_GAME_RESULT>(ES2.Load<string>(Global.tagSave));
             _Send.Invoke(NetworkDefine.urlGameServer, packet, OnGameResult);
         }
