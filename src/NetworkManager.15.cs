@@ -681,9 +681,9 @@ public partial class NetworkManager : MonoBehaviour {
         packet.buff_event_no = EventManager.instance.GetCurrentBuffEventNo(type);
         packet.attack_team = AttackTeamManager.instance.GetCurrentTeamInstanceIdList(); //공겨팀 유닛ID
 
-        var resultOfSuccessfulToSed = _Send(NetworkDefine.urlGameServer, packet, OnStartGame2nd);
-        // The resend is registered with OnEventTowerDungeonStartGame2nd, while the send itself
-        // uses OnStartGame2nd.
+        var resultOfSuccessfulToSed = _Send(NetworkDefine.urlGameServer, packet, OnEventTowerDungeonStartGame2nd);
+        // The resend is registered with OnEventTowerDungeonStartGame2nd, the same handler the send
+        // itself uses.
         if(resultOfSuccessfulToSed)
         {
             if (RepeatPlayManager.instance.isRepeating)
