@@ -27,7 +27,7 @@ public partial class NetworkManager : MonoBehaviour
         }
 
         //인스펙트 서버 경우에 실제 처리를 넘어 가지 않음
-        if (GameConfig.instance.isInspectServer == false)
+        if (GameConfig.instance.isInspectServer == false && result.game_reward != null)
         {
             // Win or loss is taken from the client-side reward state, not from the server reply.
             // The inspect-server check skips only this analytics report.
