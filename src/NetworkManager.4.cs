@@ -23,9 +23,9 @@ public partial class NetworkManager : MonoBehaviour {
 
 		LordUser user = LordUserManager.instance.lordUser;
 		// Gold is read before the two assignments below overwrite it, so this must stay ahead of
-		// them. For example, gold 10000 with left_gold 7000 and left_cash_gold 500 gives a cost of
-		// 2500.
-		r.costGold = user.gold - (result.left_gold + result.left_cash_gold); ;
+		// them. For example, gold 10000 and cash gold 0 with left_gold 7000 and left_cash_gold 500
+		// gives a cost of 2500.
+		r.costGold = (user.gold + user.cashGold) - (result.left_gold + result.left_cash_gold); ;
 
 		user.gold = result.left_gold;
 		user.cashGold = result.left_cash_gold;
