@@ -274,11 +274,14 @@ public partial class NetworkManager : MonoBehaviour
                     InventoryRuneManager.instance.SaveNewRuneOptain(runes[i].instanceId);
                 }
 
-                foreach (var equip in result.equip_books)
+                if (result.equip_books != null)
                 {
-                    EquipmentDictionaryManager.instance.AddEquipmentDataID(equip.equip_code, equip.book_idx);
+                    foreach (var equip in result.equip_books)
+                    {
+                        EquipmentDictionaryManager.instance.AddEquipmentDataID(equip.equip_code, equip.book_idx);
+                    }
+                    EquipmentDictionaryManager.instance.SaveEquipmentDictionary();
                 }
-                EquipmentDictionaryManager.instance.SaveEquipmentDictionary();
 
                 for (int i = 0; i < result.items.Count; i++)
                 {

@@ -143,6 +143,25 @@ public class SocialTests
     }
 
     [Fact]
+    public void ACapsuleMailWithoutNewBookEntriesIsRemovedAndItsDirectionPlays()
+    {
+        using (GameWorld world = Lobby())
+        {
+            AddMail(21, ServerResourceType.Gacha, "1");
+            world.server.SetReply("READ_MAIL", "{\"ERROR\":0,\"recv_mail\":{\"mail_idx\":21,\"m_kind\":1,\"item_type\":" + (int)ServerResourceType.Gacha + "}," +
+                "\"equipments\":[{\"equip_idx\":8001,\"equip_code\":\"510001\"}],\"runes\":[],\"items\":[]}");
+
+            NetworkManager.instance.SendReadMail(21);
+            world.RunUntilAnswered();
+
+            Assert.NotNull(InventoryEquipmentManager.instance.GetItem(8001L));
+            Assert.Null(MailManager.instance.GetCurrentMailBox().GetMail(21));
+            Assert.True(GachaManager.instance.isPlaying);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void AnExpiredMailIsDroppedWithTheAlarmAndGivesNothing()
     {
         using (GameWorld world = Lobby())
