@@ -278,7 +278,10 @@ public partial class NetworkManager : MonoBehaviour {
         }
 
         // 생물에 전환에 대한 이벤트
-        EventGenerator.instance.UpdateInventoryCreature(CreatureInventoryEventType.Rebirth, beforeData.instanceId, true);
+        if (beforeData != null)
+        {
+            EventGenerator.instance.UpdateInventoryCreature(CreatureInventoryEventType.Rebirth, beforeData.instanceId, true);
+        }
         EventGenerator.instance.UpdateMonsterInventory(MonsterInventoryEventType.CreatureRebirth);
     }
     #endregion
