@@ -111,7 +111,7 @@ public partial class NetworkManager : MonoBehaviour
                 if (inspectVer[0].CompareTo(currentVer[0]) == 0 &&
                     inspectVer[1].CompareTo(currentVer[1]) == 0 )
                 {
-                    // An inspection build returns before PostOnGetServerInfo, so later version
+                    // An inspection build returns after PostOnGetServerInfo, so later version
                     // entries are never examined.
                     GameConfig.instance.isInspectServer = true;
                     
@@ -132,6 +132,7 @@ public partial class NetworkManager : MonoBehaviour
                     }
                     
                     gameUpdateStatus = GameUpdateStatus.UpdateSkipped;
+                    PostOnGetServerInfo();
                     return;
                 }
                 

@@ -40,4 +40,24 @@ public class ServerInfoTests
             Assert.True(GUIManager.instance.IsOpen(WindowType.MessageBoxGUIResultAlram));
         }
     }
+
+    [Fact]
+    public void AnInspectionBuildSkipsTheUpdateAndTheTitleOffersTheStart()
+    {
+        using (GameWorld world = new GameWorld())
+        {
+            world.server.SetReply("GET_SERVER_INFO", "{\"ERROR\":0,\"server_info\":[]," +
+                "\"version_info\":[{\"storetype\":" + (int)StoreType.GooglePlay + ",\"version\":\"9.0.0\",\"inspect_verion\":\"" + NetworkDefine.ClientVersion + "\"}]}");
+            TitleGUI_CN title = GUIManager.instance.GetWindow<TitleGUI_CN>(WindowType.Title);
+            title.OpenWaitGoLobby();
+
+            NetworkManager.instance.SendGetServerInfo();
+            world.RunUntilAnswered();
+
+            Assert.True(GameConfig.instance.isInspectServer);
+            Assert.Equal(GameUpdateStatus.UpdateSkipped, NetworkManager.instance.gameUpdateStatus);
+            Assert.True(title.uiTouchToStartLabel.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
 }
