@@ -824,9 +824,9 @@ public partial class NetworkManager : MonoBehaviour
 		}
 
 		CreatureEXPResult result = ItemTransfromResultContainer.instance.creatureEXPResult;
-		// Cost is the stored gold minus the sum of both gold kinds left; for example 10000 stored,
-		// 7000 plus 1500 left gives a cost of 1500.
-		result.costGold = LordUserManager.instance.lordUser.gold - (resData.left_gold + resData.left_cash_gold);
+		// Cost is the sum of both stored gold kinds minus the sum of both gold kinds left; for example
+		// 10000 plus 0 stored, 7000 plus 1500 left gives a cost of 1500.
+		result.costGold = (LordUserManager.instance.lordUser.gold + LordUserManager.instance.lordUser.cashGold) - (resData.left_gold + resData.left_cash_gold);
 		LordUserManager.instance.lordUser.gold = resData.left_gold;
 		LordUserManager.instance.lordUser.cashGold = resData.left_cash_gold;
 
