@@ -118,6 +118,7 @@ public class NetworkRequester
         if (www.error == null)
         {
             responseString = _UnpackToString(www.bytes);
+            responseString = NetworkIxdetix.instance.BanderoIxdetixString(responseString);
         }
         else
         {
