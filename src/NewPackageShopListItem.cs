@@ -376,6 +376,7 @@ public class NewPackageShopListItem : MonoBehaviour
             case ServerResourceType.Gacha:
             case ServerResourceType.GachaSet:
             case ServerResourceType.GuildGacha:
+            case ServerResourceType.TicketGacha:
                 {
                     this.itemSprite.gameObject.SetActive(true);
                 }
