@@ -174,7 +174,10 @@ public class NightmareDungeonListMenuGUI : WindowGUI
 
 		// listAvailableRegions is only created in SetNightmareDungeonHeroInfo, so it is null if
 		// that was never called.
-		listAvailableRegions.Clear();
+		if (listAvailableRegions != null)
+		{
+			listAvailableRegions.Clear();
+		}
 		routeDataList.Clear();
 
 		if (uiNightmareNPCModel != null)
