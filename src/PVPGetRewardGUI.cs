@@ -232,7 +232,10 @@ public class PVPGetRewardGUI : WindowGUI
 				UtilFunc.SetTransform(icon.gameObject, uiRankingReward4IconParent[i].transform, prefab.itemIconPrefab.transform);
 			}
 			else
+			{
 				icon = rewardIconList[i];
+				UtilFunc.SetTransform(icon.gameObject, uiRankingReward4IconParent[i].transform, prefab.itemIconPrefab.transform);
+			}
 
 			if (type == ServerResourceType.Item)
 			{
