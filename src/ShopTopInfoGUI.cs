@@ -85,10 +85,11 @@ public class ShopTopInfoGUI : WindowGUI
         UIPanel panel = lordInfoGUI.GetComponent<UIPanel>();
         if (panel != null)
         {
-            savePanelDepth = panel.depth;
             // The lord info panel takes this header's depth so it draws on the same layer; the old
             // depth is kept for OnDisable.
             int baseDepth = this.GetComponent<UIPanel>().depth;
+            if (panel.depth != baseDepth)
+                savePanelDepth = panel.depth;
             panel.depth = baseDepth;
         }
 
