@@ -44,7 +44,7 @@ public class TweenCountWithSlice : TweenCount
 
     static public TweenCount Begin(GameObject go, float duration)
     {
-        TweenCount comp = Begin<TweenCount>(go, duration);
+        TweenCount comp = Begin<TweenCountWithSlice>(go, duration);
         if (duration <= 0f)
         {
             comp.Sample(1f, true);
