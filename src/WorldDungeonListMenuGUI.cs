@@ -185,10 +185,11 @@ public class WorldDungeonListMenuGUI : WindowGUI
 		maxDungeonLevelType = region.miNo;
 
 		// A region whose miNo is 0 has only one level, so the level switch button is hidden and
-		// dungeonLevelType keeps its current value.
+		// dungeonLevelType is set to Normal.
 		if (maxDungeonLevelType == 0)
 		{
 			uiLevelType.gameObject.SetActive(false);
+			dungeonLevelType = DungeonInfinityLevelType.Normal;
 		}
 		else
 		{
@@ -239,7 +240,8 @@ public class WorldDungeonListMenuGUI : WindowGUI
 			uiEventTooltipLabel[i].gameObject.SetActive(false);
 		}
 
-		// This adds the handler again on every level switch, while OnDisable removes it only once.
+		// The handler is removed before it is added again, so a level switch never stacks it.
+		EventGenerator.instance.OnChangeEventCoin -= OnChangeEventCoin;
 		EventGenerator.instance.OnChangeEventCoin += OnChangeEventCoin;
 
 		RegionData region = DungeonManager.instance.CurRegion;
