@@ -203,14 +203,13 @@ public class WorldLobbyGUI : WindowGUI
 		InitAtRegion();
 
 		// The daily dungeon popup is created once and then reused. Its close handler is attached
-		// only at that point, yet CloseWindow detaches it, so after closing and reopening the
-		// window the handler is no longer attached.
+		// on every open, and CloseWindow detaches it.
 		if(dungeonListPopup == null)
 		{
 			EventGenerator.instance.UpdateGUI(GUIEventType.Create, WindowType.DungeonDaily);
 			dungeonListPopup = GUIManager.instance.GetWindow(WindowType.DungeonDaily) as DailyDungeonPopupGUI;
-			dungeonListPopup.OnCloseEvent += OnCloseDungeonListPopup;
 		}
+		dungeonListPopup.OnCloseEvent += OnCloseDungeonListPopup;
 
 		// In regions that use the dungeon list popup, the popup is shown straight away for the
 		// current region.
@@ -816,6 +815,7 @@ public class WorldLobbyGUI : WindowGUI
 			if( go != null )
 				SoundManager.PlayTouchSound(UITouchSoundType.ButtonOK);
 			
+			CloseWindow();
 			GUIManager.instance.dungeonGUIManager.OnEnterDungeonList( 1176 );
 		}
 	}
