@@ -137,9 +137,9 @@ public class TweenCountLong : UITweener
 		}
 	}
 
-	static public TweenCount Begin(GameObject go, float duration)
+	static public TweenCountLong Begin(GameObject go, float duration)
 	{
-		TweenCount comp = Begin<TweenCount>(go, duration);
+		TweenCountLong comp = Begin<TweenCountLong>(go, duration);
 		if (duration <= 0f)
 		{
 			comp.Sample(1f, true);
