@@ -187,7 +187,7 @@ public partial class NetworkManager : MonoBehaviour
             // Unlike SendGetServerInfo, no channel id is put in the packet and the update status
             // is left untouched.
             var packet = new Packet_GET_SERVER_INFO();
-            NetworkIxdetix.instance.SetDefaultIxdetix();
+            NetworkCrypt.instance.SetDefaultKey();
             bool result =  _Send.Invoke(NetworkDefine.urlGameServer, packet, OnGetPreServerInfo);
         }
 
@@ -200,7 +200,7 @@ public partial class NetworkManager : MonoBehaviour
             // packet.
             TELDEVIA_CHANNEL_ID = LogoGUI.TELDEVIA_CHANNEL_ID;
             packet.server_info = TELDEVIA_CHANNEL_ID;
-            NetworkIxdetix.instance.SetDefaultIxdetix();
+            NetworkCrypt.instance.SetDefaultKey();
             bool result = _Send.Invoke( NetworkDefine.urlGameServer, packet, OnGetServerInfo );
         }
 
@@ -214,9 +214,9 @@ public partial class NetworkManager : MonoBehaviour
             packet.xign_cookie = SecureDataManager.xigncodeCookie;
             packet.country = GetCountry().ToString();
             packet.language = GetLanguage().ToString();
-            // The default state must be set before IxdetixString encodes the account id.
-            NetworkIxdetix.instance.SetDefaultIxdetix();
-            packet.site_user_id = NetworkIxdetix.instance.IxdetixString(accountID);
+            // The default state must be set before EncryptString encrypts the account id.
+            NetworkCrypt.instance.SetDefaultKey();
+            packet.site_user_id = NetworkCrypt.instance.EncryptString(accountID);
             packet.platform_type = (int)(PlatformType.CHINA);
             // Four random bytes become a uint and are sent as the MD5 hash of its decimal text.
             // Any value from 0 to 4294967295 can come out, up to 10 digits before hashing.
@@ -225,7 +225,7 @@ public partial class NetworkManager : MonoBehaviour
             {
                 rng.GetBytes(_rand);
             }
-            packet.login_code = NetworkIxdetix.instance.GetMD5Hash(BitConverter.ToUInt32(_rand, 0).ToString());
+            packet.login_code = NetworkCrypt.instance.GetMD5Hash(BitConverter.ToUInt32(_rand, 0).ToString());
 
             // The wait window opens only when the title window is a TitleGUI_CN; any other type
             // casts to null and is skipped.
@@ -302,10 +302,10 @@ public partial class NetworkManager : MonoBehaviour
         public bool SendCreateAccount(string nickName, string accountID, string unknown = "", bool isMaleLord = true)
         {
             var packet = new Packet_CREATE_ACCOUNT();
-            // SetDefaultIxdetix runs before IxdetixString, in the same order as in SendLogin.
-            NetworkIxdetix.instance.SetDefaultIxdetix();
+            // SetDefaultKey runs before EncryptString, in the same order as in SendLogin.
+            NetworkCrypt.instance.SetDefaultKey();
             packet.nick_name = nickName;
-            packet.site_user_id = NetworkIxdetix.instance.IxdetixString(accountID);
+            packet.site_user_id = NetworkCrypt.instance.EncryptString(accountID);
             packet.kakao_id = string.Empty;
             packet.lord_gender = 1;
             packet.country = GetCountry().ToString();
@@ -330,7 +330,7 @@ public partial class NetworkManager : MonoBehaviour
         {
             var packet = new Packet_UNREGISTER();
 
-            // Uses the stored siteID as it stands; it is not passed through IxdetixString here.
+            // Uses the stored siteID as it stands; it is not passed through EncryptString here.
             packet.site_user_id = siteID;
 
             return _Send.Invoke( NetworkDefine.urlGameServer, packet, OnUnregister );
@@ -342,8 +342,8 @@ public partial class NetworkManager : MonoBehaviour
             // The network state is cleared before the packet is built, so any earlier session data
             // is dropped even if the send fails.
             instance.Clear();
-            NetworkIxdetix.instance.SetDefaultIxdetix();
-            packet.site_user_id = NetworkIxdetix.instance.IxdetixString( accountID );
+            NetworkCrypt.instance.SetDefaultKey();
+            packet.site_user_id = NetworkCrypt.instance.EncryptString( accountID );
             return _Send.Invoke( NetworkDefine.urlGameServer, packet, OnUnregisterCancel );
         }
 

@@ -862,7 +862,7 @@ public partial class NetworkManager : MonoBehaviour
     {
         Packet_TERMS_CONDITIONS request = new Packet_TERMS_CONDITIONS();
 
-        request.site_user_id = NetworkIxdetix.instance.IxdetixString(SystemInfo.deviceUniqueIdentifier, false);
+        request.site_user_id = NetworkCrypt.instance.EncryptString(SystemInfo.deviceUniqueIdentifier, false);
         request.tnc_num = 1;
 
         return _Send(NetworkDefine.urlGameServer, request, OnTermsConditions);

@@ -270,9 +270,8 @@ public partial class NetworkManager : MonoBehaviour
                 return;
             }
 
-            string defaultBanderoIxdetix = instance.siteID;
-            defaultBanderoIxdetix = NetworkIxdetix.instance.BanderoIxdetixString(defaultBanderoIxdetix, true);
-            instance.TryAutoLogin(defaultBanderoIxdetix);
+            string decryptedSiteID = NetworkCrypt.instance.DecryptString(instance.siteID, true);
+            instance.TryAutoLogin(decryptedSiteID);
         }
         else
             EventGenerator.instance.UpdateGUI(GUIEventType.EnablePatchGUI, WindowType.None);
@@ -291,7 +290,7 @@ public partial class NetworkManager : MonoBehaviour
         GameApp.instance.ProcessLogOut();
 
         // 기본 얼쇼이 만들기
-        NetworkIxdetix.instance.SetDefaultIxdetix();
+        NetworkCrypt.instance.SetDefaultKey();
     }
 
     //------------------------------------------------------------
@@ -371,7 +370,7 @@ public partial class NetworkManager : MonoBehaviour
         siteID = packet.site_user_id;
 
         // 로그인코드로 ixdetix 생성
-        NetworkIxdetix.instance.MakeIxdetix(packet.login_code, result.server_code);
+        NetworkCrypt.instance.MakeKey(packet.login_code, result.server_code);
 
         //--------------------------------
 

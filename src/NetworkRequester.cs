@@ -31,7 +31,7 @@ public class NetworkRequester
         {
             isUserDefaultEncryptKey = true;
         }
-        string encString = NetworkIxdetix.instance.IxdetixString(postString, isUserDefaultEncryptKey);
+        string encString = NetworkCrypt.instance.EncryptString(postString, isUserDefaultEncryptKey);
 
         // packet compress
         byte[] postBytes = DeflateStream.CompressString(encString);
@@ -70,7 +70,7 @@ public class NetworkRequester
             try
             {
                 responseString = _UnpackToString(www.bytes); // response encrypted string
-                responseString = NetworkIxdetix.instance.BanderoIxdetixString(responseString);
+                responseString = NetworkCrypt.instance.DecryptString(responseString);
             }
             catch
             {
@@ -109,7 +109,7 @@ public class NetworkRequester
 
     public void Post(string postString, WWWOnPacket callBack)
     {
-        string encString = NetworkIxdetix.instance.IxdetixString(postString);
+        string encString = NetworkCrypt.instance.EncryptString(postString);
         byte[] postBytes = DeflateStream.CompressString(encString);
 
         www = new UnityEngine.WWW(_URL, postBytes);
@@ -118,7 +118,7 @@ public class NetworkRequester
         if (www.error == null)
         {
             responseString = _UnpackToString(www.bytes);
-            responseString = NetworkIxdetix.instance.BanderoIxdetixString(responseString);
+            responseString = NetworkCrypt.instance.DecryptString(responseString);
         }
         else
         {

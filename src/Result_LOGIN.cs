@@ -10,7 +10,7 @@ public class Result_LOGIN : ResultPacket
     public long lord_idx;
     public string access_code;
     /// <summary>
-    /// Server half of the session key (NetworkIxdetix.MakeIxdetix).
+    /// Server half of the session key (NetworkCrypt.MakeKey).
     /// </summary>
     public string server_code;
     /// <summary>

@@ -4,7 +4,7 @@ using System.Text;
 
 /// <summary>
 /// The keys of the network and local encryption. The default network key and IV are used until
-/// a login hands over the session codes: GenerateIxdetix makes the session key and IV from the
+/// a login hands over the session codes: GenerateKey makes the session key and IV from the
 /// client's login code and the server's code. All values here are this project's own.
 /// </summary>
 public static class SecureDataManager
@@ -25,7 +25,7 @@ public static class SecureDataManager
     /// The session key is the MD5 hex of client code then server code (32 characters, an AES-256
     /// key); the IV is the first 16 characters of the MD5 hex of server code then client code.
     /// </summary>
-    public static void GenerateIxdetix(string clientCode, string serverCode)
+    public static void GenerateKey(string clientCode, string serverCode)
     {
         sessionNetworkKey = MD5Hex(clientCode + serverCode);
         sessionNetworkIV = MD5Hex(serverCode + clientCode).Substring(0, 16);

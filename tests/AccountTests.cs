@@ -37,7 +37,7 @@ public class AccountTests
             Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), LordUserManager.instance.lordUser.accountRegisterTime);
             Assert.Contains("\"site_user_id\":\"" + NetworkManager.instance.siteID + "\"", world.LastRequest("LOGIN_ANDROID"));
             // The game speaks with the session keys now, and the next request carried the session.
-            Assert.NotEqual(NetworkIxdetix.instance.IxdetixString("x", true), NetworkIxdetix.instance.IxdetixString("x"));
+            Assert.NotEqual(NetworkCrypt.instance.EncryptString("x", true), NetworkCrypt.instance.EncryptString("x"));
             Assert.Contains("\"access_code\":\"ac-1001\"", world.LastRequest("GET_MY_INFO"));
             Assert.Null(world.LastRequest("CHANGE_COUNTRY"));
             Assert.Empty(EngineLoop.Exceptions);
@@ -415,8 +415,8 @@ public class AccountTests
 
             string cancel = world.LastRequest("UNREGISTER_CANCEL");
             Assert.DoesNotContain("access_code", cancel);
-            NetworkIxdetix.instance.SetDefaultIxdetix();
-            string site = NetworkIxdetix.instance.IxdetixString("site-user");
+            NetworkCrypt.instance.SetDefaultKey();
+            string site = NetworkCrypt.instance.EncryptString("site-user");
             Assert.Contains("\"site_user_id\":\"" + site + "\"", cancel);
             Assert.Contains("\"site_user_id\":\"" + site + "\"", world.LastRequest("LOGIN_ANDROID"));
             Assert.Empty(EngineLoop.Exceptions);

@@ -26,7 +26,7 @@ public sealed class GameWorld : IDisposable
         EngineLoop.Reset();
         Application.persistentDataPath = savedFiles;
         RenewSingletons();
-        NetworkIxdetix.instance.SetDefaultIxdetix();
+        NetworkCrypt.instance.SetDefaultKey();
         server.Start();
         NetworkDefine.urlGameServer = server.Url;
         NetworkDefine.urlShopServer = server.Url;
@@ -48,7 +48,7 @@ public sealed class GameWorld : IDisposable
     static void RenewSingletons()
     {
         EventGenerator.instance = new EventGenerator();
-        NetworkIxdetix.instance.SetDefaultIxdetix(); // kept for the process: its keys go back to the default ones
+        NetworkCrypt.instance.SetDefaultKey(); // kept for the process: its keys go back to the default ones
         foreach (Type type in typeof(GameApp).Assembly.GetTypes())
         {
             FieldInfo field = type.GetField("instance", BindingFlags.Public | BindingFlags.Static);

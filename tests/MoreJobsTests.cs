@@ -977,7 +977,7 @@ public class MoreJobsTests
         Assert.Contains("'error_comment':'" + new string('x', 4096) + "'", Sent(world, "LOG_EXCEPTION_ERRORS"));
         Assert.Contains("'access_code':'ac-1001'", Sent(world, "SET_LINE"));
         Assert.Equal("Still here", Lord.myWord);
-        Assert.NotEqual(NetworkIxdetix.instance.IxdetixString("x", true), NetworkIxdetix.instance.IxdetixString("x"));
+        Assert.NotEqual(NetworkCrypt.instance.EncryptString("x", true), NetworkCrypt.instance.EncryptString("x"));
         Assert.Null(AlarmManager.instance.current);
         Assert.Empty(EngineLoop.Exceptions);
     }

@@ -15,7 +15,7 @@ public class TransportTests
     void Send(string url, PacketCmd packet)
     {
         EngineLoop.Reset();
-        NetworkIxdetix.instance.SetDefaultIxdetix(); // the default keys, as before a login
+        NetworkCrypt.instance.SetDefaultKey(); // the default keys, as before a login
         CoroutineHost host = new GameObject("Host").AddComponent<CoroutineHost>();
         string postString = UtilFunc.JsonSerialize(packet);
         NetworkRequester requester = new NetworkRequester(url);

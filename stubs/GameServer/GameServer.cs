@@ -173,7 +173,7 @@ public class GameServer : IDisposable
         {
             // What the game does on this reply: session keys from login_code and server_code.
             JsonNode serverCode = reply["server_code"];
-            SecureDataManager.GenerateIxdetix(
+            SecureDataManager.GenerateKey(
                 request["login_code"]?.GetValue<string>() ?? string.Empty,
                 serverCode.GetValueKind() == JsonValueKind.String ? serverCode.GetValue<string>() : serverCode.ToJsonString());
             key = sessionKey = SecureDataManager.GetNetworkCryptKey(false);

@@ -2,70 +2,70 @@ using System.Security.Cryptography;
 using System.Text;
 using System;
 
-class NetworkIxdetix
+class NetworkCrypt
 {
-    private bool isUserDefaultIxdetix = true;
+    private bool isUserDefaultKey = true;
 
-    private NetworkIxdetix() { }
-    private static readonly NetworkIxdetix _instance = new NetworkIxdetix();
-    public static NetworkIxdetix instance
+    private NetworkCrypt() { }
+    private static readonly NetworkCrypt _instance = new NetworkCrypt();
+    public static NetworkCrypt instance
     {
         get { return _instance; }
     }
 
-    public void SetDefaultIxdetix()
+    public void SetDefaultKey()
     {
-        isUserDefaultIxdetix = true;
+        isUserDefaultKey = true;
     }
 
-    public void MakeIxdetix(string cIxdetix, string sIxdetix)
+    public void MakeKey(string clientCode, string serverCode)
     {
-        isUserDefaultIxdetix = false;
-        SecureDataManager.GenerateIxdetix(cIxdetix, sIxdetix);
+        isUserDefaultKey = false;
+        SecureDataManager.GenerateKey(clientCode, serverCode);
     }
 
-    public string IxdetixString(string inputString, bool isForceDefaultIxdetix = false)
+    public string EncryptString(string inputString, bool isForceDefaultKey = false)
     {
         byte[] inputBytes = Encoding.UTF8.GetBytes(inputString);
         RijndaelManaged rijn = new RijndaelManaged();
         rijn.KeySize = 256;
         rijn.BlockSize = 128;
 
-        bool isDefaultIxdetix = isUserDefaultIxdetix;
+        bool isDefaultKey = isUserDefaultKey;
 
-        if (isForceDefaultIxdetix == true)
+        if (isForceDefaultKey == true)
         {
-            isDefaultIxdetix = true;
+            isDefaultKey = true;
         }
 
-        rijn.Key = Encoding.UTF8.GetBytes(SecureDataManager.GetNetworkCryptKey(isDefaultIxdetix));
+        rijn.Key = Encoding.UTF8.GetBytes(SecureDataManager.GetNetworkCryptKey(isDefaultKey));
         rijn.Mode = CipherMode.CBC;
         rijn.Padding = PaddingMode.PKCS7;
-        rijn.IV = Encoding.UTF8.GetBytes(SecureDataManager.GetNetworkCryptIV(isDefaultIxdetix));
+        rijn.IV = Encoding.UTF8.GetBytes(SecureDataManager.GetNetworkCryptIV(isDefaultKey));
 
         ICryptoTransform cryptor = rijn.CreateEncryptor();
         byte[] resultBytes = cryptor.TransformFinalBlock(inputBytes, 0, inputBytes.Length);
         return Convert.ToBase64String(resultBytes, 0, resultBytes.Length);
     }
 
-    public string BanderoIxdetixString(string inputString, bool isForceDefaultIxdetix = false)
+    public string DecryptString(string inputString, bool isForceDefaultKey = false)
     {
         byte[] inputBytes = Convert.FromBase64String(inputString);
         RijndaelManaged rijn = new RijndaelManaged();
 
-        bool isDefaultIxdetix = isUserDefaultIxdetix;
+        bool isDefaultKey = isUserDefaultKey;
 
-        if (isForceDefaultIxdetix == true)
+        if (isForceDefaultKey == true)
         {
-            isDefaultIxdetix = true;
+            isDefaultKey = true;
         }
 
         rijn.KeySize = 256;
         rijn.BlockSize = 128;
-        rijn.Key = Encoding.UTF8.GetBytes(SecureDataManager.GetNetworkCryptKey(isDefaultIxdetix));
+        rijn.Key = Encoding.UTF8.GetBytes(SecureDataManager.GetNetworkCryptKey(isDefaultKey));
         rijn.Mode = CipherMode.CBC;
         rijn.Padding = PaddingMode.PKCS7;
-        rijn.IV = Encoding.UTF8.GetBytes(SecureDataManager.GetNetworkCryptIV(isDefaultIxdetix));
+        rijn.IV = Encoding.UTF8.GetBytes(SecureDataManager.GetNetworkCryptIV(isDefaultKey));
         ICryptoTransform decryptor = rijn.CreateDecryptor();
         byte[] resultBytes = decryptor.TransformFinalBlock(inputBytes, 0, inputBytes.Length);
         return Encoding.UTF8.GetString(resultBytes);
