@@ -457,10 +457,10 @@ public partial class NetworkManager : MonoBehaviour
                     // hero delivered in this same reply. An unknown crs_idx is ignored.
                     if (result.creature_level_max != null)
                     {
-                        InventoryCreatureData saldurez = InventoryCreatureManager.instance.GetItem(result.creature_level_max.crs_idx);
-                        if (saldurez != null)
+                        InventoryCreatureData creature = InventoryCreatureManager.instance.GetItem(result.creature_level_max.crs_idx);
+                        if (creature != null)
                         {
-                            saldurez.SetMaxLevel(result.creature_level_max.level_max);
+                            creature.SetMaxLevel(result.creature_level_max.level_max);
                         }
                     }
                 }
