@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The stage object factories of ResourceManager. GameStage.2.cs (CreateSpawningObject) is their
+// The stage object factories of ResourceManager. GameStage.Spawning.cs (CreateSpawningObject) is their
 // caller: it places what they return on a tile, sets it up and starts it.
 public partial class ResourceManager
 {
