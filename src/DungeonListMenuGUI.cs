@@ -275,11 +275,11 @@ public class DungeonListMenuGUI : WindowGUI
             GUIManager.instance.CloseWindow(WindowType.DungeonList);
             GUIManager.instance.OpenWindow(WindowType.WorldLobby);
         }
-        else if (DungeonManager.instance.curRegionId > 274)
+        else if (DungeonManager.instance.curRegionId > DungeonGUIManager.BridgeRegionId)
         {
             GUIManager.instance.dungeonGUIManager.OnEnterWorldMapS2();
         }
-        else if (DungeonManager.instance.curRegionId == 274)
+        else if (DungeonManager.instance.curRegionId == DungeonGUIManager.BridgeRegionId)
         {
             GUIManager.instance.dungeonGUIManager.OnEnterWorldMapBridge();
         }

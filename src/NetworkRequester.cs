@@ -79,7 +79,7 @@ public class NetworkRequester
         }
         else
         {
-            responseString = "{\"CMD\":\"" + packetCMD.CMD + "\", \"ERROR\":" + 20002 + "}";
+            responseString = "{\"CMD\":\"" + packetCMD.CMD + "\", \"ERROR\":" + ErrorCodes.ERROR_NOT_CONNECTED_NETWORK + "}";
         }
         PacketCallback(callBack, postString, responseString);
     }

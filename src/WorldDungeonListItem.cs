@@ -180,7 +180,7 @@ public class WorldDungeonListItem : MonoBehaviour
     protected void UpdateDungeonNumber(int dungeonNumber)
     {
         // Regions 256 and 274 show no number.
-        if (_dungeonData.regionId == 256 || _dungeonData.regionId == 274)
+        if (_dungeonData.regionId == 256 || _dungeonData.regionId == DungeonGUIManager.BridgeRegionId)
         {
             uiNumber.gameObject.SetActive(false);
         }
@@ -202,8 +202,8 @@ public class WorldDungeonListItem : MonoBehaviour
             {
                 // Regions from 275 on count from the region after 274; for example regionNo 280
                 // with region 274 at regionNo 274 shows "6-2" for the second dungeon.
-                if (_dungeonData.regionId >= 275 && RegionDataManager.GetData(274) != null)
-                    regionIndex -= RegionDataManager.GetData(274).regionNo;
+                if (_dungeonData.regionId >= 275 && RegionDataManager.GetData(DungeonGUIManager.BridgeRegionId) != null)
+                    regionIndex -= RegionDataManager.GetData(DungeonGUIManager.BridgeRegionId).regionNo;
 
                 uiNumber.text = string.Format("{0}-{1}", regionIndex, dungeonNumber);
                 uiNumber.gameObject.SetActive(true);

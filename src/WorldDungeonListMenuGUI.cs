@@ -721,9 +721,9 @@ public class WorldDungeonListMenuGUI : WindowGUI
 
 		// Region 274 returns to the world choice lobby. Higher region IDs go to the second world
 		// map, and lower IDs go to the first.
-		if(DungeonManager.instance.CurRegion.regionId == 274)
+		if(DungeonManager.instance.CurRegion.regionId == DungeonGUIManager.BridgeRegionId)
 			GUIManager.instance.dungeonGUIManager.ReturnWorldChoiceLobby();
-		else if(DungeonManager.instance.CurRegion.regionId > 274)
+		else if(DungeonManager.instance.CurRegion.regionId > DungeonGUIManager.BridgeRegionId)
 			GUIManager.instance.dungeonGUIManager.OnEnterWorldMapS2();
 		else
 			GUIManager.instance.dungeonGUIManager.OnEnterWorldMap();
