@@ -194,7 +194,7 @@ public class GachaShopButton : MonoBehaviour
 				leftFreeTitleLabel.text = "free";
 				isUpdateTime = true;
 				elpasedMilliSencondTime = 0.0;
-				repurchaseLeftTime = GameRule.instance.GetLimitTime(LimitCountPeriodType.Honor);
+				repurchaseLeftTime = GameRule.instance.GetLimitTime(limeCountPeriodType);
 			}	
 			
 		}

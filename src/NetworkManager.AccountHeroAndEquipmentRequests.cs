@@ -307,7 +307,7 @@ public partial class NetworkManager : MonoBehaviour
             packet.nick_name = nickName;
             packet.site_user_id = NetworkCrypt.instance.EncryptString(accountID);
             packet.kakao_id = string.Empty;
-            packet.lord_gender = 1;
+            packet.lord_gender = (byte)(isMaleLord ? 1 : 2);
             packet.country = GetCountry().ToString();
             packet.language = GetLanguage().ToString();
             packet.zone_offset = UtilFunc.GetUtcOffset();

@@ -107,12 +107,13 @@ public class NetworkRequester
         callBack(postString, responseString);
     }
 
-    public void Post(string postString, WWWOnPacket callBack)
+    public IEnumerator Post(string postString, WWWOnPacket callBack)
     {
         string encString = NetworkCrypt.instance.EncryptString(postString);
         byte[] postBytes = DeflateStream.CompressString(encString);
 
         www = new UnityEngine.WWW(_URL, postBytes);
+        yield return www;
 
         string responseString = string.Empty;
         if (www.error == null)

@@ -669,10 +669,7 @@ public class Packet_TOG_CHECK_DUNGEON_KEY : PacketAuth
 
     public Packet_TOG_CHECK_DUNGEON_KEY()
     {
-        // This key check sends the same command string as Packet_TOG_START_GAME, unlike the
-        // nightmare and world boss key checks, which have their own commands. The server tells the
-        // two apart only by the fields sent.
-        CMD = "TOG_START_GAME";
+        CMD = "TOG_CHECK_DUNGEON_KEY";
     }
 }
 

@@ -272,9 +272,7 @@ public class WorldDungeonListItem : MonoBehaviour
                 {
                     uiRewardIcon.UpdateDisplayAtReward(firstRewardData, true);
                 }
-                // This runs after the null-reward branch, so the icon ends up active even when no
-                // first-clear reward exists.
-                uiRewardIcon.gameObject.SetActive(true);
+                uiRewardIcon.gameObject.SetActive(firstRewardData != null);
             }
             else
             {

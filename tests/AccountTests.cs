@@ -325,11 +325,12 @@ public class AccountTests
             GUIMovieManager.Play(MovieType.IntroFirstPhase);
             world.server.SetReply("CREATE_ACCOUNT", "{\"ERROR\":0,\"lord_idx\":1001,\"nick_name\":\"NewHero\"}");
 
-            NetworkManager.instance.SendCreateAccount("NewHero", "site-user");
+            NetworkManager.instance.SendCreateAccount("NewHero", "site-user", string.Empty, false);
             world.RunUntilAnswered();
 
             string request = world.LastRequest("CREATE_ACCOUNT");
             Assert.Contains("\"nick_name\":\"NewHero\"", request);
+            Assert.Contains("\"lord_gender\":2", request);
             Assert.Contains("\"line\":\"" + StringTableManager.GetString(UIText.DefaultMyWord) + "\"", request);
             Assert.Equal(MovieType.IntroSecondPhase, GUIMovieManager.instance.currentMovie);
             Assert.False(GUIManager.instance.IsOpen(WindowType.CreateAccount));

@@ -323,10 +323,10 @@ public class ShopTests
         using (GameWorld world = new GameWorld())
         {
             world.SignIn();
-            InventoryItemManager.instance.UpdateItem(new ItemInfo { item_idx = 5, item_code = "250001", item_count = 300 });
+            LordUserManager.instance.UpdateServerData(new LordInfo { jewelry = 300 }, false);
             MileageRewardManager.instance.currentMileage = 20;
             GachaRankChoiseGUI choice = new GameObject("GachaRankChoise").AddComponent<GachaRankChoiseGUI>();
-            world.server.SetReply("SHOP_BUY", "{\"ERROR\":0,\"mileage\":30,\"use_items\":[{\"item_idx\":5,\"item_code\":\"250001\",\"item_count\":200}]}");
+            world.server.SetReply("SHOP_BUY", "{\"ERROR\":0,\"mileage\":30,\"lord_info\":{\"jewelry\":200}}");
 
             choice.Open();
             EngineLoop.Tap(choice.transform.Find("rankButtons[0]").gameObject);
@@ -337,7 +337,7 @@ public class ShopTests
             Assert.True(GachaManager.instance.isPlaying);
             Assert.Equal(0x320002, GachaManager.instance.shopData.shopId);
             Assert.NotNull(GachaManager.instance.buyResult);
-            Assert.Equal(200, InventoryItemManager.instance.GetItemCount(CapsuleKey));
+            Assert.Equal(200, LordUserManager.instance.lordUser.cash);
             Assert.Equal(20, MileageRewardManager.instance.preMileage);
             Assert.Equal(30, MileageRewardManager.instance.currentMileage);
             // The direction shows what was drawn: no done notice.

@@ -290,6 +290,32 @@ public class ShopWindowTests
     }
 
     [Fact]
+    public void AUsedDailyFreeCapsuleCountsDownToTheNextDayNotToTheWeeklyReset()
+    {
+        using (GameWorld world = InLobby())
+        {
+            try
+            {
+                // On a Wednesday the weekly (Honor) reset is days away, the daily one within a day.
+                DateTime now = UtilFunc.GetUtcNow();
+                UtilFunc.serverTimeOffset = ((int)DayOfWeek.Wednesday - (int)now.DayOfWeek + 7) % 7 * 86400;
+                LimitCountManager.instance.AddLimitCount(new DailyCountInfo { daily_type = LimitCountType.ShopPurchaseCount, daily_code = "320007" });
+
+                Tap("GUI/MainLobbyGUI/uiGachaShopButton");
+                EngineLoop.RunUntil(() => Label("GUI/GachaShopGUI/gachaShopButtonList[1]/repurchaseLeftTimeLabel") != "", 60);
+
+                Assert.True(Shown("GUI/GachaShopGUI/gachaShopButtonList[1]/leftFreeParentObject"));
+                Assert.DoesNotContain("d", Label("GUI/GachaShopGUI/gachaShopButtonList[1]/repurchaseLeftTimeLabel"));
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+            finally
+            {
+                UtilFunc.serverTimeOffset = 0;
+            }
+        }
+    }
+
+    [Fact]
     public void TheGoldCapsuleIsAskedForAndTheRainbowOneOpensItsGrades()
     {
         using (GameWorld world = InLobby())
