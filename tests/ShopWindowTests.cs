@@ -305,7 +305,7 @@ public class ShopWindowTests
                 EngineLoop.RunUntil(() => Label("GUI/GachaShopGUI/gachaShopButtonList[1]/repurchaseLeftTimeLabel") != "", 60);
 
                 Assert.True(Shown("GUI/GachaShopGUI/gachaShopButtonList[1]/leftFreeParentObject"));
-                Assert.DoesNotContain("d", Label("GUI/GachaShopGUI/gachaShopButtonList[1]/repurchaseLeftTimeLabel"));
+                Assert.Matches(@"^\d+h \d+m$", Label("GUI/GachaShopGUI/gachaShopButtonList[1]/repurchaseLeftTimeLabel"));
                 Assert.Empty(EngineLoop.Exceptions);
             }
             finally
